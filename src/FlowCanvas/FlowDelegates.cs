@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace FlowCanvas
+{
+	public delegate void FlowHandler(Flow f);
+
+	[ParadoxNotion.Design.SpoofAOT]
+	public delegate T ValueHandler<T>();
+}
