@@ -269,7 +269,7 @@ public static class EntityUtils
         moveComp.StartMovingTo(targetPosition);
     }
 
-    public static bool IsValidAndAlive(Entity entity)
+    public static bool IsValidAndAlive(this Entity entity)
     {
         // Every condition must hold: not null, has a GameObject, active, has a HealthComponent,
         // and is alive.

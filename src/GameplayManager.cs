@@ -325,7 +325,7 @@ public class GameplayManager : ManagerBase, ISaveable
         Entity unit = null;
         // spawningActive: true is passed to HasSpace, so the check counts a spawn that is about to
         // happen.
-        if (Context.Me.PlayerContextManager.GetPlayer(teamId).PopulationManager.HasSpace(spawningActive: true) || skipCostChecks)
+        if (Context.Me.PlayerContextManager.GetPlayer(teamId).PopulationManager.HasSpace(showNotif: true) || skipCostChecks)
         {
             EntityVO unitEntityVO = BaseVO.GetVO<EntityVO>(uid);
 
@@ -387,7 +387,7 @@ public class GameplayManager : ManagerBase, ISaveable
             {
                 continue;
             }
-            if (entity.Get<CharacterResourceComponent>().ResourceType != Cost.Silver)
+            if (entity.Get<CharacterResourceComponent>().ResourceType != ResourceType.Nothing)
             {
                 continue;
             }
@@ -500,7 +500,7 @@ public class GameplayManager : ManagerBase, ISaveable
             Context.Me.SaveGameManager.DeleteSaveFile();
         }
 
-        DebugEngine.Instance.ShowAd(visibility: false);
+        DebugEngine.Instance.ShowAd(isGameStart: false);
 
         Context.Me.EventManager.SendEvent(EventId.ExitToHomeRequested);
     }

@@ -166,7 +166,7 @@ public class InputManager : ManagerBase
         return EntityUtils.IsValidAndAlive(target)
         && target.TeamId != TeamID.Friendly
         && target.TeamId != TeamID.FriendlyNeutral
-        && target.TeamId != TeamID.None
+        && target.TeamId != TeamID.Neutral
         && EntityUtils.IsEntityVisible(target)
         && EntityUtils.IsTargetableIfBuilding(target);
     }

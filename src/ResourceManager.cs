@@ -95,7 +95,7 @@ public class ResourceManager : ManagerBase, ISaveable {
 			BuildingResourceComponent buildingResourceComponent = entity.Get<BuildingResourceComponent>();
 			ResourceType buildingResourceType = buildingResourceComponent.ResourceType;
 			// None and Everything map to no single cap, so such buildings add no storage.
-			if (buildingResourceComponent.ResourceType == ResourceType.None || buildingResourceComponent.ResourceType == ResourceType.Everything) {
+			if (buildingResourceComponent.ResourceType == ResourceType.Nothing || buildingResourceComponent.ResourceType == ResourceType.Everything) {
 				return;
 			}
 			EntityVO entityVO = buildingComponent.DataVO;
@@ -390,7 +390,7 @@ public class ResourceManager : ManagerBase, ISaveable {
 		return result;
 	}
 
-	public bool TryConsumingCost(string costId, Entity entity) {
+	public bool TryConsumingCost(string costId, Entity entity = null) {
 		if (string.IsNullOrEmpty(costId)) {
 			return true;
 		}
@@ -429,7 +429,7 @@ public class ResourceManager : ManagerBase, ISaveable {
 		IncreaseResource(costGold, ResourceType.Stone, entity);
 	}
 
-	public bool TryConsumingResources(int amount, ResourceType type, Entity entity) {
+	public bool TryConsumingResources(int amount, ResourceType type, Entity entity = null) {
 		bool result = true;
 		result = IsCostAffordable(amount, type);
 		if (result) {

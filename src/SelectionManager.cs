@@ -265,7 +265,7 @@ public class SelectionManager : ManagerBase
                 // primary selection exists.
                 if (SelectedCharacterGO != null)
                 {
-                    SelectedCharacterGO.SetActive(args.GameViewType == GameViewType.TopDown && EntityUtils.IsValid(SelectedEntity));
+                    SelectedCharacterGO.SetActive(args.GameViewType == GameViewType.TopDownView && EntityUtils.IsValid(SelectedEntity));
                 }
             
                 break;
@@ -364,7 +364,7 @@ public class SelectionManager : ManagerBase
         SelectedEntity = null;
         SelectedEntityCamPosGO = null;
         
-        Context.Me.EventManager.SendEvent(EventId.SelectedEntitySet, null);
+        Context.Me.EventManager.SendEvent(EventId.SelectedEntitySet, (Entity)null);
     }
     
     /// <summary>
@@ -462,7 +462,7 @@ public class SelectionManager : ManagerBase
  
         SelectedBuildingEntity = null;
         
-        Context.Me.EventManager.SendEvent(EventId.SelectedBuildingEntitySet, null);
+        Context.Me.EventManager.SendEvent(EventId.SelectedBuildingEntitySet, (Entity)null);
     }
     
     private void HideSiteSelectorHelper()

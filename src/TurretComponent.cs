@@ -13,7 +13,7 @@ public class TurretComponent : EntityComponentBase
     public override void DoUpdate(float dt)
     {
         Entity target = null;
-        if (EntityUtils.GetValidTarget(Entity, out target))
+        if (EntityUtils.GetValidTarget(Entity, ref target))
         {
             if (Entity.Get<WeaponComponent>().IsInWeaponRange(target.Position))
             {

@@ -150,7 +150,7 @@ public static class Utils
     /// <summary>
     /// Depth-first search that includes the parent itself and returns the first match by name.
     /// </summary>
-    public static GameObject FindGameObject(GameObject parent, string name)
+    public static GameObject FindGameObject(this GameObject parent, string name)
     {
         if (parent.name == name)
         {
@@ -270,7 +270,7 @@ public static class Utils
         }
     }
 
-    public static void SetScreenPosFromWorldPos(GameObject uiGO, GameObject canvasGO, Vector3 worldPosition)
+    public static void SetScreenPosFromWorldPos(this GameObject uiGO, GameObject canvasGO, Vector3 worldPosition)
     {
         SetScreenPosFromWorldPos(uiGO, canvasGO, worldPosition, Vector2.zero);
     }

@@ -32,7 +32,7 @@ namespace FlowCanvas.Nodes
                 return;
             }
 
-            Team team = Context.Me.TeamManager.GetTeam(entity.TeamId);
+            EntityTeam team = Context.Me.TeamManager.GetTeam(entity.TeamId);
 
             var neighbors = team.EntityList;
             for(int i = 0; i < neighbors.Count; i++)

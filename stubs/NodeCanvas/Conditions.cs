@@ -1,0 +1,39 @@
+// Stand-in for the NodeCanvas.Tasks.Conditions generics named by ParadoxNotion.Internal.AOTDummy.
+using System.Collections.Generic;
+using NodeCanvas.Framework;
+
+namespace NodeCanvas.Tasks.Conditions
+{
+    /// <summary>True when the two parameters hold equal values.</summary>
+    public class CheckVariable<T> : ConditionTask
+    {
+        public BBParameter<T> valueA;
+        public BBParameter<T> valueB;
+
+        protected override bool OnCheck()
+        {
+            return Equals(valueA.value, valueB.value);
+        }
+    }
+
+    /// <summary>True when the list holds the element.</summary>
+    public class ListContainsElement<T> : ConditionTask
+    {
+        public BBParameter<List<T>> targetList;
+        public BBParameter<T> checkElement;
+
+        protected override bool OnCheck()
+        {
+            return targetList.value.Contains(checkElement.value);
+        }
+    }
+
+    /// <summary>Would be true when a named static C# event fired; nothing binds an event here, so always false.</summary>
+    public class CheckStaticCSharpEvent<T> : ConditionTask
+    {
+        protected override bool OnCheck()
+        {
+            return false;
+        }
+    }
+}

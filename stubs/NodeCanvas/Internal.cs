@@ -1,0 +1,4 @@
+// Stand-in for the NodeCanvas.Framework.Internal namespace: imported by src, nothing in it is used.
+namespace NodeCanvas.Framework.Internal
+{
+}

@@ -1,0 +1,4 @@
+// Stand-in for the Prirelio namespace: imported by src, nothing in it is used.
+namespace Prirelio
+{
+}

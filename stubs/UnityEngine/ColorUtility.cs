@@ -1,0 +1,41 @@
+// Stand-in for UnityEngine.ColorUtility (engine; written from the game's calls).
+using System.Globalization;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Parses "#RGB", "#RGBA", "#RRGGBB" and "#RRGGBBAA" colour strings.
+    /// </summary>
+    public static class ColorUtility
+    {
+        public static bool TryParseHtmlString(string htmlString, out Color color)
+        {
+            color = new Color(0f, 0f, 0f, 1f);
+            if (string.IsNullOrEmpty(htmlString) || htmlString[0] != '#')
+            {
+                return false;
+            }
+            string hex = htmlString.Substring(1);
+            if (hex.Length == 3 || hex.Length == 4)
+            {
+                string wide = "";
+                foreach (char c in hex)
+                {
+                    wide += new string(c, 2);
+                }
+                hex = wide;
+            }
+            uint value;
+            if ((hex.Length != 6 && hex.Length != 8) || !uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
+            {
+                return false;
+            }
+            if (hex.Length == 6)
+            {
+                value = (value << 8) | 0xFF;
+            }
+            color = new Color((value >> 24) / 255f, ((value >> 16) & 0xFF) / 255f, ((value >> 8) & 0xFF) / 255f, (value & 0xFF) / 255f);
+            return true;
+        }
+    }
+}
