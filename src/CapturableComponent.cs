@@ -105,7 +105,7 @@ public class CapturableComponent : EntityComponentBase
                 }
             case EventId.SelectedEntitySet:
                 {
-                    Context.Me.EventManager.SendEvent(EventId.HireableTargetChanged);
+                    Context.Me.EventManager.SendEvent(EventId.HireableTargetChanged, (Entity)null);
                     break;
                 }
         }

@@ -323,8 +323,7 @@ public class GameplayManager : ManagerBase, ISaveable
     private Entity SpawnEntity(string uid, Vector3 pos, TeamID teamId, bool skipCostChecks = false)
     {
         Entity unit = null;
-        // spawningActive: true is passed to HasSpace, so the check counts a spawn that is about to
-        // happen.
+        // showNotif: true is passed to HasSpace, so a full population shows its notice.
         if (Context.Me.PlayerContextManager.GetPlayer(teamId).PopulationManager.HasSpace(showNotif: true) || skipCostChecks)
         {
             EntityVO unitEntityVO = BaseVO.GetVO<EntityVO>(uid);
