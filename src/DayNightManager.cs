@@ -19,8 +19,13 @@ public class DayNightManager : ManagerBase, ISaveable
     public DayNightManager()
     {
         // The shadows option lives for the whole session, so it is set once here and not in
-        // Initialize.
+        // Initialize; a saved choice overrides the default.
         IsShadowsOn = true;
+        string key = Utils.GetPrefTag("pref_shadows_on");
+        if (ES2.Exists(key))
+        {
+            IsShadowsOn = ES2.Load<bool>(key);
+        }
     }
 
     public override void Initialize()
@@ -55,6 +60,7 @@ public class DayNightManager : ManagerBase, ISaveable
                 break;
             case EventId.ToggleShadowsOnOff:
                 IsShadowsOn = !IsShadowsOn;
+                ES2.Save(IsShadowsOn, Utils.GetPrefTag("pref_shadows_on"));
                 break;
         }
     }

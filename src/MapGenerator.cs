@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Generates a cave map for the Adventure mode: a seeded random fill of walls, smoothed into
 /// caves, with the centre kept open for the player. The open areas become Rooms; small ones are
-/// filled in. GenerateContents then puts enemies in the rooms away from the start.
+/// filled in, and the MeshGenerator builds the level's meshes from the map. GenerateContents then
+/// puts enemies in the rooms away from the start.
 /// </summary>
 public class MapGenerator
 {
@@ -58,13 +59,14 @@ public class MapGenerator
             }
         }
 
-        // The meshes built from the map are art only; the filters stay with meshGenerator.
-        return FindRooms();
+        List<Room> rooms = FindRooms();
+        meshGenerator.GenerateMesh(map, rooms, squareSize);
+        return rooms;
     }
 
     /// <summary>
     /// A tile becomes wall with more than four wall neighbours and land with fewer; the outside of
-    /// the map counts as wall.
+    /// the map counts as wall and the border stays wall.
     /// </summary>
     private void SmoothMap()
     {
@@ -84,7 +86,8 @@ public class MapGenerator
                         }
                     }
                 }
-                smoothed[x, y] = wallCount > 4 ? 1 : (wallCount < 4 ? 0 : map[x, y]);
+                bool isBorder = x == 0 || x == width - 1 || y == 0 || y == height - 1;
+                smoothed[x, y] = (isBorder || wallCount > 4) ? 1 : (wallCount < 4 ? 0 : map[x, y]);
             }
         }
         map = smoothed;
@@ -138,7 +141,7 @@ public class MapGenerator
                     continue;
                 }
 
-                Room room = new Room(tiles);
+                Room room = new Room(tiles, map);
                 room.isMainRoom = hasCenter;
                 rooms.Add(room);
             }

@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// One open area of a generated cave map: its land tiles, their average centre and the extreme
-/// tiles to the right, top and bottom. isMainRoom marks the room at the map centre, where the
+/// One open area of a generated cave map: its land tiles, its edge tiles (those beside rock),
+/// their average centre and the extreme tiles to the right, top and bottom. isMainRoom marks the room at the map centre, where the
 /// player starts.
 /// </summary>
 public class Room
 {
     public List<Coord> tiles;
+    public List<Coord> edgeTiles;
     public bool isMainRoom;
 
     public int CenterX;
@@ -17,9 +18,13 @@ public class Room
     public Coord TopMostTile;
     public Coord BottomMostTile;
 
-    public Room(List<Coord> roomTiles)
+    /// <summary>
+    /// map[x, y]: 1 is wall, 0 is land.
+    /// </summary>
+    public Room(List<Coord> roomTiles, int[,] map)
     {
         tiles = roomTiles;
+        edgeTiles = new List<Coord>();
 
         int sumX = 0;
         int sumY = 0;
@@ -29,6 +34,12 @@ public class Room
             Coord tile = roomTiles[i];
             sumX += tile.tileX;
             sumY += tile.tileY;
+
+            if (map[tile.tileX + 1, tile.tileY] == 1 || map[tile.tileX - 1, tile.tileY] == 1 ||
+                map[tile.tileX, tile.tileY + 1] == 1 || map[tile.tileX, tile.tileY - 1] == 1)
+            {
+                edgeTiles.Add(tile);
+            }
 
             if (tile.tileX > RightMostTile.tileX)
             {

@@ -59,6 +59,11 @@ public class TopDownViewInputComponent : InputComponentBase {
             else {
                 isSimulatedSecondTouchPresent = Input.GetKey(KeyCode.LeftAlt);
             }
+
+            // The mouse wheel zooms: turning it forward makes the view smaller, that is zooms in.
+            if(Input.mouseScrollDelta.y != 0.0f) {
+                Context.Me.CameraManager.Zoom(-Input.mouseScrollDelta.y * DebugEngine.Instance.standaloneZoomAmountMouseWheel);
+            }
         }
 
         bool toUnregister = false;

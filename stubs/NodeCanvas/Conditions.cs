@@ -1,5 +1,6 @@
-// Stand-in for the NodeCanvas.Tasks.Conditions generics named by ParadoxNotion.Internal.AOTDummy.
+// Stand-in for the NodeCanvas.Tasks.Conditions named by ParadoxNotion.Internal.AOTDummy, and the reflection check CheckFunction.
 using System.Collections.Generic;
+using System.Reflection;
 using NodeCanvas.Framework;
 
 namespace NodeCanvas.Tasks.Conditions
@@ -34,6 +35,24 @@ namespace NodeCanvas.Tasks.Conditions
         protected override bool OnCheck()
         {
             return false;
+        }
+    }
+
+    /// <summary>Calls the static bool function named "Type.Method" with the blackboard variable named argument.</summary>
+    public class CheckFunction : ConditionTask
+    {
+        public string function;
+        public string argument = "Entity";
+        private MethodInfo method;
+
+        protected override bool OnCheck()
+        {
+            if (method == null)
+            {
+                int dot = function.LastIndexOf('.');
+                method = GraphLoader.FindType(function.Substring(0, dot)).GetMethod(function.Substring(dot + 1));
+            }
+            return (bool)method.Invoke(null, new object[] { blackboard.GetValue<object>(argument) });
         }
     }
 }

@@ -115,13 +115,15 @@ namespace NodeCanvas.Framework
         }
     }
 
-    /// <summary>A condition: CheckCondition binds it and answers OnCheck.</summary>
+    /// <summary>A condition: CheckCondition binds it and answers OnCheck, negated when invert is set.</summary>
     public abstract class ConditionTask : Task
     {
+        public bool invert;
+
         public bool CheckCondition(Component agent, IBlackboard blackboard)
         {
             SetOwnerSystem(agent, blackboard);
-            return OnCheck();
+            return OnCheck() != invert;
         }
 
         protected abstract bool OnCheck();

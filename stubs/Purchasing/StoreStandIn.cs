@@ -1,5 +1,6 @@
 // Stand-in for the app-store billing service that PurchaserIAP buys through (written from PurchaserIAP's calls).
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// The store as PurchaserIAP sees it: a plain-string price per product, and an answer to each
@@ -20,6 +21,11 @@ public static class StoreStandIn
     private const string DEFAULT_PRICE = "$1.99";
 
     private static readonly HashSet<string> paidProducts = new HashSet<string>();
+
+    static StoreStandIn()
+    {
+        EnginePlayer.Resetting += () => paidProducts.Clear();
+    }
 
     public static string GetPriceString(string productId)
     {

@@ -1,0 +1,237 @@
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J11-J14, J16-J18: commanding units by taps and HUD buttons, the close-up view, the heal and the camera.</summary>
+public class CommandTests
+{
+    static GameSession NewGame()
+    {
+        GameSession game = new GameSession();
+        game.Type("frames 30", "click Start", "frames 30", "click FixedDays", "frames 30", "click ChooseChief", "seconds 5");
+        return game;
+    }
+
+    static string Tap(Vector3 p)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.z);
+    }
+
+    static Entity Spawn(string id, float x, float z, TeamID team)
+    {
+        return Context.Me.SpawnManager.SpawnCharacter(id, new Vector3(x, 0f, z), team);
+    }
+
+    static Entity Selected
+    {
+        get { return Context.Me.SelectionManager.SelectedEntity; }
+    }
+
+    static Entity Hero
+    {
+        get { return Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player; }
+    }
+
+    static ResourceManager Resources
+    {
+        get { return Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager; }
+    }
+
+    static Entity First(string typeId)
+    {
+        return Context.Me.TeamManager.GetTeam(TeamID.Friendly).EntityList.First(e => e.TypeId == typeId);
+    }
+
+    [Fact]
+    public void TapsAndTheHeroAndSelectAllButtonsSelect()
+    {
+        using (GameSession game = NewGame())
+        {
+            Entity villager = First("charVillager");
+            game.Type(Tap(villager.Position), "frames 2");
+
+            Assert.Same(villager, Selected);
+            Assert.True(GameSession.IsShown("SelectedCharacter"));
+            Assert.False(GameSession.IsShown("SelectedUnitStanceLayout"));
+
+            game.Type("click SelectHero", "frames 2");
+            Assert.Same(Hero, Selected);
+
+            Entity warrior1 = Spawn("charWarrior", 12f, -2f, TeamID.Friendly);
+            Entity warrior2 = Spawn("charWarrior", 12f, 2f, TeamID.Friendly);
+            game.Type("click SelectAll", "frames 2");
+            Assert.Equal(new[] { warrior1, warrior2 }, Context.Me.SelectionManager.SecondarySelectedEntities);
+
+            game.Type("click SelectAll", "frames 2");
+            Assert.Empty(Context.Me.SelectionManager.SecondarySelectedEntities);
+        }
+    }
+
+    [Fact]
+    public void StanceTogglesSetTheSelectedUnitsStance()
+    {
+        using (GameSession game = NewGame())
+        {
+            Entity warrior = Spawn("charWarrior", 12f, -2f, TeamID.Friendly);
+            game.Type("frames 2", Tap(warrior.Position), "frames 2");
+
+            Assert.Same(warrior, Selected);
+            Assert.True(GameSession.IsShown("SelectedUnitStanceLayout"));
+            Assert.Equal(StanceType.StandGround, warrior.Get<StanceComponent>().StanceType);
+
+            game.Type("click ToggleFollow", "frames 2");
+            Assert.Equal(StanceType.FollowTeamLeader, warrior.Get<StanceComponent>().StanceType);
+            game.Type("click ToggleAggressive", "frames 2");
+            Assert.Equal(StanceType.DefaultWander, warrior.Get<StanceComponent>().StanceType);
+            Assert.True(GameSession.Active("ToggleAggressive").GetComponent<Toggle>().isOn);
+            Assert.False(GameSession.Active("ToggleFollow").GetComponent<Toggle>().isOn);
+        }
+    }
+
+    [Fact]
+    public void TapsMoveAVillagerAssignItToAFarmAndSetAnAttackTarget()
+    {
+        using (GameSession game = NewGame())
+        {
+            // A new villager is idle; the first two work, and their work loop takes them back.
+            Entity villager = Spawn("charVillager", 14f, 4f, TeamID.Friendly);
+            game.Type("frames 2", Tap(villager.Position), "frames 2", "tap 12 -2", "seconds 4");
+
+            Assert.Same(villager, Selected);
+            Assert.True((villager.Position - new Vector3(12f, 0f, -2f)).magnitude < 0.5f);
+
+            Entity farm = First("bldFarm");
+            game.Type(Tap(villager.Position), "frames 2", Tap(farm.Position), "frames 2");
+            Assert.Same(villager, farm.Get<BuildingResourceComponent>().Worker);
+
+            Entity warrior = Spawn("charWarrior", 12f, -2f, TeamID.Friendly);
+            Entity enemy = Spawn("charEnemy", 16f, -6f, TeamID.Hostile);
+            game.Type("frames 2", Tap(warrior.Position), "frames 2", Tap(enemy.Position), "frames 2");
+
+            Assert.Same(enemy, warrior.Get<TargetComponent>().ManualTarget);
+            float health = enemy.Get<HealthComponent>().CurHealth;
+            game.Type("seconds 4");
+            Assert.True(enemy.Get<HealthComponent>().CurHealth < health);
+        }
+    }
+
+    [Fact]
+    public void AHireableEnemyIsHiredForItsCostAndRefusedWithoutIt()
+    {
+        using (GameSession game = NewGame())
+        {
+            Entity warrior = Spawn("charWarrior", 12f, -2f, TeamID.Friendly);
+            Entity pirate = Spawn("charPirate", 15f, -5f, TeamID.Hostile);
+            Entity barbarian = Spawn("charBarbarian", 16f, 2f, TeamID.Hostile2);
+            game.Type("frames 2", Tap(warrior.Position), "frames 2", Tap(pirate.Position), "frames 2");
+
+            System.Console.Error.WriteLine("HIRE sel " + Selected.TypeId + " mt " + warrior.Get<TargetComponent>().ManualTarget + " t " + warrior.Get<TargetComponent>().Target + " pirate " + pirate.Position + " valid " + warrior.Get<TargetComponent>().IsTargetValid(pirate));
+            Assert.True(GameSession.IsShown("HireTargetButton"));
+            Assert.Equal("capture pirate", GameSession.Active("HireTargetButton").GetComponentInChildren<Text>().text);
+            int food = Resources.ResourceFood;
+            int gold = Resources.ResourceGold;
+            game.Type("click HireTargetButton", "frames 2");
+
+            Assert.Equal(TeamID.Friendly, pirate.TeamId);
+            Assert.Equal(food - 20, Resources.ResourceFood);
+            Assert.Equal(gold - 10, Resources.ResourceGold);
+            Assert.False(GameSession.IsShown("HireTargetButton"));
+
+            Resources.TryConsumingResources(Resources.ResourceGold, ResourceType.Stone);
+            game.Type(Tap(barbarian.Position), "frames 2", "click HireTargetButton", "frames 2");
+
+            Assert.Equal(TeamID.Hostile2, barbarian.TeamId);
+            Assert.Equal(food - 20, Resources.ResourceFood);
+            Assert.True(GameSession.IsShown("HireTargetButton"));
+        }
+    }
+
+    [Fact]
+    public void TheCloseUpViewTogglesAndItsAttackButtonAttacks()
+    {
+        using (GameSession game = NewGame())
+        {
+            DebugEngine.Instance.show3rdPersonControls = true;
+            Entity warrior = Spawn("charWarrior", 12f, -2f, TeamID.Friendly);
+            game.Type("frames 2", Tap(warrior.Position), "frames 2");
+            game.Type("click PlayerViewToggle", "frames 2");
+
+            Assert.True(Context.Me.GameplayManager.IsThirdPersonView());
+            Assert.False(Camera.main.orthographic);
+            Assert.True(GameSession.IsShown("AttackButton"));
+
+            Entity enemy = Spawn("charEnemy", 0f, 0f, TeamID.Hostile);
+            enemy.GO.transform.position = warrior.Position + warrior.GO.transform.forward * 1.5f;
+            game.Type("frames 5");
+            float health = enemy.Get<HealthComponent>().CurHealth;
+            System.Console.Error.WriteLine("ATK t " + warrior.Get<TargetComponent>().Target + " moving " + warrior.Get<MoveComponent>().IsMoving + " anim " + warrior.Get<ViewComponent>().ViewGO.GetComponent<Animator>());
+            game.Type("click AttackButton", "frames 1");
+            System.Console.Error.WriteLine("ATK2 " + warrior.Get<ViewComponent>().ViewGO.GetComponent<Animator>().GetBool("Attack"));
+            game.Type("frames 1");
+            Assert.Equal(health - warrior.Get<WeaponComponent>().AttackPower, enemy.Get<HealthComponent>().CurHealth);
+
+            Vector3 start = warrior.Position;
+            game.Type("key W");
+            Assert.True(Vector3.Dot(warrior.Position - start, warrior.GO.transform.forward) > 0f);
+
+            game.Type("click PlayerViewToggle", "frames 2");
+            Assert.True(Context.Me.GameplayManager.IsTopDownView());
+            Assert.True(Camera.main.orthographic);
+            Assert.False(GameSession.IsShown("AttackButton"));
+        }
+    }
+
+    [Fact]
+    public void TheSpecialAttackHealsTheHeroForItsCostAndIsRefusedWithoutIt()
+    {
+        using (GameSession game = NewGame())
+        {
+            game.Type("click SelectHero", "frames 2");
+            HealthComponent health = Hero.Get<HealthComponent>();
+            health.TakeDamage(100f, null);
+            float hurt = health.CurHealth;
+            int food = Resources.ResourceFood;
+            game.Type("click SpecialAttackButton", "frames 2");
+
+            Assert.Equal(hurt + 3 * Hero.Get<WeaponComponent>().AttackPower, health.CurHealth);
+            Assert.Equal(food - 10, Resources.ResourceFood);
+
+            Resources.TryConsumingResources(Resources.ResourceFood, ResourceType.Food);
+            hurt = health.CurHealth;
+            game.Type("click SpecialAttackButton", "frames 2");
+            Assert.Equal(hurt, health.CurHealth);
+        }
+    }
+
+    [Fact]
+    public void DragAndScrollMoveAndZoomTheCameraWithinItsLimits()
+    {
+        using (GameSession game = NewGame())
+        {
+            Camera camera = Camera.main;
+            float size = camera.orthographicSize;
+            game.Type("scroll 4", "frames 1");
+            Assert.Equal(size - 2f, camera.orthographicSize, 2);
+
+            // Following the hero keeps the view between sizes 8 and 21 and the camera on the hero.
+            game.Type("scroll 100", "seconds 1");
+            Assert.Equal(8f, camera.orthographicSize, 1);
+            Vector3 followed = camera.transform.position;
+            game.Type("drag 0 0 10 10", "frames 1");
+            Assert.Equal(followed, camera.transform.position);
+
+            DebugEngine.Instance.followPlayerTopDownView = false;
+            game.Type("drag 0 0 10 10", "frames 1");
+            Vector3 moved = camera.transform.position;
+            Assert.True(moved.x < followed.x - 5f && moved.z < followed.z - 5f);
+            for (int i = 0; i < 10; i++)
+            {
+                game.Type("drag 0 0 30 30");
+            }
+            Assert.Equal(-50f, camera.transform.position.x, 1);
+            Assert.Equal(-50f, camera.transform.position.z, 1);
+        }
+    }
+}

@@ -1,0 +1,200 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J19, J23, J24, J42: days and nights with their raids, defeat and revive, victory and the game-over stats.</summary>
+public class DayNightTests
+{
+    static string TextOf(string name)
+    {
+        return GameSession.Active(name).GetComponent<Text>().text;
+    }
+
+    static void StartGame(GameSession game, string mode, string difficulty)
+    {
+        game.Type("frames 30", "click Start", "frames 30", "click " + difficulty, "click " + mode, "frames 30", "click ChooseChief", "frames 5");
+    }
+
+    static List<Entity> Living(TeamID teamId)
+    {
+        return Context.Me.TeamManager.GetTeam(teamId).EntityList.Where(e => EntityUtils.IsValidAndAlive(e)).ToList();
+    }
+
+    static Entity VillageFire()
+    {
+        return Living(TeamID.Friendly).Single(e => EntityUtils.IsBuildingType(e, BuildingType.TownCenter, TeamID.Friendly));
+    }
+
+    static void DestroyVillageFire(GameSession game)
+    {
+        HealthComponent health = VillageFire().Get<HealthComponent>();
+        health.TakeDamage(health.CurHealth + 1f, null);
+        game.Type("frames 5");
+    }
+
+    [Fact]
+    public void DaysAndNightsAlternateWithTheirLengthsAndMoveTheHud()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartGame(game, "FixedDays", "ToggleNormal");
+            List<string> log = new List<string>();
+            Context.Me.EventManager.RegisterObserver(EventId.DayStarted, (id, args) => log.Add("day@" + Mathf.RoundToInt(Time.time)));
+            Context.Me.EventManager.RegisterObserver(EventId.NightStarted, (id, args) => log.Add("night@" + Mathf.RoundToInt(Time.time)));
+            float start = Time.time;
+
+            Assert.True(Context.Me.DayNightManager.IsDay);
+            Assert.Equal("days: 1/5", TextOf("ShipProgressText"));
+            game.Type("seconds 10");
+            Image bar = GameSession.Active("ShipProgressBar").GetComponent<Image>();
+            Assert.InRange(bar.fillAmount, 0.45f, 0.55f);
+
+            // First day 10 + 10 extra seconds, then nights and days of 10.
+            game.Type("seconds 10.5");
+            Assert.False(Context.Me.DayNightManager.IsDay);
+            Assert.InRange(bar.fillAmount, 0f, 0.1f);
+            Assert.Equal("Wave: 1, Enemies: 1", TextOf("NotificationText"));
+            game.Type("seconds 10");
+            Assert.True(Context.Me.DayNightManager.IsDay);
+            Assert.Equal(2, Context.Me.GameplayManager.Days);
+            Assert.Equal("days: 2/5", TextOf("ShipProgressText"));
+            int s = Mathf.RoundToInt(start);
+            Assert.Equal(new[] { "night@" + (s + 20), "day@" + (s + 30) }, log);
+
+            // Paused, the clock stands still.
+            game.Type("click PauseButton", "seconds 30");
+            Assert.True(Context.Me.DayNightManager.IsDay);
+            Assert.Equal(2, Context.Me.GameplayManager.Days);
+        }
+    }
+    [Fact]
+    public void FallenVillageFireOffersAReviveThatCancelEndsInDefeat()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartGame(game, "FixedDays", "ToggleNormal");
+            game.Type("seconds 21");
+            DestroyVillageFire(game);
+
+            Assert.True(GameSession.IsShown("ReviveGamePopup"));
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(Context.Me.GameplayManager.HasGameStarted());
+
+            // No ad is ready: the offer stays until Cancel.
+            game.Type("click ReviveGameButton", "frames 5");
+            Assert.True(GameSession.IsShown("ReviveGamePopup"));
+
+            game.Type("click CancelReviveButton", "frames 30");
+            Assert.False(GameSession.IsShown("ReviveGamePopup"));
+            Assert.False(Context.Me.GameplayManager.HasGameStarted());
+            Assert.True(GameSession.IsShown("PopupGameOver"));
+            Assert.Equal("Defeat", TextOf("TitleText"));
+            Assert.Equal("1", TextOf("DaysSurvivedText"));
+            Assert.Equal("2", TextOf("VillagersTrainedText"));
+            Assert.Equal(1, Context.Me.StatsManager.GetCurrentStat("stat_gamesLost"));
+
+            // The clock stops with the game.
+            game.Type("seconds 30");
+            Assert.Equal(1, Context.Me.GameplayManager.Days);
+
+            game.Type("click Exit", "frames 30");
+            Assert.True(GameSession.IsShown("ScreenStartMenu"));
+            Assert.False(GameSession.IsShown("ContinueGame"));
+        }
+    }
+
+    [Fact]
+    public void AFinishedAdRevivesTheVillageAndASkippedOneEndsTheGame()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartGame(game, "FixedDays", "ToggleNormal");
+            game.Type("seconds 21");
+            Entity near = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(5f, 0f, 5f), TeamID.Enemy);
+            Entity far = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(25f, 0f, 0f), TeamID.Enemy);
+            Advertisement.SetReadyForTest(true, ShowResult.Finished);
+            DestroyVillageFire(game);
+            game.Type("click ReviveGameButton", "frames 5");
+
+            Assert.False(GameSession.IsShown("ReviveGamePopup"));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(Context.Me.GameplayManager.HasGameStarted());
+            Assert.Equal(500f, VillageFire().Get<HealthComponent>().CurHealth);
+            Assert.False(EntityUtils.IsValidAndAlive(near));
+            Assert.True(EntityUtils.IsValidAndAlive(far));
+            Assert.Equal("100/100", Utils.FindGameObject(GameSession.Active("ScreenResourceHUD"), "FoodValue").GetComponent<Text>().text);
+
+            Advertisement.SetReadyForTest(true, ShowResult.Skipped);
+            DestroyVillageFire(game);
+            game.Type("click ReviveGameButton", "frames 5");
+            Assert.True(GameSession.IsShown("PopupGameOver"));
+            Assert.Equal("Defeat", TextOf("TitleText"));
+        }
+    }
+
+    [Fact]
+    public void SurvivingTheModesDaysShowsVictoryWithTheStats()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartGame(game, "FixedDays", "ToggleNormal");
+            // Day 5 starts after a first day of 20 s and four nights and three days of 10 s.
+            game.Type("seconds 89");
+            Assert.False(GameSession.IsShown("PopupGameOver"));
+            game.Type("seconds 1.5");
+
+            Assert.True(GameSession.IsShown("PopupGameOver"));
+            Assert.Equal("Victory!", TextOf("TitleText"));
+            Assert.Equal("5", TextOf("DaysSurvivedText"));
+            Assert.Equal("0", TextOf("WarriorsTrainedText"));
+            Assert.True(GameSession.IsShown("RateGame"));
+            Assert.Equal(1, Context.Me.StatsManager.GetCurrentStat("stat_gamesWon"));
+        }
+    }
+    [Fact]
+    public void NightRaidsGrowWithTheDayAndDifficultyAndComeAtTheVillage()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartGame(game, "FixedDays", "ToggleHard");
+            List<Entity> raiders = new List<Entity>();
+            List<float> spawnDistances = new List<float>();
+            Context.Me.EventManager.RegisterObserver(EventId.EntityInitialized, (id, args) =>
+            {
+                if (args.Entity.TeamId == TeamID.Enemy)
+                {
+                    raiders.Add(args.Entity);
+                    spawnDistances.Add(args.Entity.Position.magnitude);
+                }
+            });
+
+            game.Type("seconds 19");
+            Assert.Empty(raiders);
+            game.Type("seconds 3");
+            Entity raider = Assert.Single(raiders);
+            Assert.InRange(spawnDistances[0], 38f, 42f);
+            game.Type("seconds 9");
+            Assert.InRange(raider.Position.magnitude, 0f, 15f);
+            game.Type("seconds 11");
+            // Hard: day 2 brings round(2 x 1.3) = 3 raiders.
+            Assert.Equal(4, raiders.Count);
+            Assert.Equal("Wave: 2, Enemies: 3", TextOf("NotificationText"));
+            Assert.Equal(0f, DebugEngine.Instance.enemyHealthIncrease);
+            // The first raider fought the village and fell.
+            Assert.False(EntityUtils.IsValidAndAlive(raider));
+            Assert.Equal(1, Context.Me.StatsManager.GetCurrentStat("stat_enemiesDefeated"));
+        }
+
+        using (GameSession game = new GameSession())
+        {
+            // Infinite mode makes the raiders after each wave stronger.
+            StartGame(game, "Infinite", "ToggleNormal");
+            game.Type("seconds 22");
+            Assert.Equal(0.1f, DebugEngine.Instance.enemyHealthIncrease, 3);
+            Assert.Equal(0.1f, DebugEngine.Instance.enemyAttackIncrease, 3);
+        }
+    }
+}

@@ -1,0 +1,157 @@
+using System;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J25-J32: pause, options, tutorial, purchases and ad unlocks from the menus.</summary>
+public class MenuTests
+{
+    static string TextOf(string name)
+    {
+        return GameSession.Active(name).GetComponentInChildren<Text>().text;
+    }
+
+    static void StartNewGame(GameSession game)
+    {
+        game.Type("frames 30", "click Start", "frames 30", "click FixedDays", "frames 30", "click ChooseChief", "frames 30", "click PopupInfo/Close", "frames 30");
+    }
+
+    [Fact]
+    public void PauseStopsTheClockAndResumeRunsItAgain()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartNewGame(game);
+            game.Type("click PauseButton", "frames 5");
+
+            Assert.True(GameSession.IsShown("PopupGamePause"));
+            Assert.Equal(0f, Time.timeScale);
+            game.Type("seconds 40");
+            Assert.Equal("days: 1/5", TextOf("ShipProgressText"));
+
+            game.Type("click Resume", "frames 5", "seconds 40");
+            Assert.False(GameSession.IsShown("PopupGamePause"));
+            Assert.Equal("days: 2/5", TextOf("ShipProgressText"));
+
+            game.Type("key Escape", "frames 5");
+            Assert.True(GameSession.IsShown("PopupGamePause"));
+            Assert.Equal(0f, Time.timeScale);
+        }
+    }
+
+    [Fact]
+    public void OptionTogglesFlipTheirLabelsAndAreKeptAcrossARestart()
+    {
+        string[] options = { "SFX", "Music", "Shadows", "AdvancedGraphics", "TutorialTips", "ThirdPersonControls" };
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 30", "click Options", "frames 30");
+            foreach (string option in options)
+            {
+                string before = TextOf(option);
+                game.Type("click " + option);
+                Assert.NotEqual(before, TextOf(option));
+            }
+            Assert.Equal("shadows: off", TextOf("Shadows"));
+            Assert.Equal("3rd person cam: on", TextOf("ThirdPersonControls"));
+
+            EnginePlayer.Reset();
+            EnginePlayer.Boot("Scene");
+            game.Type("frames 30", "click Options", "frames 30");
+
+            Assert.Equal("sound fx: off", TextOf("SFX"));
+            Assert.Equal("music: off", TextOf("Music"));
+            Assert.Equal("shadows: off", TextOf("Shadows"));
+            Assert.Equal("advanced graphics: off", TextOf("AdvancedGraphics"));
+            Assert.Equal("show tutorial: off", TextOf("TutorialTips"));
+            Assert.Equal("3rd person cam: on", TextOf("ThirdPersonControls"));
+        }
+    }
+
+    [Fact]
+    public void AnUnpaidPurchaseAndAnUnreadyAdLeaveEveryHeroLocked()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 30", "click HeroesButton", "frames 30", "click ChooseKing", "click WatchAdsDruid", "click SupportButton", "frames 5");
+
+            Assert.Contains("Purchase of Player_King not completed", game.Output.ToString());
+            Assert.False(DebugEngine.Instance.IsIAPNonConsumableUnlocked(DebugEngine.IAP_TYPE_PLAYER_KING));
+            Assert.Equal("get $1.99", TextOf("ChooseKing"));
+            Assert.Equal("watch ad: 0/3", TextOf("WatchAdsDruid"));
+            Assert.False(DebugEngine.Instance.HasRemovedAd());
+
+            game.Type("click PopupChooseCharacter/Exit", "frames 30", "click SupportButton", "frames 30", "click Support1", "click WatchAd");
+            Assert.Contains("Purchase of support_1 not completed", game.Output.ToString());
+            Assert.Equal("developer support", GameSession.Active("TitleText").GetComponent<Text>().text);
+        }
+    }
+
+    [Fact]
+    public void APaidPurchaseUnlocksItsHeroAndRemovesAds()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StoreStandIn.SetPaidForTest(DebugEngine.IAP_TYPE_PLAYER_WIZARD);
+            game.Type("frames 30", "click HeroesButton", "frames 30", "click ChooseWizard", "frames 5");
+
+            Assert.True(DebugEngine.Instance.IsIAPNonConsumableUnlocked(DebugEngine.IAP_TYPE_PLAYER_WIZARD));
+            Assert.True(DebugEngine.Instance.HasRemovedAd());
+            Assert.False(GameSession.IsShown("ChooseWizard"));
+            Assert.False(GameSession.IsShown("RemoveAdsTextQueen"));
+
+            game.Type("click PopupChooseCharacter/Exit", "frames 30", "click Start", "frames 30", "click FixedDays", "frames 30");
+            Assert.Equal("choose", TextOf("ChooseWizard"));
+            game.Type("click ChooseWizard", "frames 30");
+            Assert.Equal("charWizard", Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.PlayerId);
+        }
+    }
+
+    [Fact]
+    public void FinishedAdsCountTowardAnUnlockAndSkippedOnesDoNot()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 30", "click HeroesButton", "frames 30");
+            Advertisement.SetReadyForTest(true, ShowResult.Skipped);
+            game.Type("click WatchAdsDruid");
+            Assert.Equal("watch ad: 0/3", TextOf("WatchAdsDruid"));
+
+            Advertisement.SetReadyForTest(true, ShowResult.Finished);
+            game.Type("click WatchAdsDruid", "click WatchAdsDruid");
+            Assert.Equal("watch ad: 2/3", TextOf("WatchAdsDruid"));
+            Assert.False(DebugEngine.Instance.IsIAPNonConsumableUnlocked(DebugEngine.IAP_TYPE_PLAYER_DRUID));
+
+            game.Type("click WatchAdsDruid", "frames 5");
+            Assert.True(DebugEngine.Instance.IsIAPNonConsumableUnlocked(DebugEngine.IAP_TYPE_PLAYER_DRUID));
+            Assert.False(GameSession.IsShown("ChooseDruid"));
+            Assert.False(GameSession.IsShown("WatchAdsDruid"));
+        }
+    }
+
+    [Fact]
+    public void TheTutorialMovesOnStepByStepWithTipsOnAndShowsNothingWithTipsOff()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartNewGame(game);
+            game.Type("seconds 3");
+
+            Assert.Equal("Click on a wooden stump and create a farm, tree or stone mine.", GameSession.Active("TutorialText").GetComponent<Text>().text);
+            Assert.True(GameSession.IsShown("TutorialSiteSelector"));
+
+            game.Type("tap -6 0", "frames 10", "click Farm", "seconds 12");
+            Assert.StartsWith("Click the 'Train Unit' button", GameSession.Active("TutorialText").GetComponent<Text>().text);
+        }
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 30", "click Options", "frames 30", "click TutorialTips", "click PopupOptions/Exit");
+            StartNewGame(game);
+            game.Type("seconds 5");
+
+            Assert.False(GameSession.IsShown("TutorialSiteSelector"));
+            Assert.Equal("", GameSession.Active("TutorialText")?.GetComponent<Text>().text ?? "");
+        }
+    }
+}

@@ -1,0 +1,257 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J37-J39 and the other modes of the new-game popup: each mode's rule that shapes or ends a match.</summary>
+public class ModeTests
+{
+    static void StartMode(GameSession game, string modeButton)
+    {
+        game.Type("frames 30", "click Start", "frames 30", "click " + modeButton, "frames 30", "click ChooseChief", "frames 30");
+        Assert.True(Context.Me.GameplayManager.HasGameStarted());
+    }
+
+    static List<Entity> Team(TeamID teamId, string typeId = null)
+    {
+        return Context.Me.TeamManager.GetTeam(teamId).EntityList
+            .Where(e => EntityUtils.IsValidAndAlive(e) && (typeId == null || e.TypeId == typeId)).ToList();
+    }
+
+    static string TextOf(string name)
+    {
+        return GameSession.Active(name).GetComponent<Text>().text;
+    }
+
+    /// <summary>The friendly village fire falls and the player declines the revive.</summary>
+    static void LoseTheVillageFire(GameSession game)
+    {
+        Team(TeamID.Friendly, "bldTownCenter")[0].Get<HealthComponent>().Die();
+        game.Type("frames 5", "click CancelReviveButton", "frames 5");
+        Assert.True(Context.Me.GameplayManager.HasGameEnded());
+    }
+
+    [Fact]
+    public void InfiniteSavesItsBestDayCountAndShowsIt()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartMode(game, "Infinite");
+            game.Type("seconds " + (int)(Context.Me.DayNightManager.GetSecondsLeftInCurrentPeriod() + 2));
+            Assert.False(Context.Me.GameplayManager.GameModeObject.IsWinnableGameMode());
+
+            LoseTheVillageFire(game);
+
+            int days = Context.Me.GameplayManager.Days;
+            Assert.True(days >= 1);
+            Assert.Equal("Game Over", TextOf("TitleText"));
+            Assert.Equal(days, DebugEngine.Instance.InfiniteModeDaysSurvived);
+            Assert.Equal(days, ES2.Load<int>(Utils.GetPrefTag("pref_max_days_infinite_mode")));
+            game.Type("click PopupGameOver/Exit", "frames 60", "click Start", "frames 30");
+            Assert.Equal("days survived: " + days, TextOf("InfiniteModeMaxDaysText"));
+        }
+    }
+
+    [Fact]
+    public void PeacefulHasNoNightRaids()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartMode(game, "Peaceful");
+            game.Type("seconds " + (int)(Context.Me.DayNightManager.GetSecondsLeftInCurrentPeriod() + 20));
+
+            Assert.False(Context.Me.DayNightManager.IsDay);
+            Assert.Empty(Team(TeamID.Enemy));
+        }
+    }
+
+    [Fact]
+    public void NoResourceTrainsUnitsForFree()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartMode(game, "NoResource");
+            game.Type("click Unit", "frames 5", "click Warrior", "click Warrior", "click Warrior", "frames 5");
+
+            // Three warriors cost 60 food; the village started with 30.
+            Assert.Equal(3, Team(TeamID.Friendly, "charWarrior").Count);
+            Assert.Equal("limitless", Utils.FindGameObject(GameSession.Active("ScreenResourceHUD"), "FoodValue").GetComponent<Text>().text);
+        }
+    }
+
+    [Fact]
+    public void BuildShipIsWonByFillingTheShipFromThePopup()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartMode(game, "BuildShip");
+            Assert.True(SceneObjectContainer.Instance.FinalShip.activeInHierarchy);
+            game.Type("tap -18 18", "frames 2");
+            Assert.True(GameSession.IsShown("PopupShipBuild"));
+
+            ResourceManager resources = Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager;
+            for (int round = 0; round < 3 && GameSession.IsShown("PopupShipBuild"); round++)
+            {
+                resources.RewardResources(100, 100, 100, null);
+                for (int i = 0; i < 20; i++)
+                {
+                    game.Type("click ShipFood", "click ShipWood", "click ShipStone");
+                }
+                if (round == 0)
+                {
+                    Assert.Equal("100/300", TextOf("ShipFoodText"));
+                    Assert.False(Context.Me.GameplayManager.HasGameEnded());
+                }
+            }
+            game.Type("frames 2");
+
+            Assert.True(Context.Me.GameplayManager.HasGameEnded());
+            Assert.Equal("Victory!", TextOf("TitleText"));
+            Assert.False(GameSession.IsShown("PopupShipBuild"));
+        }
+    }
+
+    [Fact]
+    public void QuickSurvivalWavesGrowAndTheScoreAndHighScoreShow()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartMode(game, "QuickSurvival");
+            Assert.Single(Team(TeamID.Friendly), e => EntityUtils.IsBuilding(e));
+            game.Type("seconds 7");
+            Assert.Equal("Wave: 1, Enemies: 2", TextOf("NotificationText"));
+
+            game.Type("seconds 26");
+            Assert.Equal("Wave: 2, Enemies: 3", TextOf("NotificationText"));
+
+            // The score is the sum of the killed enemies' max health (the village fire shoots some).
+            List<Entity> enemies = Team(TeamID.Enemy);
+            int killed = enemies.Sum(e => Mathf.RoundToInt(e.Get<HealthComponent>().MaxHealth));
+            enemies.ForEach(e => e.Get<HealthComponent>().Die());
+            game.Type("frames 20");
+            int score = int.Parse(TextOf("ScoreText"));
+            Assert.True(score >= killed && killed > 0);
+
+            LoseTheVillageFire(game);
+            Assert.Equal(score, DebugEngine.Instance.QuickSurvivalHighScore);
+            Assert.Equal("Score: " + score, TextOf("TitleText"));
+            game.Type("click PopupGameOver/Exit", "frames 60", "click Start", "frames 30");
+            Assert.Equal("high score: " + score, TextOf("QuickSurvivalHighScoreText"));
+        }
+    }
+
+    [Fact]
+    public void VillageVsVillageEnemyBuildsAttacksAndFallsWithItsFire()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartMode(game, "VillageVsVillage");
+            Entity enemyFire = Team(TeamID.Enemy, "bldTownCenter").Single();
+            Assert.True((enemyFire.Position - new Vector3(-27f, 0f, -27f)).magnitude < 10f);
+            int buildings = Team(TeamID.Enemy).Count(e => EntityUtils.IsBuilding(e));
+
+            game.Type("seconds 40");
+
+            Assert.True(Team(TeamID.Enemy).Count(e => EntityUtils.IsBuilding(e)) > buildings);
+            Assert.NotEmpty(Team(TeamID.Enemy, "charWarrior"));
+            Entity enemyHero = Context.Me.PlayerContextManager.GetPlayer(TeamID.Enemy).PlayerManager.Player;
+            Entity friendlyFire = Team(TeamID.Friendly, "bldTownCenter").Single();
+            Assert.Equal(friendlyFire, enemyHero.Get<TargetComponent>().ManualTarget);
+
+            enemyFire.Get<HealthComponent>().Die();
+            game.Type("frames 5");
+            Assert.Equal("Victory!", TextOf("TitleText"));
+        }
+    }
+
+    [Fact]
+    public void TowerRushIsWonByDestroyingAllItsTowers()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartMode(game, "TowerRush");
+            List<Entity> towers = Team(TeamID.Enemy).Where(e => EntityUtils.IsBuildingType(e, BuildingType.SpawnPoint, TeamID.Enemy)).ToList();
+            Assert.Equal(DebugEngine.Instance.maxNumEnemyTowersTowerRushMode, towers.Count);
+            Assert.Equal("towers left: 10", TextOf("GoalText"));
+
+            for (int i = 0; i < towers.Count - 1; i++)
+            {
+                towers[i].Get<HealthComponent>().Die();
+            }
+            game.Type("frames 5");
+            Assert.Equal("towers left: 1", TextOf("GoalText"));
+            Assert.False(Context.Me.GameplayManager.HasGameEnded());
+
+            towers[towers.Count - 1].Get<HealthComponent>().Die();
+            game.Type("frames 5");
+            Assert.Equal("Victory!", TextOf("TitleText"));
+        }
+    }
+
+    [Theory]
+    [InlineData("SameDevice1v1", GameMode.SameDevice1v1)]
+    [InlineData("Campaign", GameMode.Campaign)]
+    [InlineData("Adventure", GameMode.Adventure)]
+    public void EditorModesStartInTheEditor(string button, GameMode mode)
+    {
+        using (GameSession game = new GameSession())
+        {
+            Environment.SetEnvironmentVariable("UNITY_EDITOR", "1");
+            try
+            {
+                StartMode(game, button);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_EDITOR", null);
+            }
+
+            Assert.Equal(mode, Context.Me.GameplayManager.GameModeObject.GameMode);
+            Assert.NotNull(Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player);
+            if (mode == GameMode.Adventure)
+            {
+                Assert.False(SceneObjectContainer.Instance.DefaultLevelGround.activeInHierarchy);
+                Assert.NotEmpty(GameObject.Find("Land").GetComponent<MeshFilter>().mesh.vertices);
+                Assert.NotEmpty(Team(TeamID.Enemy));
+            }
+        }
+    }
+
+    [Fact]
+    public void MapGeneratorMakesTheSameRoomsForAFixedSeed()
+    {
+        using (GameSession game = new GameSession())
+        {
+            List<Room> rooms = GenerateRooms(1234);
+            List<Room> again = GenerateRooms(1234);
+
+            Assert.Equal(rooms.Select(r => r.tiles.Count), again.Select(r => r.tiles.Count));
+            Assert.True(rooms.Count > 1);
+            Room main = rooms.Single(r => r.isMainRoom);
+            Assert.Contains(new Coord(30, 30), main.tiles);
+            Assert.Equal(rooms.Sum(r => r.tiles.Count), rooms.SelectMany(r => r.tiles).Distinct().Count());
+            foreach (Room room in rooms)
+            {
+                Assert.True(room.tiles.Count >= 20);
+                Assert.All(room.tiles, t => Assert.InRange(t.tileX, 1, 58));
+                Assert.All(room.edgeTiles, t => Assert.Contains(t, room.tiles));
+                Assert.NotEmpty(room.edgeTiles);
+                Assert.True(room.TopMostTile.tileY >= room.CenterY && room.BottomMostTile.tileY <= room.CenterY);
+            }
+            Assert.Equal(new Vector3(2f, 0f, -2f), MapGenerator.GetTilePos(30, 29, 0f, 60, 60, 4));
+        }
+    }
+
+    static List<Room> GenerateRooms(int seed)
+    {
+        MeshGenerator meshGenerator = new MeshGenerator();
+        meshGenerator.cave = new GameObject("cave").AddComponent<MeshFilter>();
+        meshGenerator.walls = new GameObject("walls").AddComponent<MeshFilter>();
+        meshGenerator.undergroundBorder = new GameObject("border").AddComponent<MeshFilter>();
+        List<Room> rooms = new MapGenerator().GenerateMap(meshGenerator, 60, 60, seed, 52, 4);
+        Assert.Equal(rooms.Sum(r => r.tiles.Count) * 4, meshGenerator.cave.mesh.vertices.Length);
+        return rooms;
+    }
+}

@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J3 and the save half of J4: a match left from the pause menu continues after a restart;
+/// a file that cannot be loaded is refused; settings and all-time stats persist.</summary>
+public class SaveTests
+{
+    // A restart of the app on the same save folder: the quit message, then a fresh scene.
+    private static void Restart()
+    {
+        EnginePlayer.Run(new StringReader("quit"));
+        EnginePlayer.Boot("Scene");
+    }
+
+    private static string SaveFile()
+    {
+        return Path.Combine(Application.persistentDataPath, "vikingvillage.sav");
+    }
+
+    private static string FriendlyEntities()
+    {
+        return string.Join(",", Context.Me.TeamManager.GetTeam(TeamID.Friendly).EntityList.Where(e => e.IsActive).Select(e => e.TypeId).OrderBy(id => id));
+    }
+
+    private static void StartFixedDays(GameSession game)
+    {
+        game.Type("frames 60", "click Start", "frames 30", "click FixedDays", "frames 30", "click ChooseChief", "frames 60");
+    }
+
+    [Fact]
+    public void LeftMatchContinuesAfterRestart()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartFixedDays(game);
+            game.Type("click Building", "frames 30", "click House", "seconds 32", "click PauseButton", "frames 10");
+            ResourceManager resources = Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager;
+            int[] saved = { Context.Me.GameplayManager.Days, resources.ResourceFood, resources.ResourceWood, resources.ResourceGold };
+            float elapsed = Context.Me.DayNightManager.GetElapsedSecondsInCurrentPeriod();
+            string entities = FriendlyEntities();
+            Assert.Equal(2, saved[0]);
+            Assert.Contains("bldHouse", entities);
+            Assert.Contains("charPlayer", entities);
+
+            game.Type("click Home", "frames 30");
+            Restart();
+            game.Type("frames 60");
+
+            Assert.True(GameSession.IsShown("ContinueGame"));
+            Assert.Equal(1, Context.Me.StatsManager.GetAllTimeStat(StatsManager.STAT_GAMES_STARTED));
+
+            game.Type("click ContinueGame", "frames 1");
+            resources = Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager;
+            Assert.Equal(saved, new[] { Context.Me.GameplayManager.Days, resources.ResourceFood, resources.ResourceWood, resources.ResourceGold });
+            Assert.Equal(entities, FriendlyEntities());
+            Assert.NotNull(Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player);
+            Assert.True(Context.Me.DayNightManager.IsDay);
+            Assert.InRange(Context.Me.DayNightManager.GetElapsedSecondsInCurrentPeriod(), elapsed, elapsed + 0.1f);
+
+            game.Type("seconds 2");
+            Assert.InRange(Context.Me.DayNightManager.GetElapsedSecondsInCurrentPeriod(), elapsed + 1.9f, elapsed + 2.2f);
+        }
+    }
+
+    [Fact]
+    public void AppPausedDuringMatchSavesIt()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 60");
+            EnginePlayer.SendApplicationPause(true);
+            Assert.False(File.Exists(SaveFile()));
+
+            StartFixedDays(game);
+            EnginePlayer.SendApplicationPause(true);
+            Assert.True(File.Exists(SaveFile()));
+        }
+    }
+
+    [Fact]
+    public void CutShortOrOtherVersionFileIsRefused()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartFixedDays(game);
+            game.Type("click PauseButton", "frames 10", "click Home", "frames 30");
+            byte[] bytes = File.ReadAllBytes(SaveFile());
+            File.WriteAllBytes(SaveFile(), bytes.Take(bytes.Length / 2).ToArray());
+
+            for (int i = 0; i < 2; i++)
+            {
+                if (i == 1)
+                {
+                    using (ES2Writer writer = ES2Writer.Create("vikingvillage.sav"))
+                    {
+                        writer.Write("prod4.7");
+                        writer.Write(DateTime.UtcNow.Ticks.ToString());
+                        writer.Save(false);
+                    }
+                }
+                Restart();
+                game.Type("frames 60", "click ContinueGame", "frames 30");
+
+                Assert.True(GameSession.IsShown("ScreenStartMenu"));
+                Assert.False(GameSession.IsShown("ContinueGame"));
+                Assert.False(Context.Me.GameplayManager.HasGameStarted());
+                Assert.Empty(Context.Me.TeamManager.GetTeam(TeamID.Friendly).EntityList);
+                Assert.False(File.Exists(SaveFile()));
+            }
+        }
+    }
+
+    [Fact]
+    public void MusicSettingSurvivesRestart()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 60", "click Options", "frames 30", "click Music", "frames 10");
+            Restart();
+            game.Type("frames 60", "click Options", "frames 30");
+
+            Assert.Equal("music: off", GameSession.Active("Music").GetComponentInChildren<Text>().text);
+        }
+    }
+}
