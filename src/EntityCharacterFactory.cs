@@ -143,7 +143,7 @@ public class EntityCharacterFactory : EntityFactory
         float maxAttack = Context.Me.GameplayManager.IsDifficultyHard() ?
                           DebugEngine.Instance.enemyMaxAttackHard :
                           DebugEngine.Instance.enemyMaxAttack;
-        maxAttack = Mathf.Max(maxAttack, row.Attack);
+        maxAttack = maxAttack > 0 ? Mathf.Max(maxAttack, row.Attack) : maxAttack;
         if (maxAttack > 0)
             attack = Mathf.Min(attack, maxAttack);
 
@@ -151,7 +151,7 @@ public class EntityCharacterFactory : EntityFactory
         float maxHealth = Context.Me.GameplayManager.IsDifficultyHard() ?
                           DebugEngine.Instance.enemyMaxHealthHard :
                           DebugEngine.Instance.enemyMaxHealth;
-        maxHealth = Mathf.Max(maxHealth, row.Health);
+        maxHealth = maxHealth > 0 ? Mathf.Max(maxHealth, row.Health) : maxHealth;
         if (maxHealth > 0)
             health = Mathf.Min(health, maxHealth);
 

@@ -172,8 +172,8 @@ public static class EntityUtils
             {
                 TargetComponent targetComp = entity.Get<TargetComponent>();
                 // Validity is checked before null is tested, so IsTargetValid gets called with
-                // null as well.
-                bool manualTargetIsValid = targetComp.IsTargetValid(manualTarget);
+                // null as well. A manual target may be out of sight, as IsManualTargetValid allows.
+                bool manualTargetIsValid = targetComp.IsTargetValid(manualTarget, false);
                 // Null is accepted so the manual target can be cleared. The event is sent only
                 // when a real valid target is set, not when clearing.
                 if (manualTarget == null || manualTargetIsValid)

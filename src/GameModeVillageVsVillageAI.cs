@@ -23,6 +23,11 @@ public class GameModeVillageVsVillageAI : GameModeObject
 
     public override bool ShouldSpawnMob() { return false; }
 
+    /// <summary>
+    /// The units of both villages follow their own hero.
+    /// </summary>
+    public override bool ShouldSetDefaultStance(TeamID teamId) { return true; }
+
     public override Vector3 GetVillageBasePos(TeamID teamId)
     {
         float offset = teamId == TeamID.Enemy ? -VILLAGE_BASE_OFFSET : VILLAGE_BASE_OFFSET;

@@ -367,7 +367,7 @@ public class GameplayManager : ManagerBase, ISaveable
     }
 
     /// <summary>
-    /// Returns the first living team member whose resource type is Silver, or null. The list order
+    /// Returns the first living team member whose resource type is Nothing (idle), or null. The list order
     /// decides which villager is chosen.
     /// </summary>
     private Entity TryFindingIdleVillager(TeamID teamId)

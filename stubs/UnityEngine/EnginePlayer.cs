@@ -82,6 +82,12 @@ namespace UnityEngine
             double end = Time.scaledTime + s - 1e-6;
             while (Time.scaledTime < end && !QuitRequested)
             {
+                if (Time.timeScale <= 0f)
+                {
+                    // Paused during the run (game time stops): the rest runs as frames, as above.
+                    RunFrames((int)Math.Round((end - Time.scaledTime) * Application.EffectiveFrameRate));
+                    return;
+                }
                 Frame();
             }
         }
@@ -172,6 +178,8 @@ namespace UnityEngine
         public static void Run(TextReader input)
         {
             string line;
+            // The first frame runs before any input, as the engine shows the scene before it reads any.
+            RunFrames(1);
             while ((line = input.ReadLine()) != null && Execute(line))
             {
             }

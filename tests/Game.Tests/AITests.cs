@@ -29,14 +29,15 @@ public class AITests
     {
         using (GameSession game = NewFixedDaysGame())
         {
-            int deposits = 0;
-            Context.Me.EventManager.RegisterObserver(EventId.ResourceDeposited, (id, args) => deposits++);
-            int food = Value("FoodValue"), wood = Value("WoodValue");
+            List<ResourceType> deposited = new List<ResourceType>();
+            Context.Me.EventManager.RegisterObserver(EventId.ResourceDeposited, (id, args) => deposited.Add(args.Entity.Get<CharacterResourceComponent>().ResourceType));
+            int wood = Value("WoodValue");
 
             game.Type("seconds 60");
 
-            Assert.True(deposits > 4, "deposits: " + deposits);
-            Assert.True(Value("FoodValue") > food && Value("WoodValue") > wood, GameSession.Active("FoodValue").GetComponent<Text>().text + " " + GameSession.Active("WoodValue").GetComponent<Text>().text);
+            Assert.Contains(ResourceType.Food, deposited);
+            Assert.Contains(ResourceType.Wood, deposited);
+            Assert.True(Value("WoodValue") > wood);
 
             Entity villager = Team(TeamID.Friendly).First(e => EntityUtils.IsVillager(e) && !EntityUtils.IsVillagerIdle(e));
             Entity site = villager.Get<CharacterResourceComponent>().ResourceSiteEntity;

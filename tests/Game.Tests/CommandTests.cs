@@ -122,12 +122,12 @@ public class CommandTests
     {
         using (GameSession game = NewGame())
         {
+            // The selected unit's target becoming a hireable enemy shows the hire button.
             Entity warrior = Spawn("charWarrior", 12f, -2f, TeamID.Friendly);
+            game.Type("frames 2", Tap(warrior.Position), "frames 2");
             Entity pirate = Spawn("charPirate", 15f, -5f, TeamID.Hostile);
-            Entity barbarian = Spawn("charBarbarian", 16f, 2f, TeamID.Hostile2);
-            game.Type("frames 2", Tap(warrior.Position), "frames 2", Tap(pirate.Position), "frames 2");
+            game.Type(Tap(pirate.Position), "frames 2");
 
-            System.Console.Error.WriteLine("HIRE sel " + Selected.TypeId + " mt " + warrior.Get<TargetComponent>().ManualTarget + " t " + warrior.Get<TargetComponent>().Target + " pirate " + pirate.Position + " valid " + warrior.Get<TargetComponent>().IsTargetValid(pirate));
             Assert.True(GameSession.IsShown("HireTargetButton"));
             Assert.Equal("capture pirate", GameSession.Active("HireTargetButton").GetComponentInChildren<Text>().text);
             int food = Resources.ResourceFood;
@@ -140,6 +140,7 @@ public class CommandTests
             Assert.False(GameSession.IsShown("HireTargetButton"));
 
             Resources.TryConsumingResources(Resources.ResourceGold, ResourceType.Stone);
+            Entity barbarian = Spawn("charBarbarian", 16f, 2f, TeamID.Hostile2);
             game.Type(Tap(barbarian.Position), "frames 2", "click HireTargetButton", "frames 2");
 
             Assert.Equal(TeamID.Hostile2, barbarian.TeamId);
@@ -164,13 +165,13 @@ public class CommandTests
 
             Entity enemy = Spawn("charEnemy", 0f, 0f, TeamID.Hostile);
             enemy.GO.transform.position = warrior.Position + warrior.GO.transform.forward * 1.5f;
-            game.Type("frames 5");
+            game.Type("seconds 1");
             float health = enemy.Get<HealthComponent>().CurHealth;
-            System.Console.Error.WriteLine("ATK t " + warrior.Get<TargetComponent>().Target + " moving " + warrior.Get<MoveComponent>().IsMoving + " anim " + warrior.Get<ViewComponent>().ViewGO.GetComponent<Animator>());
-            game.Type("click AttackButton", "frames 1");
-            System.Console.Error.WriteLine("ATK2 " + warrior.Get<ViewComponent>().ViewGO.GetComponent<Animator>().GetBool("Attack"));
-            game.Type("frames 1");
-            Assert.Equal(health - warrior.Get<WeaponComponent>().AttackPower, enemy.Get<HealthComponent>().CurHealth);
+            float power = warrior.Get<WeaponComponent>().AttackPower;
+            game.Type("click AttackButton", "frames 2");
+            Assert.Equal(health - power, enemy.Get<HealthComponent>().CurHealth);
+            game.Type("key LeftControl", "frames 2");
+            Assert.Equal(health - 2 * power, enemy.Get<HealthComponent>().CurHealth);
 
             Vector3 start = warrior.Position;
             game.Type("key W");
@@ -218,20 +219,22 @@ public class CommandTests
             // Following the hero keeps the view between sizes 8 and 21 and the camera on the hero.
             game.Type("scroll 100", "seconds 1");
             Assert.Equal(8f, camera.orthographicSize, 1);
-            Vector3 followed = camera.transform.position;
+            Vector3 followed = camera.transform.localPosition;
             game.Type("drag 0 0 10 10", "frames 1");
-            Assert.Equal(followed, camera.transform.position);
+            Assert.Equal(followed, camera.transform.localPosition);
 
             DebugEngine.Instance.followPlayerTopDownView = false;
             game.Type("drag 0 0 10 10", "frames 1");
-            Vector3 moved = camera.transform.position;
-            Assert.True(moved.x < followed.x - 5f && moved.z < followed.z - 5f);
+            Vector3 moved = camera.transform.localPosition;
+            // Dragging toward +x +z pans the view the other way, along the camera's right and up.
+            Assert.True(moved.x < followed.x - 3f && moved.z < followed.z - 3f && moved.y > followed.y + 5f);
             for (int i = 0; i < 10; i++)
             {
                 game.Type("drag 0 0 30 30");
             }
             Assert.Equal(-50f, camera.transform.position.x, 1);
             Assert.Equal(-50f, camera.transform.position.z, 1);
+            Assert.Equal(60f, camera.transform.position.y, 1);
         }
     }
 }

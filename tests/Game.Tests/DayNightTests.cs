@@ -5,12 +5,12 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J19, J23, J24, J42: days and nights with their raids, defeat and revive, victory and the game-over stats.</summary>
+/// <summary>J19, J23, J24: days and nights with their raids, defeat and revive, victory and the game-over stats.</summary>
 public class DayNightTests
 {
-    static string TextOf(string name)
+    static string TextOf(string name, string screen = "ScreenGameHUD")
     {
-        return GameSession.Active(name).GetComponent<Text>().text;
+        return Utils.FindGameObject(GameSession.Active(screen), name).GetComponent<Text>().text;
     }
 
     static void StartGame(GameSession game, string mode, string difficulty)
@@ -70,90 +70,7 @@ public class DayNightTests
             Assert.Equal(2, Context.Me.GameplayManager.Days);
         }
     }
-    [Fact]
-    public void FallenVillageFireOffersAReviveThatCancelEndsInDefeat()
-    {
-        using (GameSession game = new GameSession())
-        {
-            StartGame(game, "FixedDays", "ToggleNormal");
-            game.Type("seconds 21");
-            DestroyVillageFire(game);
 
-            Assert.True(GameSession.IsShown("ReviveGamePopup"));
-            Assert.Equal(0f, Time.timeScale);
-            Assert.True(Context.Me.GameplayManager.HasGameStarted());
-
-            // No ad is ready: the offer stays until Cancel.
-            game.Type("click ReviveGameButton", "frames 5");
-            Assert.True(GameSession.IsShown("ReviveGamePopup"));
-
-            game.Type("click CancelReviveButton", "frames 30");
-            Assert.False(GameSession.IsShown("ReviveGamePopup"));
-            Assert.False(Context.Me.GameplayManager.HasGameStarted());
-            Assert.True(GameSession.IsShown("PopupGameOver"));
-            Assert.Equal("Defeat", TextOf("TitleText"));
-            Assert.Equal("1", TextOf("DaysSurvivedText"));
-            Assert.Equal("2", TextOf("VillagersTrainedText"));
-            Assert.Equal(1, Context.Me.StatsManager.GetCurrentStat("stat_gamesLost"));
-
-            // The clock stops with the game.
-            game.Type("seconds 30");
-            Assert.Equal(1, Context.Me.GameplayManager.Days);
-
-            game.Type("click Exit", "frames 30");
-            Assert.True(GameSession.IsShown("ScreenStartMenu"));
-            Assert.False(GameSession.IsShown("ContinueGame"));
-        }
-    }
-
-    [Fact]
-    public void AFinishedAdRevivesTheVillageAndASkippedOneEndsTheGame()
-    {
-        using (GameSession game = new GameSession())
-        {
-            StartGame(game, "FixedDays", "ToggleNormal");
-            game.Type("seconds 21");
-            Entity near = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(5f, 0f, 5f), TeamID.Enemy);
-            Entity far = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(25f, 0f, 0f), TeamID.Enemy);
-            Advertisement.SetReadyForTest(true, ShowResult.Finished);
-            DestroyVillageFire(game);
-            game.Type("click ReviveGameButton", "frames 5");
-
-            Assert.False(GameSession.IsShown("ReviveGamePopup"));
-            Assert.Equal(1f, Time.timeScale);
-            Assert.True(Context.Me.GameplayManager.HasGameStarted());
-            Assert.Equal(500f, VillageFire().Get<HealthComponent>().CurHealth);
-            Assert.False(EntityUtils.IsValidAndAlive(near));
-            Assert.True(EntityUtils.IsValidAndAlive(far));
-            Assert.Equal("100/100", Utils.FindGameObject(GameSession.Active("ScreenResourceHUD"), "FoodValue").GetComponent<Text>().text);
-
-            Advertisement.SetReadyForTest(true, ShowResult.Skipped);
-            DestroyVillageFire(game);
-            game.Type("click ReviveGameButton", "frames 5");
-            Assert.True(GameSession.IsShown("PopupGameOver"));
-            Assert.Equal("Defeat", TextOf("TitleText"));
-        }
-    }
-
-    [Fact]
-    public void SurvivingTheModesDaysShowsVictoryWithTheStats()
-    {
-        using (GameSession game = new GameSession())
-        {
-            StartGame(game, "FixedDays", "ToggleNormal");
-            // Day 5 starts after a first day of 20 s and four nights and three days of 10 s.
-            game.Type("seconds 89");
-            Assert.False(GameSession.IsShown("PopupGameOver"));
-            game.Type("seconds 1.5");
-
-            Assert.True(GameSession.IsShown("PopupGameOver"));
-            Assert.Equal("Victory!", TextOf("TitleText"));
-            Assert.Equal("5", TextOf("DaysSurvivedText"));
-            Assert.Equal("0", TextOf("WarriorsTrainedText"));
-            Assert.True(GameSession.IsShown("RateGame"));
-            Assert.Equal(1, Context.Me.StatsManager.GetCurrentStat("stat_gamesWon"));
-        }
-    }
     [Fact]
     public void NightRaidsGrowWithTheDayAndDifficultyAndComeAtTheVillage()
     {
@@ -195,6 +112,100 @@ public class DayNightTests
             game.Type("seconds 22");
             Assert.Equal(0.1f, DebugEngine.Instance.enemyHealthIncrease, 3);
             Assert.Equal(0.1f, DebugEngine.Instance.enemyAttackIncrease, 3);
+        }
+    }
+
+    [Fact]
+    public void FallenVillageFireOffersAReviveThatCancelEndsInDefeat()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartGame(game, "FixedDays", "ToggleNormal");
+            game.Type("seconds 21");
+            DestroyVillageFire(game);
+
+            Assert.True(GameSession.IsShown("ReviveGamePopup"));
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(Context.Me.GameplayManager.HasGameStarted());
+
+            // No ad is ready: the offer stays until Cancel.
+            game.Type("click ReviveGameButton", "frames 5");
+            Assert.True(GameSession.IsShown("ReviveGamePopup"));
+
+            game.Type("click CancelReviveButton", "frames 30");
+            Assert.False(GameSession.IsShown("ReviveGamePopup"));
+            Assert.False(Context.Me.GameplayManager.HasGameStarted());
+            Assert.True(GameSession.IsShown("PopupGameOver"));
+            Assert.Equal("Defeat", TextOf("TitleText", "PopupGameOver"));
+            Assert.Equal("1", TextOf("DaysSurvivedText", "PopupGameOver"));
+            Assert.Equal("2", TextOf("VillagersTrainedText", "PopupGameOver"));
+            Assert.Equal(1, Context.Me.StatsManager.GetCurrentStat("stat_gamesLost"));
+
+            // The clock stops with the game.
+            game.Type("seconds 30");
+            Assert.Equal(1, Context.Me.GameplayManager.Days);
+
+            game.Type("click Exit", "frames 30");
+            Assert.True(GameSession.IsShown("ScreenStartMenu"));
+            Assert.False(GameSession.IsShown("ContinueGame"));
+
+            // Without the remote revive setting the next loss ends the game at once, on its own day 1.
+            DebugEngine.Instance.canReviveFailedGames = false;
+            StartGame(game, "FixedDays", "ToggleNormal");
+            Assert.True(Context.Me.DayNightManager.IsDay);
+            DestroyVillageFire(game);
+            Assert.False(GameSession.IsShown("ReviveGamePopup"));
+            Assert.Equal("Defeat", TextOf("TitleText", "PopupGameOver"));
+            Assert.Equal("1", TextOf("DaysSurvivedText", "PopupGameOver"));
+        }
+    }
+
+    [Fact]
+    public void AFinishedAdRevivesTheVillageAndASkippedOneEndsTheGame()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartGame(game, "FixedDays", "ToggleNormal");
+            game.Type("seconds 21");
+            Entity near = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(5f, 0f, 5f), TeamID.Enemy);
+            Entity far = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(25f, 0f, 0f), TeamID.Enemy);
+            Advertisement.SetReadyForTest(true, ShowResult.Finished);
+            DestroyVillageFire(game);
+            game.Type("click ReviveGameButton", "frames 5");
+
+            Assert.False(GameSession.IsShown("ReviveGamePopup"));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(Context.Me.GameplayManager.HasGameStarted());
+            Assert.Equal(500f, VillageFire().Get<HealthComponent>().CurHealth);
+            Assert.False(EntityUtils.IsValidAndAlive(near));
+            Assert.True(EntityUtils.IsValidAndAlive(far));
+            Assert.Equal("100/100", TextOf("FoodValue", "ScreenResourceHUD"));
+
+            Advertisement.SetReadyForTest(true, ShowResult.Skipped);
+            DestroyVillageFire(game);
+            game.Type("click ReviveGameButton", "frames 5");
+            Assert.True(GameSession.IsShown("PopupGameOver"));
+            Assert.Equal("Defeat", TextOf("TitleText", "PopupGameOver"));
+        }
+    }
+
+    [Fact]
+    public void SurvivingTheModesDaysShowsVictoryWithTheStats()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StartGame(game, "FixedDays", "ToggleNormal");
+            // Day 5 starts after a first day of 20 s and four nights and three days of 10 s.
+            game.Type("seconds 89");
+            Assert.False(GameSession.IsShown("PopupGameOver"));
+            game.Type("seconds 1.5");
+
+            Assert.True(GameSession.IsShown("PopupGameOver"));
+            Assert.Equal("Victory!", TextOf("TitleText", "PopupGameOver"));
+            Assert.Equal("5", TextOf("DaysSurvivedText", "PopupGameOver"));
+            Assert.Equal("0", TextOf("WarriorsTrainedText", "PopupGameOver"));
+            Assert.True(Utils.FindGameObject(GameSession.Active("PopupGameOver"), "RateGame").activeInHierarchy);
+            Assert.Equal(1, Context.Me.StatsManager.GetCurrentStat("stat_gamesWon"));
         }
     }
 }

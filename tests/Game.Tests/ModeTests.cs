@@ -152,13 +152,14 @@ public class ModeTests
             Assert.True((enemyFire.Position - new Vector3(-27f, 0f, -27f)).magnitude < 10f);
             int buildings = Team(TeamID.Enemy).Count(e => EntityUtils.IsBuilding(e));
 
-            game.Type("seconds 40");
+            game.Type("seconds 32");
 
             Assert.True(Team(TeamID.Enemy).Count(e => EntityUtils.IsBuilding(e)) > buildings);
             Assert.NotEmpty(Team(TeamID.Enemy, "charWarrior"));
             Entity enemyHero = Context.Me.PlayerContextManager.GetPlayer(TeamID.Enemy).PlayerManager.Player;
             Entity friendlyFire = Team(TeamID.Friendly, "bldTownCenter").Single();
             Assert.Equal(friendlyFire, enemyHero.Get<TargetComponent>().ManualTarget);
+            Assert.True(friendlyFire.Get<HealthComponent>().CurHealth < friendlyFire.Get<HealthComponent>().MaxHealth);
 
             enemyFire.Get<HealthComponent>().Die();
             game.Type("frames 5");
@@ -175,6 +176,15 @@ public class ModeTests
             List<Entity> towers = Team(TeamID.Enemy).Where(e => EntityUtils.IsBuildingType(e, BuildingType.SpawnPoint, TeamID.Enemy)).ToList();
             Assert.Equal(DebugEngine.Instance.maxNumEnemyTowersTowerRushMode, towers.Count);
             Assert.Equal("towers left: 10", TextOf("GoalText"));
+
+            // A tower under attack summons its units.
+            Entity hero = Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player;
+            for (int i = 0; i < 20; i++)
+            {
+                towers[0].Get<HealthComponent>().TakeDamage(1f, hero);
+            }
+            game.Type("frames 2");
+            Assert.Contains(Team(TeamID.Enemy), e => e.TypeId.EndsWith("SummonTowerRush"));
 
             for (int i = 0; i < towers.Count - 1; i++)
             {

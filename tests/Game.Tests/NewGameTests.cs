@@ -73,7 +73,7 @@ public class NewGameTests
     }
 
     [Fact]
-    public void ALockedPremiumHeroStartsNoGame()
+    public void APremiumHeroStartsAGameOnlyOncePaid()
     {
         using (GameSession game = new GameSession())
         {
@@ -82,6 +82,13 @@ public class NewGameTests
             Assert.False(Context.Me.GameplayManager.HasGameStarted());
             Assert.False(GameSession.IsShown("ScreenGameHUD"));
             Assert.Empty(Friendly());
+
+            // Once paid, the first tap only buys; the next one chooses the hero.
+            StoreStandIn.SetPaidForTest(DebugEngine.IAP_TYPE_PLAYER_WIZARD);
+            game.Type("click ChooseWizard", "frames 10");
+            Assert.False(Context.Me.GameplayManager.HasGameStarted());
+            game.Type("click ChooseWizard", "seconds 1");
+            Assert.Equal("charWizard", Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player.TypeId);
         }
     }
 }
