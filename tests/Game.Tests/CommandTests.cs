@@ -1,24 +1,11 @@
-using System.Globalization;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 
 /// <summary>J11-J14, J16-J18: commanding units by taps and HUD buttons, the close-up view, the heal and the camera.</summary>
 public class CommandTests
 {
-    static GameSession NewGame()
-    {
-        GameSession game = new GameSession();
-        game.Type("frames 30", "click Start", "frames 30", "click FixedDays", "frames 30", "click ChooseChief", "seconds 5");
-        return game;
-    }
-
-    static string Tap(Vector3 p)
-    {
-        return string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.z);
-    }
-
     static Entity Spawn(string id, float x, float z, TeamID team)
     {
         return Context.Me.SpawnManager.SpawnCharacter(id, new Vector3(x, 0f, z), team);
@@ -29,32 +16,22 @@ public class CommandTests
         get { return Context.Me.SelectionManager.SelectedEntity; }
     }
 
-    static Entity Hero
-    {
-        get { return Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player; }
-    }
-
-    static ResourceManager Resources
-    {
-        get { return Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager; }
-    }
-
     static Entity First(string typeId)
     {
-        return Context.Me.TeamManager.GetTeam(TeamID.Friendly).EntityList.First(e => e.TypeId == typeId);
+        return Living(TeamID.Friendly, typeId)[0];
     }
 
     [Fact]
     public void TapsAndTheHeroAndSelectAllButtonsSelect()
     {
-        using (GameSession game = NewGame())
+        using (GameSession game = new GameSession().StartNewGame(then: "seconds 5"))
         {
             Entity villager = First("charVillager");
             game.Type(Tap(villager.Position), "frames 2");
 
             Assert.Same(villager, Selected);
-            Assert.True(GameSession.IsShown("SelectedCharacter"));
-            Assert.False(GameSession.IsShown("SelectedUnitStanceLayout"));
+            Assert.True(IsShown("SelectedCharacter"));
+            Assert.False(IsShown("SelectedUnitStanceLayout"));
 
             game.Type("click SelectHero", "frames 2");
             Assert.Same(Hero, Selected);
@@ -72,28 +49,28 @@ public class CommandTests
     [Fact]
     public void StanceTogglesSetTheSelectedUnitsStance()
     {
-        using (GameSession game = NewGame())
+        using (GameSession game = new GameSession().StartNewGame(then: "seconds 5"))
         {
             Entity warrior = Spawn("charWarrior", 12f, -2f, TeamID.Friendly);
             game.Type("frames 2", Tap(warrior.Position), "frames 2");
 
             Assert.Same(warrior, Selected);
-            Assert.True(GameSession.IsShown("SelectedUnitStanceLayout"));
+            Assert.True(IsShown("SelectedUnitStanceLayout"));
             Assert.Equal(StanceType.StandGround, warrior.Get<StanceComponent>().StanceType);
 
             game.Type("click ToggleFollow", "frames 2");
             Assert.Equal(StanceType.FollowTeamLeader, warrior.Get<StanceComponent>().StanceType);
             game.Type("click ToggleAggressive", "frames 2");
             Assert.Equal(StanceType.DefaultWander, warrior.Get<StanceComponent>().StanceType);
-            Assert.True(GameSession.Active("ToggleAggressive").GetComponent<Toggle>().isOn);
-            Assert.False(GameSession.Active("ToggleFollow").GetComponent<Toggle>().isOn);
+            Assert.True(Active("ToggleAggressive").GetComponent<Toggle>().isOn);
+            Assert.False(Active("ToggleFollow").GetComponent<Toggle>().isOn);
         }
     }
 
     [Fact]
     public void TapsMoveAVillagerAssignItToAFarmAndSetAnAttackTarget()
     {
-        using (GameSession game = NewGame())
+        using (GameSession game = new GameSession().StartNewGame(then: "seconds 5"))
         {
             // A new villager is idle; the first two work, and their work loop takes them back.
             Entity villager = Spawn("charVillager", 14f, 4f, TeamID.Friendly);
@@ -120,7 +97,7 @@ public class CommandTests
     [Fact]
     public void AHireableEnemyIsHiredForItsCostAndRefusedWithoutIt()
     {
-        using (GameSession game = NewGame())
+        using (GameSession game = new GameSession().StartNewGame(then: "seconds 5"))
         {
             // The selected unit's target becoming a hireable enemy shows the hire button.
             Entity warrior = Spawn("charWarrior", 12f, -2f, TeamID.Friendly);
@@ -128,31 +105,31 @@ public class CommandTests
             Entity pirate = Spawn("charPirate", 15f, -5f, TeamID.Hostile);
             game.Type(Tap(pirate.Position), "frames 2");
 
-            Assert.True(GameSession.IsShown("HireTargetButton"));
-            Assert.Equal("capture pirate", GameSession.Active("HireTargetButton").GetComponentInChildren<Text>().text);
-            int food = Resources.ResourceFood;
-            int gold = Resources.ResourceGold;
+            Assert.True(IsShown("HireTargetButton"));
+            Assert.Equal("capture pirate", TextOf("HireTargetButton"));
+            int food = Stock.ResourceFood;
+            int gold = Stock.ResourceGold;
             game.Type("click HireTargetButton", "frames 2");
 
             Assert.Equal(TeamID.Friendly, pirate.TeamId);
-            Assert.Equal(food - 20, Resources.ResourceFood);
-            Assert.Equal(gold - 10, Resources.ResourceGold);
-            Assert.False(GameSession.IsShown("HireTargetButton"));
+            Assert.Equal(food - 20, Stock.ResourceFood);
+            Assert.Equal(gold - 10, Stock.ResourceGold);
+            Assert.False(IsShown("HireTargetButton"));
 
-            Resources.TryConsumingResources(Resources.ResourceGold, ResourceType.Stone);
+            Stock.TryConsumingResources(Stock.ResourceGold, ResourceType.Stone);
             Entity barbarian = Spawn("charBarbarian", 16f, 2f, TeamID.Hostile2);
             game.Type(Tap(barbarian.Position), "frames 2", "click HireTargetButton", "frames 2");
 
             Assert.Equal(TeamID.Hostile2, barbarian.TeamId);
-            Assert.Equal(food - 20, Resources.ResourceFood);
-            Assert.True(GameSession.IsShown("HireTargetButton"));
+            Assert.Equal(food - 20, Stock.ResourceFood);
+            Assert.True(IsShown("HireTargetButton"));
         }
     }
 
     [Fact]
     public void TheCloseUpViewTogglesAndItsAttackButtonAttacks()
     {
-        using (GameSession game = NewGame())
+        using (GameSession game = new GameSession().StartNewGame(then: "seconds 5"))
         {
             DebugEngine.Instance.show3rdPersonControls = true;
             Entity warrior = Spawn("charWarrior", 12f, -2f, TeamID.Friendly);
@@ -161,7 +138,7 @@ public class CommandTests
 
             Assert.True(Context.Me.GameplayManager.IsThirdPersonView());
             Assert.False(Camera.main.orthographic);
-            Assert.True(GameSession.IsShown("AttackButton"));
+            Assert.True(IsShown("AttackButton"));
 
             Entity enemy = Spawn("charEnemy", 0f, 0f, TeamID.Hostile);
             enemy.GO.transform.position = warrior.Position + warrior.GO.transform.forward * 1.5f;
@@ -180,26 +157,26 @@ public class CommandTests
             game.Type("click PlayerViewToggle", "frames 2");
             Assert.True(Context.Me.GameplayManager.IsTopDownView());
             Assert.True(Camera.main.orthographic);
-            Assert.False(GameSession.IsShown("AttackButton"));
+            Assert.False(IsShown("AttackButton"));
         }
     }
 
     [Fact]
     public void TheSpecialAttackHealsTheHeroForItsCostAndIsRefusedWithoutIt()
     {
-        using (GameSession game = NewGame())
+        using (GameSession game = new GameSession().StartNewGame(then: "seconds 5"))
         {
             game.Type("click SelectHero", "frames 2");
             HealthComponent health = Hero.Get<HealthComponent>();
             health.TakeDamage(100f, null);
             float hurt = health.CurHealth;
-            int food = Resources.ResourceFood;
+            int food = Stock.ResourceFood;
             game.Type("click SpecialAttackButton", "frames 2");
 
             Assert.Equal(hurt + 3 * Hero.Get<WeaponComponent>().AttackPower, health.CurHealth);
-            Assert.Equal(food - 10, Resources.ResourceFood);
+            Assert.Equal(food - 10, Stock.ResourceFood);
 
-            Resources.TryConsumingResources(Resources.ResourceFood, ResourceType.Food);
+            Stock.TryConsumingResources(Stock.ResourceFood, ResourceType.Food);
             hurt = health.CurHealth;
             game.Type("click SpecialAttackButton", "frames 2");
             Assert.Equal(hurt, health.CurHealth);
@@ -209,7 +186,7 @@ public class CommandTests
     [Fact]
     public void DragAndScrollMoveAndZoomTheCameraWithinItsLimits()
     {
-        using (GameSession game = NewGame())
+        using (GameSession game = new GameSession().StartNewGame(then: "seconds 5"))
         {
             Camera camera = Camera.main;
             float size = camera.orthographicSize;

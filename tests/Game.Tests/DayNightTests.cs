@@ -4,25 +4,11 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 
 /// <summary>J19, J23, J24: days and nights with their raids, defeat and revive, victory and the game-over stats.</summary>
 public class DayNightTests
 {
-    static string TextOf(string name, string screen = "ScreenGameHUD")
-    {
-        return Utils.FindGameObject(GameSession.Active(screen), name).GetComponent<Text>().text;
-    }
-
-    static void StartGame(GameSession game, string mode, string difficulty)
-    {
-        game.Type("frames 30", "click Start", "frames 30", "click " + difficulty, "click " + mode, "frames 30", "click ChooseChief", "frames 5");
-    }
-
-    static List<Entity> Living(TeamID teamId)
-    {
-        return Context.Me.TeamManager.GetTeam(teamId).EntityList.Where(e => EntityUtils.IsValidAndAlive(e)).ToList();
-    }
-
     static Entity VillageFire()
     {
         return Living(TeamID.Friendly).Single(e => EntityUtils.IsBuildingType(e, BuildingType.TownCenter, TeamID.Friendly));
@@ -40,7 +26,7 @@ public class DayNightTests
     {
         using (GameSession game = new GameSession())
         {
-            StartGame(game, "FixedDays", "ToggleNormal");
+            game.StartNewGame(then: "frames 5", difficulty: "ToggleNormal");
             List<string> log = new List<string>();
             Context.Me.EventManager.RegisterObserver(EventId.DayStarted, (id, args) => log.Add("day@" + Mathf.RoundToInt(Time.time)));
             Context.Me.EventManager.RegisterObserver(EventId.NightStarted, (id, args) => log.Add("night@" + Mathf.RoundToInt(Time.time)));
@@ -49,7 +35,7 @@ public class DayNightTests
             Assert.True(Context.Me.DayNightManager.IsDay);
             Assert.Equal("days: 1/5", TextOf("ShipProgressText"));
             game.Type("seconds 10");
-            Image bar = GameSession.Active("ShipProgressBar").GetComponent<Image>();
+            Image bar = Active("ShipProgressBar").GetComponent<Image>();
             Assert.InRange(bar.fillAmount, 0.45f, 0.55f);
 
             // First day 10 + 10 extra seconds, then nights and days of 10.
@@ -76,7 +62,7 @@ public class DayNightTests
     {
         using (GameSession game = new GameSession())
         {
-            StartGame(game, "FixedDays", "ToggleHard");
+            game.StartNewGame(then: "frames 5", difficulty: "ToggleHard");
             List<Entity> raiders = new List<Entity>();
             List<float> spawnDistances = new List<float>();
             Context.Me.EventManager.RegisterObserver(EventId.EntityInitialized, (id, args) =>
@@ -108,7 +94,7 @@ public class DayNightTests
         using (GameSession game = new GameSession())
         {
             // Infinite mode makes the raiders after each wave stronger.
-            StartGame(game, "Infinite", "ToggleNormal");
+            game.StartNewGame("Infinite", "frames 5", difficulty: "ToggleNormal");
             game.Type("seconds 22");
             Assert.Equal(0.1f, DebugEngine.Instance.enemyHealthIncrease, 3);
             Assert.Equal(0.1f, DebugEngine.Instance.enemyAttackIncrease, 3);
@@ -120,22 +106,22 @@ public class DayNightTests
     {
         using (GameSession game = new GameSession())
         {
-            StartGame(game, "FixedDays", "ToggleNormal");
+            game.StartNewGame(then: "frames 5", difficulty: "ToggleNormal");
             game.Type("seconds 21");
             DestroyVillageFire(game);
 
-            Assert.True(GameSession.IsShown("ReviveGamePopup"));
+            Assert.True(IsShown("ReviveGamePopup"));
             Assert.Equal(0f, Time.timeScale);
             Assert.True(Context.Me.GameplayManager.HasGameStarted());
 
             // No ad is ready: the offer stays until Cancel.
             game.Type("click ReviveGameButton", "frames 5");
-            Assert.True(GameSession.IsShown("ReviveGamePopup"));
+            Assert.True(IsShown("ReviveGamePopup"));
 
             game.Type("click CancelReviveButton", "frames 30");
-            Assert.False(GameSession.IsShown("ReviveGamePopup"));
+            Assert.False(IsShown("ReviveGamePopup"));
             Assert.False(Context.Me.GameplayManager.HasGameStarted());
-            Assert.True(GameSession.IsShown("PopupGameOver"));
+            Assert.True(IsShown("PopupGameOver"));
             Assert.Equal("Defeat", TextOf("TitleText", "PopupGameOver"));
             Assert.Equal("1", TextOf("DaysSurvivedText", "PopupGameOver"));
             Assert.Equal("2", TextOf("VillagersTrainedText", "PopupGameOver"));
@@ -146,15 +132,15 @@ public class DayNightTests
             Assert.Equal(1, Context.Me.GameplayManager.Days);
 
             game.Type("click Exit", "frames 30");
-            Assert.True(GameSession.IsShown("ScreenStartMenu"));
-            Assert.False(GameSession.IsShown("ContinueGame"));
+            Assert.True(IsShown("ScreenStartMenu"));
+            Assert.False(IsShown("ContinueGame"));
 
             // Without the remote revive setting the next loss ends the game at once, on its own day 1.
             DebugEngine.Instance.canReviveFailedGames = false;
-            StartGame(game, "FixedDays", "ToggleNormal");
+            game.StartNewGame(then: "frames 5", difficulty: "ToggleNormal");
             Assert.True(Context.Me.DayNightManager.IsDay);
             DestroyVillageFire(game);
-            Assert.False(GameSession.IsShown("ReviveGamePopup"));
+            Assert.False(IsShown("ReviveGamePopup"));
             Assert.Equal("Defeat", TextOf("TitleText", "PopupGameOver"));
             Assert.Equal("1", TextOf("DaysSurvivedText", "PopupGameOver"));
         }
@@ -165,7 +151,7 @@ public class DayNightTests
     {
         using (GameSession game = new GameSession())
         {
-            StartGame(game, "FixedDays", "ToggleNormal");
+            game.StartNewGame(then: "frames 5", difficulty: "ToggleNormal");
             game.Type("seconds 21");
             Entity near = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(5f, 0f, 5f), TeamID.Enemy);
             Entity far = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(25f, 0f, 0f), TeamID.Enemy);
@@ -173,7 +159,7 @@ public class DayNightTests
             DestroyVillageFire(game);
             game.Type("click ReviveGameButton", "frames 5");
 
-            Assert.False(GameSession.IsShown("ReviveGamePopup"));
+            Assert.False(IsShown("ReviveGamePopup"));
             Assert.Equal(1f, Time.timeScale);
             Assert.True(Context.Me.GameplayManager.HasGameStarted());
             Assert.Equal(500f, VillageFire().Get<HealthComponent>().CurHealth);
@@ -184,7 +170,7 @@ public class DayNightTests
             Advertisement.SetReadyForTest(true, ShowResult.Skipped);
             DestroyVillageFire(game);
             game.Type("click ReviveGameButton", "frames 5");
-            Assert.True(GameSession.IsShown("PopupGameOver"));
+            Assert.True(IsShown("PopupGameOver"));
             Assert.Equal("Defeat", TextOf("TitleText", "PopupGameOver"));
         }
     }
@@ -194,17 +180,17 @@ public class DayNightTests
     {
         using (GameSession game = new GameSession())
         {
-            StartGame(game, "FixedDays", "ToggleNormal");
+            game.StartNewGame(then: "frames 5", difficulty: "ToggleNormal");
             // Day 5 starts after a first day of 20 s and four nights and three days of 10 s.
             game.Type("seconds 89");
-            Assert.False(GameSession.IsShown("PopupGameOver"));
+            Assert.False(IsShown("PopupGameOver"));
             game.Type("seconds 1.5");
 
-            Assert.True(GameSession.IsShown("PopupGameOver"));
+            Assert.True(IsShown("PopupGameOver"));
             Assert.Equal("Victory!", TextOf("TitleText", "PopupGameOver"));
             Assert.Equal("5", TextOf("DaysSurvivedText", "PopupGameOver"));
             Assert.Equal("0", TextOf("WarriorsTrainedText", "PopupGameOver"));
-            Assert.True(Utils.FindGameObject(GameSession.Active("PopupGameOver"), "RateGame").activeInHierarchy);
+            Assert.True(Utils.FindGameObject(Active("PopupGameOver"), "RateGame").activeInHierarchy);
             Assert.Equal(1, Context.Me.StatsManager.GetCurrentStat("stat_gamesWon"));
         }
     }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -31,6 +34,46 @@ public sealed class GameSession : IDisposable
         {
             Assert.True(EnginePlayer.Execute(line), "the player loop ended at: " + line);
         }
+    }
+
+    /// <summary>Starts a new game from the start menu: the optional difficulty toggle, the mode, the hero, then the given wait.</summary>
+    public GameSession StartNewGame(string mode = "FixedDays", string then = "seconds 1", string hero = "ChooseChief", string boot = "frames 30", string difficulty = null)
+    {
+        this.Type(boot, "click Start", "frames 30");
+        if (difficulty != null)
+        {
+            this.Type("click " + difficulty);
+        }
+        this.Type("click " + mode, "frames 30", "click " + hero, then);
+        return this;
+    }
+
+    public static Entity Hero
+    {
+        get { return Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player; }
+    }
+
+    /// <summary>The main player's resources.</summary>
+    public static ResourceManager Stock
+    {
+        get { return Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager; }
+    }
+
+    /// <summary>The living entities of a team, of one type if given.</summary>
+    public static List<Entity> Living(TeamID team, string typeId = null)
+    {
+        return Context.Me.TeamManager.GetTeam(team).EntityList.Where(e => EntityUtils.IsValidAndAlive(e) && (typeId == null || e.TypeId == typeId)).ToList();
+    }
+
+    public static string Tap(Vector3 p)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.z);
+    }
+
+    /// <summary>The text on an active object or its label, or on an object within an active screen.</summary>
+    public static string TextOf(string name, string screen = null)
+    {
+        return (screen == null ? Active(name) : Utils.FindGameObject(Active(screen), name)).GetComponentInChildren<Text>().text;
     }
 
     public static GameObject Active(string name)

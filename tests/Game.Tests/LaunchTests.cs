@@ -1,6 +1,6 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 
 /// <summary>J1: the program starts and shows its start menu.</summary>
 public class LaunchTests
@@ -12,18 +12,18 @@ public class LaunchTests
         {
             game.Type("frames 60");
 
-            Assert.True(GameSession.IsShown("ScreenStartMenu"));
-            Assert.True(GameSession.IsShown("Start"));
-            Assert.True(GameSession.IsShown("QuitGame"));
-            Assert.False(GameSession.IsShown("ContinueGame"));
-            Assert.False(GameSession.IsShown("PopupOptions"));
+            Assert.True(IsShown("ScreenStartMenu"));
+            Assert.True(IsShown("Start"));
+            Assert.True(IsShown("QuitGame"));
+            Assert.False(IsShown("ContinueGame"));
+            Assert.False(IsShown("PopupOptions"));
 
             game.Type("click Options", "frames 30");
 
-            Assert.True(GameSession.IsShown("PopupOptions"));
-            Assert.True(GameSession.IsShown("Music"));
-            Assert.Equal("music: on", GameSession.Active("Music").GetComponentInChildren<Text>().text);
-            Assert.False(GameSession.IsShown("Start"));
+            Assert.True(IsShown("PopupOptions"));
+            Assert.True(IsShown("Music"));
+            Assert.Equal("music: on", TextOf("Music"));
+            Assert.False(IsShown("Start"));
         }
     }
 

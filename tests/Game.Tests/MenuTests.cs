@@ -1,20 +1,16 @@
-using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 
 /// <summary>J25-J32: pause, options, tutorial, purchases and ad unlocks from the menus.</summary>
 public class MenuTests
 {
-    static string TextOf(string name)
-    {
-        return GameSession.Active(name).GetComponentInChildren<Text>().text;
-    }
-
     static void StartNewGame(GameSession game)
     {
-        game.Type("frames 30", "click Start", "frames 30", "click FixedDays", "frames 30", "click ChooseChief", "frames 30", "click PopupInfo/Close", "frames 30");
+        game.StartNewGame(then: "frames 30");
+        game.Type("click PopupInfo/Close", "frames 30");
     }
 
     [Fact]
@@ -25,17 +21,17 @@ public class MenuTests
             StartNewGame(game);
             game.Type("click PauseButton", "frames 5");
 
-            Assert.True(GameSession.IsShown("PopupGamePause"));
+            Assert.True(IsShown("PopupGamePause"));
             Assert.Equal(0f, Time.timeScale);
             game.Type("seconds 40");
             Assert.Equal("days: 1/5", TextOf("ShipProgressText"));
 
             game.Type("click Resume", "frames 5", "seconds 40");
-            Assert.False(GameSession.IsShown("PopupGamePause"));
+            Assert.False(IsShown("PopupGamePause"));
             Assert.Equal("days: 2/5", TextOf("ShipProgressText"));
 
             game.Type("key Escape", "frames 5");
-            Assert.True(GameSession.IsShown("PopupGamePause"));
+            Assert.True(IsShown("PopupGamePause"));
             Assert.Equal(0f, Time.timeScale);
         }
     }
@@ -84,7 +80,7 @@ public class MenuTests
 
             game.Type("click PopupChooseCharacter/Exit", "frames 30", "click SupportButton", "frames 30", "click Support1", "click WatchAd");
             Assert.Contains("Purchase of support_1 not completed", game.Output.ToString());
-            Assert.Equal("developer support", GameSession.Active("TitleText").GetComponent<Text>().text);
+            Assert.Equal("developer support", TextOf("TitleText"));
         }
     }
 
@@ -98,8 +94,8 @@ public class MenuTests
 
             Assert.True(DebugEngine.Instance.IsIAPNonConsumableUnlocked(DebugEngine.IAP_TYPE_PLAYER_WIZARD));
             Assert.True(DebugEngine.Instance.HasRemovedAd());
-            Assert.False(GameSession.IsShown("ChooseWizard"));
-            Assert.False(GameSession.IsShown("RemoveAdsTextQueen"));
+            Assert.False(IsShown("ChooseWizard"));
+            Assert.False(IsShown("RemoveAdsTextQueen"));
 
             game.Type("click PopupChooseCharacter/Exit", "frames 30", "click Start", "frames 30", "click FixedDays", "frames 30");
             Assert.Equal("choose", TextOf("ChooseWizard"));
@@ -125,8 +121,8 @@ public class MenuTests
 
             game.Type("click WatchAdsDruid", "frames 5");
             Assert.True(DebugEngine.Instance.IsIAPNonConsumableUnlocked(DebugEngine.IAP_TYPE_PLAYER_DRUID));
-            Assert.False(GameSession.IsShown("ChooseDruid"));
-            Assert.False(GameSession.IsShown("WatchAdsDruid"));
+            Assert.False(IsShown("ChooseDruid"));
+            Assert.False(IsShown("WatchAdsDruid"));
         }
     }
 
@@ -138,11 +134,11 @@ public class MenuTests
             StartNewGame(game);
             game.Type("seconds 3");
 
-            Assert.Equal("Click on a wooden stump and create a farm, tree or stone mine.", GameSession.Active("TutorialText").GetComponent<Text>().text);
-            Assert.True(GameSession.IsShown("TutorialSiteSelector"));
+            Assert.Equal("Click on a wooden stump and create a farm, tree or stone mine.", TextOf("TutorialText"));
+            Assert.True(IsShown("TutorialSiteSelector"));
 
             game.Type("tap -6 0", "frames 10", "click Farm", "seconds 12");
-            Assert.StartsWith("Click the 'Train Unit' button", GameSession.Active("TutorialText").GetComponent<Text>().text);
+            Assert.StartsWith("Click the 'Train Unit' button", TextOf("TutorialText"));
         }
         using (GameSession game = new GameSession())
         {
@@ -150,8 +146,8 @@ public class MenuTests
             StartNewGame(game);
             game.Type("seconds 5");
 
-            Assert.False(GameSession.IsShown("TutorialSiteSelector"));
-            Assert.Equal("", GameSession.Active("TutorialText")?.GetComponent<Text>().text ?? "");
+            Assert.False(IsShown("TutorialSiteSelector"));
+            Assert.Equal("", Active("TutorialText")?.GetComponent<Text>().text ?? "");
         }
     }
 }

@@ -2,33 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 
 /// <summary>J37-J39 and the other modes of the new-game popup: each mode's rule that shapes or ends a match.</summary>
 public class ModeTests
 {
     static void StartMode(GameSession game, string modeButton)
     {
-        game.Type("frames 30", "click Start", "frames 30", "click " + modeButton, "frames 30", "click ChooseChief", "frames 30");
+        game.StartNewGame(modeButton, "frames 30");
         Assert.True(Context.Me.GameplayManager.HasGameStarted());
-    }
-
-    static List<Entity> Team(TeamID teamId, string typeId = null)
-    {
-        return Context.Me.TeamManager.GetTeam(teamId).EntityList
-            .Where(e => EntityUtils.IsValidAndAlive(e) && (typeId == null || e.TypeId == typeId)).ToList();
-    }
-
-    static string TextOf(string name)
-    {
-        return GameSession.Active(name).GetComponent<Text>().text;
     }
 
     /// <summary>The friendly village fire falls and the player declines the revive.</summary>
     static void LoseTheVillageFire(GameSession game)
     {
-        Team(TeamID.Friendly, "bldTownCenter")[0].Get<HealthComponent>().Die();
+        Living(TeamID.Friendly, "bldTownCenter")[0].Get<HealthComponent>().Die();
         game.Type("frames 5", "click CancelReviveButton", "frames 5");
         Assert.True(Context.Me.GameplayManager.HasGameEnded());
     }
@@ -63,7 +52,7 @@ public class ModeTests
             game.Type("seconds " + (int)(Context.Me.DayNightManager.GetSecondsLeftInCurrentPeriod() + 20));
 
             Assert.False(Context.Me.DayNightManager.IsDay);
-            Assert.Empty(Team(TeamID.Enemy));
+            Assert.Empty(Living(TeamID.Enemy));
         }
     }
 
@@ -76,8 +65,8 @@ public class ModeTests
             game.Type("click Unit", "frames 5", "click Warrior", "click Warrior", "click Warrior", "frames 5");
 
             // Three warriors cost 60 food; the village started with 30.
-            Assert.Equal(3, Team(TeamID.Friendly, "charWarrior").Count);
-            Assert.Equal("limitless", Utils.FindGameObject(GameSession.Active("ScreenResourceHUD"), "FoodValue").GetComponent<Text>().text);
+            Assert.Equal(3, Living(TeamID.Friendly, "charWarrior").Count);
+            Assert.Equal("limitless", TextOf("FoodValue", "ScreenResourceHUD"));
         }
     }
 
@@ -89,10 +78,10 @@ public class ModeTests
             StartMode(game, "BuildShip");
             Assert.True(SceneObjectContainer.Instance.FinalShip.activeInHierarchy);
             game.Type("tap -18 18", "frames 2");
-            Assert.True(GameSession.IsShown("PopupShipBuild"));
+            Assert.True(IsShown("PopupShipBuild"));
 
-            ResourceManager resources = Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager;
-            for (int round = 0; round < 3 && GameSession.IsShown("PopupShipBuild"); round++)
+            ResourceManager resources = Stock;
+            for (int round = 0; round < 3 && IsShown("PopupShipBuild"); round++)
             {
                 resources.RewardResources(100, 100, 100, null);
                 for (int i = 0; i < 20; i++)
@@ -109,7 +98,7 @@ public class ModeTests
 
             Assert.True(Context.Me.GameplayManager.HasGameEnded());
             Assert.Equal("Victory!", TextOf("TitleText"));
-            Assert.False(GameSession.IsShown("PopupShipBuild"));
+            Assert.False(IsShown("PopupShipBuild"));
         }
     }
 
@@ -119,7 +108,7 @@ public class ModeTests
         using (GameSession game = new GameSession())
         {
             StartMode(game, "QuickSurvival");
-            Assert.Single(Team(TeamID.Friendly), e => EntityUtils.IsBuilding(e));
+            Assert.Single(Living(TeamID.Friendly), e => EntityUtils.IsBuilding(e));
             game.Type("seconds 7");
             Assert.Equal("Wave: 1, Enemies: 2", TextOf("NotificationText"));
 
@@ -127,7 +116,7 @@ public class ModeTests
             Assert.Equal("Wave: 2, Enemies: 3", TextOf("NotificationText"));
 
             // The score is the sum of the killed enemies' max health (the village fire shoots some).
-            List<Entity> enemies = Team(TeamID.Enemy);
+            List<Entity> enemies = Living(TeamID.Enemy);
             int killed = enemies.Sum(e => Mathf.RoundToInt(e.Get<HealthComponent>().MaxHealth));
             enemies.ForEach(e => e.Get<HealthComponent>().Die());
             game.Type("frames 20");
@@ -148,16 +137,16 @@ public class ModeTests
         using (GameSession game = new GameSession())
         {
             StartMode(game, "VillageVsVillage");
-            Entity enemyFire = Team(TeamID.Enemy, "bldTownCenter").Single();
+            Entity enemyFire = Living(TeamID.Enemy, "bldTownCenter").Single();
             Assert.True((enemyFire.Position - new Vector3(-27f, 0f, -27f)).magnitude < 10f);
-            int buildings = Team(TeamID.Enemy).Count(e => EntityUtils.IsBuilding(e));
+            int buildings = Living(TeamID.Enemy).Count(e => EntityUtils.IsBuilding(e));
 
             game.Type("seconds 32");
 
-            Assert.True(Team(TeamID.Enemy).Count(e => EntityUtils.IsBuilding(e)) > buildings);
-            Assert.NotEmpty(Team(TeamID.Enemy, "charWarrior"));
+            Assert.True(Living(TeamID.Enemy).Count(e => EntityUtils.IsBuilding(e)) > buildings);
+            Assert.NotEmpty(Living(TeamID.Enemy, "charWarrior"));
             Entity enemyHero = Context.Me.PlayerContextManager.GetPlayer(TeamID.Enemy).PlayerManager.Player;
-            Entity friendlyFire = Team(TeamID.Friendly, "bldTownCenter").Single();
+            Entity friendlyFire = Living(TeamID.Friendly, "bldTownCenter").Single();
             Assert.Equal(friendlyFire, enemyHero.Get<TargetComponent>().ManualTarget);
             Assert.True(friendlyFire.Get<HealthComponent>().CurHealth < friendlyFire.Get<HealthComponent>().MaxHealth);
 
@@ -173,18 +162,18 @@ public class ModeTests
         using (GameSession game = new GameSession())
         {
             StartMode(game, "TowerRush");
-            List<Entity> towers = Team(TeamID.Enemy).Where(e => EntityUtils.IsBuildingType(e, BuildingType.SpawnPoint, TeamID.Enemy)).ToList();
+            List<Entity> towers = Living(TeamID.Enemy).Where(e => EntityUtils.IsBuildingType(e, BuildingType.SpawnPoint, TeamID.Enemy)).ToList();
             Assert.Equal(DebugEngine.Instance.maxNumEnemyTowersTowerRushMode, towers.Count);
             Assert.Equal("towers left: 10", TextOf("GoalText"));
 
             // A tower under attack summons its units.
-            Entity hero = Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player;
+            Entity hero = Hero;
             for (int i = 0; i < 20; i++)
             {
                 towers[0].Get<HealthComponent>().TakeDamage(1f, hero);
             }
             game.Type("frames 2");
-            Assert.Contains(Team(TeamID.Enemy), e => e.TypeId.EndsWith("SummonTowerRush"));
+            Assert.Contains(Living(TeamID.Enemy), e => e.TypeId.EndsWith("SummonTowerRush"));
 
             for (int i = 0; i < towers.Count - 1; i++)
             {
@@ -219,12 +208,12 @@ public class ModeTests
             }
 
             Assert.Equal(mode, Context.Me.GameplayManager.GameModeObject.GameMode);
-            Assert.NotNull(Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player);
+            Assert.NotNull(Hero);
             if (mode == GameMode.Adventure)
             {
                 Assert.False(SceneObjectContainer.Instance.DefaultLevelGround.activeInHierarchy);
                 Assert.NotEmpty(GameObject.Find("Land").GetComponent<MeshFilter>().mesh.vertices);
-                Assert.NotEmpty(Team(TeamID.Enemy));
+                Assert.NotEmpty(Living(TeamID.Enemy));
             }
         }
     }

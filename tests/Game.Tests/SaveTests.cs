@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 
 /// <summary>J3 and the save half of J4: a match left from the pause menu continues after a restart;
 /// a file that cannot be loaded is refused; settings and all-time stats persist.</summary>
@@ -26,19 +26,14 @@ public class SaveTests
         return string.Join(",", Context.Me.TeamManager.GetTeam(TeamID.Friendly).EntityList.Where(e => e.IsActive).Select(e => e.TypeId).OrderBy(id => id));
     }
 
-    private static void StartFixedDays(GameSession game)
-    {
-        game.Type("frames 60", "click Start", "frames 30", "click FixedDays", "frames 30", "click ChooseChief", "frames 60");
-    }
-
     [Fact]
     public void LeftMatchContinuesAfterRestart()
     {
         using (GameSession game = new GameSession())
         {
-            StartFixedDays(game);
+            game.StartNewGame(then: "frames 60", boot: "frames 60");
             game.Type("click Building", "frames 30", "click House", "seconds 32", "click PauseButton", "frames 10");
-            ResourceManager resources = Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager;
+            ResourceManager resources = Stock;
             int[] saved = { Context.Me.GameplayManager.Days, resources.ResourceFood, resources.ResourceWood, resources.ResourceGold };
             float elapsed = Context.Me.DayNightManager.GetElapsedSecondsInCurrentPeriod();
             string entities = FriendlyEntities();
@@ -50,14 +45,14 @@ public class SaveTests
             Restart();
             game.Type("frames 60");
 
-            Assert.True(GameSession.IsShown("ContinueGame"));
+            Assert.True(IsShown("ContinueGame"));
             Assert.Equal(1, Context.Me.StatsManager.GetAllTimeStat(StatsManager.STAT_GAMES_STARTED));
 
             game.Type("click ContinueGame", "frames 1");
-            resources = Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager;
+            resources = Stock;
             Assert.Equal(saved, new[] { Context.Me.GameplayManager.Days, resources.ResourceFood, resources.ResourceWood, resources.ResourceGold });
             Assert.Equal(entities, FriendlyEntities());
-            Assert.NotNull(Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player);
+            Assert.NotNull(Hero);
             Assert.True(Context.Me.DayNightManager.IsDay);
             Assert.InRange(Context.Me.DayNightManager.GetElapsedSecondsInCurrentPeriod(), elapsed, elapsed + 0.1f);
 
@@ -75,7 +70,7 @@ public class SaveTests
             EnginePlayer.SendApplicationPause(true);
             Assert.False(File.Exists(SaveFile()));
 
-            StartFixedDays(game);
+            game.StartNewGame(then: "frames 60", boot: "frames 60");
             EnginePlayer.SendApplicationPause(true);
             Assert.True(File.Exists(SaveFile()));
         }
@@ -86,7 +81,7 @@ public class SaveTests
     {
         using (GameSession game = new GameSession())
         {
-            StartFixedDays(game);
+            game.StartNewGame(then: "frames 60", boot: "frames 60");
             game.Type("click PauseButton", "frames 10", "click Home", "frames 30");
             byte[] bytes = File.ReadAllBytes(SaveFile());
             File.WriteAllBytes(SaveFile(), bytes.Take(bytes.Length / 2).ToArray());
@@ -105,8 +100,8 @@ public class SaveTests
                 Restart();
                 game.Type("frames 60", "click ContinueGame", "frames 30");
 
-                Assert.True(GameSession.IsShown("ScreenStartMenu"));
-                Assert.False(GameSession.IsShown("ContinueGame"));
+                Assert.True(IsShown("ScreenStartMenu"));
+                Assert.False(IsShown("ContinueGame"));
                 Assert.False(Context.Me.GameplayManager.HasGameStarted());
                 Assert.Empty(Context.Me.TeamManager.GetTeam(TeamID.Friendly).EntityList);
                 Assert.False(File.Exists(SaveFile()));
@@ -123,7 +118,7 @@ public class SaveTests
             Restart();
             game.Type("frames 60", "click Options", "frames 30");
 
-            Assert.Equal("music: off", GameSession.Active("Music").GetComponentInChildren<Text>().text);
+            Assert.Equal("music: off", TextOf("Music"));
         }
     }
 }
