@@ -22,10 +22,13 @@ namespace NodeCanvas.BehaviourTrees
         }
     }
 
-    /// <summary>Runs its children in order from the running one: fails at the first failure, succeeds when all succeed.</summary>
-    public class Sequencer : BTNode
+    /// <summary>Runs its children in order from the running one, until one ends with the status that ends the
+    /// composite; that status is its result, the other one when every child ends otherwise.</summary>
+    public abstract class Composite : BTNode
     {
         private int current;
+
+        protected abstract Status EndsOn { get; }
 
         public override Status Execute(Component agent, IBlackboard blackboard)
         {
@@ -36,14 +39,14 @@ namespace NodeCanvas.BehaviourTrees
                 {
                     return status;
                 }
-                if (status == Status.Failure)
+                if (status == EndsOn)
                 {
                     Reset();
                     return status;
                 }
             }
             Reset();
-            return Status.Success;
+            return EndsOn == Status.Failure ? Status.Success : Status.Failure;
         }
 
         public override void Reset()
@@ -53,35 +56,16 @@ namespace NodeCanvas.BehaviourTrees
         }
     }
 
-    /// <summary>Runs its children in order from the running one: succeeds at the first success, fails when all fail.</summary>
-    public class Selector : BTNode
+    /// <summary>Fails at the first failing child, succeeds when all succeed.</summary>
+    public class Sequencer : Composite
     {
-        private int current;
+        protected override Status EndsOn { get { return Status.Failure; } }
+    }
 
-        public override Status Execute(Component agent, IBlackboard blackboard)
-        {
-            for (; current < children.Count; current++)
-            {
-                Status status = children[current].Execute(agent, blackboard);
-                if (status == Status.Running)
-                {
-                    return status;
-                }
-                if (status == Status.Success)
-                {
-                    Reset();
-                    return status;
-                }
-            }
-            Reset();
-            return Status.Failure;
-        }
-
-        public override void Reset()
-        {
-            current = 0;
-            base.Reset();
-        }
+    /// <summary>Succeeds at the first succeeding child, fails when all fail.</summary>
+    public class Selector : Composite
+    {
+        protected override Status EndsOn { get { return Status.Success; } }
     }
 
     /// <summary>Ticks its child once a frame, restarting it each time it ends, until it ends with repeatUntilStatus
