@@ -74,17 +74,12 @@ namespace UnityEngine
 
         public static void RunSeconds(float s)
         {
-            if (Time.timeScale <= 0f)
-            {
-                RunFrames((int)Math.Round(s * Application.EffectiveFrameRate));
-                return;
-            }
-            double end = Time.scaledTime + s - 1e-6;
-            while (Time.scaledTime < end && !QuitRequested)
+            double end = Time.scaledTime + s;
+            while (Time.scaledTime < end - 1e-6 && !QuitRequested)
             {
                 if (Time.timeScale <= 0f)
                 {
-                    // Paused during the run (game time stops): the rest runs as frames, as above.
+                    // Paused (game time stops): the rest runs as frames at the frame rate.
                     RunFrames((int)Math.Round((end - Time.scaledTime) * Application.EffectiveFrameRate));
                     return;
                 }
