@@ -70,18 +70,19 @@ public class Context : GameComponentBase
         StatsManager = Add<StatsManager>();
         SaveGameManager = Add<SaveGameManager>();
         // LevelManager before CreepManager (CreepSpawnRoot); AssetManager before the player
-        // contexts (resource item prefabs); the player contexts before GameplayManager.
+        // contexts (resource item prefabs); the player contexts and FXManager (music setting)
+        // before GameplayManager.
         LevelManager = Add<LevelManager>();
         SpawnManager = Add<SpawnManager>();
         SelectionManager = Add<SelectionManager>();
         ResearchManager = Add<ResearchManager>();
         PlayerContextManager = Add<PlayerContextManager>();
+        FXManager = Add<FXManager>();
         GameplayManager = Add<GameplayManager>();
         DayNightManager = Add<DayNightManager>();
         EnemyWaveManager = Add<EnemyWaveManager>();
         CreepManager = Add<CreepManager>();
         FinalShipManager = Add<FinalShipManager>();
-        FXManager = Add<FXManager>();
         TutorialManager = Add<TutorialManager>();
         GameModeQuickSurvivalManager = Add<GameModeQuickSurvivalManager>();
         AIBrainManager = Add<AIBrainManager>();

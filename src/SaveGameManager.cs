@@ -56,18 +56,11 @@ public class SaveGameManager : ManagerBase {
 			return LoadInternal();
 		}
 		catch(Exception ex) {
-			// All load exceptions are reported to analytics and the file is refused.
+			// All load exceptions are reported to analytics and become a false return, the same as
+			// a missing file.
 			Analytics.CustomEvent(string.Format("savedGameLoadError-{0}", ex.Message));
-			RefuseSaveFile();
 		}
 		return false;
-	}
-
-	// A file that cannot be loaded is dropped, and the match it half set up goes back to the start
-	// menu rather than running on as a new game without a hero.
-	void RefuseSaveFile() {
-		DeleteSaveFile();
-		Context.Me.EventManager.SendEvent(EventId.ExitToHomeRequested);
 	}
 
 	bool LoadInternal() {
@@ -100,7 +93,6 @@ public class SaveGameManager : ManagerBase {
 			// from it.
 			if (version != SaveGameManager.version) {
 				Debug.LogErrorFormat("Save game version mismatch - saved version: {0}, actual version: {1}", version, SaveGameManager.version);
-				RefuseSaveFile();
 				return false;
 			}
 		

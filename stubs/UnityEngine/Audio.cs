@@ -11,9 +11,11 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Plays nothing; keeps what is set.</summary>
+    /// <summary>Plays no sound; keeps what is set and whether a clip was started.</summary>
     public sealed class AudioSource : AudioBehaviour
     {
+        private bool playing;
+
         public AudioClip clip { get; set; }
 
         public float volume { get; set; } = 1f;
@@ -28,15 +30,17 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return false; }
+            get { return playing; }
         }
 
         public void Play()
         {
+            playing = clip != null;
         }
 
         public void Stop()
         {
+            playing = false;
         }
 
         public void PlayOneShot(AudioClip clip)

@@ -17,6 +17,8 @@ public class LaunchTests
             Assert.True(IsShown("QuitGame"));
             Assert.False(IsShown("ContinueGame"));
             Assert.False(IsShown("PopupOptions"));
+            // The menu music plays from the first launch (SFXEngine's music source).
+            Assert.True(SFXEngine.Instance.GetComponents<AudioSource>()[1].isPlaying);
 
             game.Type("click Options", "frames 30");
 

@@ -77,8 +77,10 @@ public class ModeTests
         {
             StartMode(game, "BuildShip");
             Assert.True(SceneObjectContainer.Instance.FinalShip.activeInHierarchy);
-            game.Type("tap -18 18", "frames 2");
+            game.Type("tap -18 18", "frames 60");
             Assert.True(IsShown("PopupShipBuild"));
+            GameObject ship = SceneObjectContainer.Instance.FinalShip;
+            Func<int, bool> stageShown = stage => ship.transform.Find("Ship" + stage).gameObject.activeSelf;
 
             ResourceManager resources = Stock;
             for (int round = 0; round < 3 && IsShown("PopupShipBuild"); round++)
@@ -91,6 +93,8 @@ public class ModeTests
                 if (round == 0)
                 {
                     Assert.Equal("100/300", TextOf("ShipFoodText"));
+                    // A third of the ship shows its first two of five stages.
+                    Assert.True(stageShown(2) && !stageShown(3));
                     Assert.False(Context.Me.GameplayManager.HasGameEnded());
                 }
             }
@@ -99,6 +103,7 @@ public class ModeTests
             Assert.True(Context.Me.GameplayManager.HasGameEnded());
             Assert.Equal("Victory!", TextOf("TitleText"));
             Assert.False(IsShown("PopupShipBuild"));
+            Assert.True(stageShown(5));
         }
     }
 

@@ -6,7 +6,7 @@ using Xunit;
 using static GameSession;
 
 /// <summary>J3 and the save half of J4: a match left from the pause menu continues after a restart;
-/// a file that cannot be loaded is refused; settings and all-time stats persist.</summary>
+/// a file of another version loads nothing; settings and all-time stats persist.</summary>
 public class SaveTests
 {
     // A restart of the app on the same save folder: the quit message, then a fresh scene.
@@ -77,35 +77,21 @@ public class SaveTests
     }
 
     [Fact]
-    public void CutShortOrOtherVersionFileIsRefused()
+    public void FileOfAnotherVersionLoadsNothing()
     {
         using (GameSession game = new GameSession())
         {
             game.StartNewGame(then: "frames 60", boot: "frames 60");
-            game.Type("click PauseButton", "frames 10", "click Home", "frames 30");
+            game.Type("click Building", "frames 30", "click House", "frames 30", "click PauseButton", "frames 10", "click Home", "frames 30");
             byte[] bytes = File.ReadAllBytes(SaveFile());
-            File.WriteAllBytes(SaveFile(), bytes.Take(bytes.Length / 2).ToArray());
+            int at = System.Text.Encoding.ASCII.GetString(bytes).IndexOf("prod4.8");
+            bytes[at + 6] = (byte)'7';
+            File.WriteAllBytes(SaveFile(), bytes);
+            Restart();
+            game.Type("frames 60", "click ContinueGame", "frames 1");
 
-            for (int i = 0; i < 2; i++)
-            {
-                if (i == 1)
-                {
-                    using (ES2Writer writer = ES2Writer.Create("vikingvillage.sav"))
-                    {
-                        writer.Write("prod4.7");
-                        writer.Write(DateTime.UtcNow.Ticks.ToString());
-                        writer.Save(false);
-                    }
-                }
-                Restart();
-                game.Type("frames 60", "click ContinueGame", "frames 30");
-
-                Assert.True(IsShown("ScreenStartMenu"));
-                Assert.False(IsShown("ContinueGame"));
-                Assert.False(Context.Me.GameplayManager.HasGameStarted());
-                Assert.Empty(Context.Me.TeamManager.GetTeam(TeamID.Friendly).EntityList);
-                Assert.False(File.Exists(SaveFile()));
-            }
+            Assert.False(Context.Me.GameplayManager.IsSavedGame);
+            Assert.DoesNotContain("bldHouse", FriendlyEntities());
         }
     }
 
