@@ -94,7 +94,7 @@ public class ResourceManager : ManagerBase, ISaveable {
 			BuildingComponent buildingComponent = entity.Get<BuildingComponent>();
 			BuildingResourceComponent buildingResourceComponent = entity.Get<BuildingResourceComponent>();
 			ResourceType buildingResourceType = buildingResourceComponent.ResourceType;
-			// None and Everything map to no single cap, so such buildings add no storage.
+			// Nothing and Everything map to no single cap, so such buildings add no storage.
 			if (buildingResourceComponent.ResourceType == ResourceType.Nothing || buildingResourceComponent.ResourceType == ResourceType.Everything) {
 				return;
 			}

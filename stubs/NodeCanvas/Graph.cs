@@ -74,15 +74,10 @@ namespace NodeCanvas.Framework
         }
     }
 
-    /// <summary>A node of a graph; sees the running graph's agent and blackboard.</summary>
+    /// <summary>A node of a graph; sees the running graph's blackboard.</summary>
     public abstract class Node
     {
         public Graph graph;
-
-        public Component graphAgent
-        {
-            get { return graph.agent; }
-        }
 
         public IBlackboard graphBlackboard
         {

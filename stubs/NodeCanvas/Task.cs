@@ -75,14 +75,6 @@ namespace NodeCanvas.Framework
             return status;
         }
 
-        public void PauseAction()
-        {
-            if (isRunning)
-            {
-                OnPause();
-            }
-        }
-
         public void EndAction()
         {
             EndAction(true);
@@ -107,10 +99,6 @@ namespace NodeCanvas.Framework
         }
 
         protected virtual void OnStop()
-        {
-        }
-
-        protected virtual void OnPause()
         {
         }
     }

@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
 
-        public bool applyRootMotion { get; set; }
-
         public AnimatorControllerParameter[] parameters
         {
             get { return this.parameterNames.ConvertAll(n => new AnimatorControllerParameter { name = n }).ToArray(); }
@@ -58,17 +56,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value)
         {
             this.ints[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            int value;
-            return this.ints.TryGetValue(name, out value) ? value : 0;
-        }
-
-        public void SetBool(string name, bool value)
-        {
-            this.bools[name] = value;
         }
 
         public bool GetBool(string name)

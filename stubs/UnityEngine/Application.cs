@@ -22,11 +22,6 @@ namespace UnityEngine
             get { return false; }
         }
 
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         public static RuntimePlatform platform
         {
             get { return isEditor ? RuntimePlatform.WindowsEditor : RuntimePlatform.WindowsPlayer; }
@@ -35,11 +30,6 @@ namespace UnityEngine
         public static string identifier
         {
             get { return "com.village.strategy.free"; }
-        }
-
-        public static string version
-        {
-            get { return "1.0"; }
         }
 
         public static string persistentDataPath

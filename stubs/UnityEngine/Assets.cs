@@ -54,23 +54,11 @@ namespace UnityEngine
     /// <summary>An image asset.</summary>
     public class Texture : Object
     {
-        public int width { get; set; }
-
-        public int height { get; set; }
     }
 
     /// <summary>A 2D texture; no pixels.</summary>
     public class Texture2D : Texture
     {
-        public Texture2D()
-        {
-        }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     /// <summary>A UI image asset.</summary>
@@ -99,10 +87,6 @@ namespace UnityEngine
         }
 
         public void RecalculateNormals()
-        {
-        }
-
-        public void RecalculateBounds()
         {
         }
     }

@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        public bool mute { get; set; }
-
         public bool playOnAwake { get; set; } = true;
 
         public bool isPlaying

@@ -25,11 +25,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
-        {
-            get { return this.m_Enabled && this.gameObject.activeInHierarchy; }
-        }
-
         internal void SetEnabledSilently(bool value)
         {
             this.m_Enabled = value;

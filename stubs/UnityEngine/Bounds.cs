@@ -40,12 +40,6 @@ namespace UnityEngine
             return (this.ClosestPoint(point) - point).sqrMagnitude;
         }
 
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 aMin = this.min, aMax = this.max, bMin = bounds.min, bMax = bounds.max;
-            return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
-        }
-
         public bool IntersectRay(Ray ray, out float distance)
         {
             // Slab test; a ray that starts inside gives distance 0.

@@ -6,7 +6,6 @@ namespace UnityEngine
     {
         private float m_Alpha = 1f;
         private bool m_Interactable = true;
-        private bool m_BlocksRaycasts = true;
 
         public float alpha
         {
@@ -18,12 +17,6 @@ namespace UnityEngine
         {
             get { return this.m_Interactable; }
             set { this.m_Interactable = value; }
-        }
-
-        public bool blocksRaycasts
-        {
-            get { return this.m_BlocksRaycasts; }
-            set { this.m_BlocksRaycasts = value; }
         }
     }
 }

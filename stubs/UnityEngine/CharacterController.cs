@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// A character capsule that Move() shifts directly; it always stands on the ground.
+    /// A character capsule that Move() shifts directly.
     /// </summary>
     public class CharacterController : Collider
     {
@@ -13,11 +13,6 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
 
         public float stepOffset { get; set; } = 0.3f;
-
-        public bool isGrounded
-        {
-            get { return true; }
-        }
 
         public override Bounds bounds
         {

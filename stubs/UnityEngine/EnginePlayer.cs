@@ -163,11 +163,6 @@ namespace UnityEngine
             SendToAll("OnApplicationPause", paused);
         }
 
-        public static void SendApplicationFocus(bool focused)
-        {
-            SendToAll("OnApplicationFocus", focused);
-        }
-
         // ---- Typed commands ----
 
         public static void Run(TextReader input)

@@ -10,14 +10,6 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawWireCube(Vector3 center, Vector3 size)
-        {
-        }
-
-        public static void DrawSphere(Vector3 center, float radius)
-        {
-        }
-
         public static void DrawLine(Vector3 from, Vector3 to)
         {
         }

@@ -15,7 +15,6 @@ namespace UnityEngine
         private static readonly bool[] released = new bool[3];
         private static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
 
@@ -44,21 +43,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key)
         {
             return keysDown.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return keysUp.Contains(key);
-        }
-
-        public static bool anyKey
-        {
-            get { return keysHeld.Count > 0 || held[0] || held[1] || held[2]; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return keysDown.Count > 0 || pressed[0] || pressed[1] || pressed[2]; }
         }
 
         public static int touchCount
@@ -98,11 +82,9 @@ namespace UnityEngine
         {
             Array.Clear(pressed, 0, 3);
             Array.Clear(released, 0, 3);
-            keysUp.Clear();
             foreach (KeyCode key in keysDown)
             {
                 keysHeld.Remove(key);
-                keysUp.Add(key);
             }
             keysDown.Clear();
             mouseScrollDelta = Vector2.zero;
@@ -115,7 +97,6 @@ namespace UnityEngine
             Array.Clear(released, 0, 3);
             keysHeld.Clear();
             keysDown.Clear();
-            keysUp.Clear();
             mousePosition = Vector3.zero;
             mouseScrollDelta = Vector2.zero;
         }

@@ -38,11 +38,6 @@ namespace UnityEngine
             return layerName == null ? -1 : System.Array.IndexOf(LayerNames, layerName);
         }
 
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 && LayerNames[layer] != null ? LayerNames[layer] : "";
-        }
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

@@ -28,9 +28,7 @@ namespace UnityEngine
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static float Floor(float f) { return (float)System.Math.Floor(f); }
-        public static float Ceil(float f) { return (float)System.Math.Ceiling(f); }
         public static float Round(float f) { return (float)System.Math.Round(f); }
-        public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)System.Math.Ceiling(f); }
         public static int RoundToInt(float f) { return (int)System.Math.Round(f); }
 
@@ -59,25 +57,9 @@ namespace UnityEngine
             return a + (b - a) * t;
         }
 
-        public static float InverseLerp(float a, float b, float value)
-        {
-            return a != b ? Clamp01((value - a) / (b - a)) : 0f;
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-        }
-
         public static float Repeat(float t, float length)
         {
             return Clamp(t - Floor(t / length) * length, 0f, length);
-        }
-
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Abs(t - length);
         }
 
         public static float MoveTowards(float current, float target, float maxDelta)

@@ -4,9 +4,5 @@ namespace UnityEngine
     /// <summary>Base of the scripts; the player finds their messages by reflection.</summary>
     public class MonoBehaviour : Behaviour
     {
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

@@ -32,11 +32,6 @@ namespace UnityEngine
             this.objectName = value;
         }
 
-        public int GetInstanceID()
-        {
-            return this.instanceId;
-        }
-
         public override bool Equals(object other)
         {
             Object o = other as Object;
@@ -231,12 +226,6 @@ namespace UnityEngine
                 }
             }
             return found.ToArray();
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
         }
     }
 }

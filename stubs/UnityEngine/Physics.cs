@@ -15,13 +15,6 @@ namespace UnityEngine
 
         public static bool queriesHitTriggers = true;
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            List<RaycastHit> hits = RaycastSorted(ray, maxDistance, layerMask, queryTriggerInteraction);
-            hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
-            return hits.Count > 0;
-        }
-
         public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             List<RaycastHit> hits = RaycastSorted(ray, maxDistance, layerMask, queryTriggerInteraction);

@@ -27,10 +27,5 @@ namespace UnityEngine
         {
             return defaultValue;
         }
-
-        public static bool HasKey(string key)
-        {
-            return false;
-        }
     }
 }

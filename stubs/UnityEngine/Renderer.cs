@@ -10,15 +10,7 @@ namespace UnityEngine
 
         public Material sharedMaterial { get; set; }
 
-        public Material material
-        {
-            get { return this.sharedMaterial; }
-            set { this.sharedMaterial = value; }
-        }
-
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-
-        public bool receiveShadows { get; set; } = true;
     }
 
     /// <summary>Renders the mesh of the MeshFilter (inert).</summary>
@@ -30,12 +22,6 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-
-        public Mesh sharedMesh
-        {
-            get { return this.mesh; }
-            set { this.mesh = value; }
-        }
     }
 
     /// <summary>A physics body; no simulation, keeps what is set.</summary>

@@ -109,10 +109,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static void UnloadUnusedAssets()
-        {
-        }
-
         internal static void ClearCache()
         {
             cache.Clear();

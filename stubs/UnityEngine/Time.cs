@@ -24,11 +24,6 @@ namespace UnityEngine
             get { return unscaledFrameDelta; }
         }
 
-        public static float smoothDeltaTime
-        {
-            get { return frameDelta; }
-        }
-
         public static float time
         {
             get { return inFixedStep ? (float)fixedTimeValue : (float)scaledTime; }
@@ -37,21 +32,6 @@ namespace UnityEngine
         public static float unscaledTime
         {
             get { return (float)unscaledTimeValue; }
-        }
-
-        public static float fixedTime
-        {
-            get { return (float)fixedTimeValue; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)unscaledTimeValue; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)scaledTime; }
         }
 
         public static float timeScale { get; set; } = 1f;

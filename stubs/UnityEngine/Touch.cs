@@ -19,7 +19,5 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
 
         public Vector2 position { get; set; }
-
-        public Vector2 deltaPosition { get; set; }
     }
 }

@@ -117,42 +117,6 @@ namespace UnityEngine
             return t;
         }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == parent)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return this.m_Parent != null ? this.m_Parent.children.IndexOf(this) : 0;
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (this.m_Parent != null)
-            {
-                this.m_Parent.children.Remove(this);
-                this.m_Parent.children.Insert(System.Math.Max(0, System.Math.Min(index, this.m_Parent.children.Count)), this);
-            }
-        }
-
-        public void SetAsFirstSibling()
-        {
-            this.SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            this.SetSiblingIndex(int.MaxValue);
-        }
-
         public IEnumerator GetEnumerator()
         {
             return new List<Transform>(this.children).GetEnumerator();
@@ -176,12 +140,6 @@ namespace UnityEngine
         {
             get { return this.m_LocalScale; }
             set { this.m_LocalScale = value; }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return this.m_LocalRotation.eulerAngles; }
-            set { this.m_LocalRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 position
@@ -244,16 +202,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction)
         {
             return this.rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(this.rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return this.TransformPoint(vector) - this.TransformPoint(Vector3.zero);
         }
 
         public Vector3 InverseTransformVector(Vector3 vector)

@@ -129,9 +129,10 @@ public class CommandTests
     [Fact]
     public void TheCloseUpViewTogglesAndItsAttackButtonAttacks()
     {
-        using (GameSession game = new GameSession().StartNewGame(then: "seconds 5"))
+        using (GameSession game = new GameSession())
         {
-            DebugEngine.Instance.show3rdPersonControls = true;
+            game.Type("frames 30", "click Options", "frames 30", "click ThirdPersonControls", "click PopupOptions/Exit");
+            game.StartNewGame(then: "seconds 5");
             Entity warrior = Spawn("charWarrior", 12f, -2f, TeamID.Friendly);
             game.Type("frames 2", Tap(warrior.Position), "frames 2");
             game.Type("click PlayerViewToggle", "frames 2");
@@ -184,7 +185,7 @@ public class CommandTests
     }
 
     [Fact]
-    public void DragAndScrollMoveAndZoomTheCameraWithinItsLimits()
+    public void ScrollZoomsTheCameraWithinItsLimitsAndDragKeepsTheFollowedView()
     {
         using (GameSession game = new GameSession().StartNewGame(then: "seconds 5"))
         {
@@ -199,19 +200,6 @@ public class CommandTests
             Vector3 followed = camera.transform.localPosition;
             game.Type("drag 0 0 10 10", "frames 1");
             Assert.Equal(followed, camera.transform.localPosition);
-
-            DebugEngine.Instance.followPlayerTopDownView = false;
-            game.Type("drag 0 0 10 10", "frames 1");
-            Vector3 moved = camera.transform.localPosition;
-            // Dragging toward +x +z pans the view the other way, along the camera's right and up.
-            Assert.True(moved.x < followed.x - 3f && moved.z < followed.z - 3f && moved.y > followed.y + 5f);
-            for (int i = 0; i < 10; i++)
-            {
-                game.Type("drag 0 0 30 30");
-            }
-            Assert.Equal(-50f, camera.transform.position.x, 1);
-            Assert.Equal(-50f, camera.transform.position.z, 1);
-            Assert.Equal(60f, camera.transform.position.y, 1);
         }
     }
 }

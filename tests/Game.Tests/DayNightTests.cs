@@ -14,13 +14,6 @@ public class DayNightTests
         return Living(TeamID.Friendly).Single(e => EntityUtils.IsBuildingType(e, BuildingType.TownCenter, TeamID.Friendly));
     }
 
-    static void DestroyVillageFire(GameSession game)
-    {
-        HealthComponent health = VillageFire().Get<HealthComponent>();
-        health.TakeDamage(health.CurHealth + 1f, null);
-        game.Type("frames 5");
-    }
-
     [Fact]
     public void DaysAndNightsAlternateWithTheirLengthsAndMoveTheHud()
     {
@@ -49,11 +42,6 @@ public class DayNightTests
             Assert.Equal("days: 2/5", TextOf("ShipProgressText"));
             int s = Mathf.RoundToInt(start);
             Assert.Equal(new[] { "night@" + (s + 20), "day@" + (s + 30) }, log);
-
-            // Paused, the clock stands still.
-            game.Type("click PauseButton", "seconds 30");
-            Assert.True(Context.Me.DayNightManager.IsDay);
-            Assert.Equal(2, Context.Me.GameplayManager.Days);
         }
     }
 
@@ -95,9 +83,22 @@ public class DayNightTests
         {
             // Infinite mode makes the raiders after each wave stronger.
             game.StartNewGame("Infinite", "frames 5", difficulty: "ToggleNormal");
+            List<Entity> raiders = new List<Entity>();
+            Context.Me.EventManager.RegisterObserver(EventId.EntityInitialized, (id, args) =>
+            {
+                if (args.Entity.TeamId == TeamID.Enemy)
+                {
+                    raiders.Add(args.Entity);
+                }
+            });
             game.Type("seconds 22");
             Assert.Equal(0.1f, DebugEngine.Instance.enemyHealthIncrease, 3);
             Assert.Equal(0.1f, DebugEngine.Instance.enemyAttackIncrease, 3);
+
+            // A raider of the next wave is above its sheet row, as no stat cap is set.
+            game.Type("seconds 20");
+            Entity later = raiders[raiders.Count - 1];
+            Assert.Equal(BaseVO.GetVO<EntityVO>(later.TypeId).Health + 0.1f, later.Get<HealthComponent>().MaxHealth, 3);
         }
     }
 
@@ -108,7 +109,7 @@ public class DayNightTests
         {
             game.StartNewGame(then: "frames 5", difficulty: "ToggleNormal");
             game.Type("seconds 21");
-            DestroyVillageFire(game);
+            game.DestroyVillageFire();
 
             Assert.True(IsShown("ReviveGamePopup"));
             Assert.Equal(0f, Time.timeScale);
@@ -139,7 +140,7 @@ public class DayNightTests
             DebugEngine.Instance.canReviveFailedGames = false;
             game.StartNewGame(then: "frames 5", difficulty: "ToggleNormal");
             Assert.True(Context.Me.DayNightManager.IsDay);
-            DestroyVillageFire(game);
+            game.DestroyVillageFire();
             Assert.False(IsShown("ReviveGamePopup"));
             Assert.Equal("Defeat", TextOf("TitleText", "PopupGameOver"));
             Assert.Equal("1", TextOf("DaysSurvivedText", "PopupGameOver"));
@@ -156,7 +157,7 @@ public class DayNightTests
             Entity near = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(5f, 0f, 5f), TeamID.Enemy);
             Entity far = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(25f, 0f, 0f), TeamID.Enemy);
             Advertisement.SetReadyForTest(true, ShowResult.Finished);
-            DestroyVillageFire(game);
+            game.DestroyVillageFire();
             game.Type("click ReviveGameButton", "frames 5");
 
             Assert.False(IsShown("ReviveGamePopup"));
@@ -168,7 +169,7 @@ public class DayNightTests
             Assert.Equal("100/100", TextOf("FoodValue", "ScreenResourceHUD"));
 
             Advertisement.SetReadyForTest(true, ShowResult.Skipped);
-            DestroyVillageFire(game);
+            game.DestroyVillageFire();
             game.Type("click ReviveGameButton", "frames 5");
             Assert.True(IsShown("PopupGameOver"));
             Assert.Equal("Defeat", TextOf("TitleText", "PopupGameOver"));

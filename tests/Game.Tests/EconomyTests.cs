@@ -9,8 +9,8 @@ public class EconomyTests
 {
     static GameSession NewGame()
     {
-        GameSession game = new GameSession();
-        game.Type("frames 60", "click Start", "frames 30", "click FixedDays", "seconds 1", "click ChooseChief", "seconds 3", "click Close", "frames 5");
+        GameSession game = new GameSession().StartNewGame(then: "seconds 3", boot: "frames 60");
+        game.Type("click Close", "frames 5");
         return game;
     }
 

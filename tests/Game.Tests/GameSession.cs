@@ -48,6 +48,14 @@ public sealed class GameSession : IDisposable
         return this;
     }
 
+    /// <summary>The friendly village fire takes a fatal hit.</summary>
+    public void DestroyVillageFire()
+    {
+        HealthComponent health = Living(TeamID.Friendly, "bldTownCenter")[0].Get<HealthComponent>();
+        health.TakeDamage(health.CurHealth + 1f, null);
+        this.Type("frames 5");
+    }
+
     public static Entity Hero
     {
         get { return Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player; }

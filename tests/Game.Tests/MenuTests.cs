@@ -1,10 +1,12 @@
+using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 using static GameSession;
 
-/// <summary>J25-J32: pause, options, tutorial, purchases and ad unlocks from the menus.</summary>
+/// <summary>J25-J32, J34, J35: pause, options, tutorial, info, tips, purchases, ad unlocks and the outside services from the menus.</summary>
 public class MenuTests
 {
     static void StartNewGame(GameSession game)
@@ -70,6 +72,13 @@ public class MenuTests
     {
         using (GameSession game = new GameSession())
         {
+            // An unpaid premium hero starts no game.
+            game.StartNewGame(then: "seconds 2", hero: "ChooseWizard");
+            Assert.False(Context.Me.GameplayManager.HasGameStarted());
+            Assert.False(IsShown("ScreenGameHUD"));
+        }
+        using (GameSession game = new GameSession())
+        {
             game.Type("frames 30", "click HeroesButton", "frames 30", "click ChooseKing", "click WatchAdsDruid", "click SupportButton", "frames 5");
 
             Assert.Contains("Purchase of Player_King not completed", game.Output.ToString());
@@ -77,10 +86,83 @@ public class MenuTests
             Assert.Equal("get $1.99", TextOf("ChooseKing"));
             Assert.Equal("watch ad: 0/3", TextOf("WatchAdsDruid"));
             Assert.False(DebugEngine.Instance.HasRemovedAd());
+        }
+    }
 
-            game.Type("click PopupChooseCharacter/Exit", "frames 30", "click SupportButton", "frames 30", "click Support1", "click WatchAd");
+    [Fact]
+    public void DeveloperSupportGoesToTheStoreWhichAnswersUnpaid()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 30", "click SupportButton", "frames 30", "click Support1", "click Support2", "click WatchAd", "frames 5");
+
             Assert.Contains("Purchase of support_1 not completed", game.Output.ToString());
+            Assert.Contains("Purchase of support_2 not completed", game.Output.ToString());
             Assert.Equal("developer support", TextOf("TitleText"));
+            Assert.False(DebugEngine.Instance.HasRemovedAd());
+        }
+    }
+
+    [Fact]
+    public void InfoOpensFromItsButtonAndByItselfInTheFirstTwoGamesOnly()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.StartNewGame(then: "frames 30");
+            Assert.True(IsShown("PopupInfo"));
+            game.Type("click PopupInfo/Close", "frames 30");
+            Assert.False(IsShown("PopupInfo"));
+            game.Type("click InfoButton", "frames 30");
+            Assert.True(IsShown("PopupInfo"));
+
+            for (int games = 2; games <= 3; games++)
+            {
+                game.Type("click PopupInfo/Close", "frames 30", "click PauseButton", "frames 10", "click Home", "frames 30", "click Start", "frames 30",
+                    "click YesNewGame", "frames 30", "click FixedDays", "frames 30", "click ChooseChief", "frames 30");
+                Assert.Equal(games == 2, IsShown("PopupInfo"));
+            }
+        }
+    }
+
+    [Fact]
+    public void TipsShowTheKillRewardsOfTheCostsSheet()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 30", "click ShowTipsButton", "frames 30");
+
+            Assert.True(IsShown("PopupTipsStrategies"));
+            GameObject captain = Utils.FindGameObject(Active("PopupTipsStrategies"), "PirateCaptainItem");
+            GameObject minion = Utils.FindGameObject(Active("PopupTipsStrategies"), "BarbarianMinionItem");
+            Assert.Equal(BaseVO.GetVO<CostVO>("costRewardPirateCaptainDied").Gold.ToString(), TextOf("StoneValue", captain.name));
+            Assert.Equal(BaseVO.GetVO<CostVO>("costRewardBarbarianCreepDied").Food.ToString(), TextOf("FoodValue", minion.name));
+            Assert.False(Utils.FindGameObject(captain, "FoodContainer").activeSelf);
+        }
+    }
+
+    [Fact]
+    public void LeaderBoardInTheEditorWaitsForASignInThatNeverComes()
+    {
+        using (GameSession game = new GameSession())
+        {
+            Environment.SetEnvironmentVariable("UNITY_EDITOR", "1");
+            game.Type("frames 30", "click LeaderBoard", "frames 30");
+            Environment.SetEnvironmentVariable("UNITY_EDITOR", null);
+
+            PropertyInfo requested = typeof(iOSManagers).GetProperty("IsLeaderboardRequested", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True((bool)requested.GetValue(Engine.Instance.ManageriOS));
+        }
+    }
+
+    [Fact]
+    public void RateShowsTheRateBoxAndTwitterOpensItsPage()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 30", "click ScreenStartMenu/RateGame", "click TwitterButton");
+
+            Assert.Contains("Alert: Rate", game.Output.ToString());
+            Assert.Contains("OpenURL: https://twitter.com/", game.Output.ToString());
         }
     }
 

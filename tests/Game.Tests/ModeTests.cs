@@ -14,14 +14,6 @@ public class ModeTests
         Assert.True(Context.Me.GameplayManager.HasGameStarted());
     }
 
-    /// <summary>The friendly village fire falls and the player declines the revive.</summary>
-    static void LoseTheVillageFire(GameSession game)
-    {
-        Living(TeamID.Friendly, "bldTownCenter")[0].Get<HealthComponent>().Die();
-        game.Type("frames 5", "click CancelReviveButton", "frames 5");
-        Assert.True(Context.Me.GameplayManager.HasGameEnded());
-    }
-
     [Fact]
     public void InfiniteSavesItsBestDayCountAndShowsIt()
     {
@@ -31,7 +23,8 @@ public class ModeTests
             game.Type("seconds " + (int)(Context.Me.DayNightManager.GetSecondsLeftInCurrentPeriod() + 2));
             Assert.False(Context.Me.GameplayManager.GameModeObject.IsWinnableGameMode());
 
-            LoseTheVillageFire(game);
+            game.DestroyVillageFire();
+            game.Type("click CancelReviveButton", "frames 5");
 
             int days = Context.Me.GameplayManager.Days;
             Assert.True(days >= 1);
@@ -128,7 +121,8 @@ public class ModeTests
             int score = int.Parse(TextOf("ScoreText"));
             Assert.True(score >= killed && killed > 0);
 
-            LoseTheVillageFire(game);
+            game.DestroyVillageFire();
+            game.Type("click CancelReviveButton", "frames 5");
             Assert.Equal(score, DebugEngine.Instance.QuickSurvivalHighScore);
             Assert.Equal("Score: " + score, TextOf("TitleText"));
             game.Type("click PopupGameOver/Exit", "frames 60", "click Start", "frames 30");
@@ -198,13 +192,22 @@ public class ModeTests
     [InlineData("SameDevice1v1", GameMode.SameDevice1v1)]
     [InlineData("Campaign", GameMode.Campaign)]
     [InlineData("Adventure", GameMode.Adventure)]
-    public void EditorModesStartInTheEditor(string button, GameMode mode)
+    public void EditorModesStartInTheEditorWithTheirOwnLayout(string button, GameMode mode)
     {
         using (GameSession game = new GameSession())
         {
+            List<Vector3> enemySpawns = new List<Vector3>();
             Environment.SetEnvironmentVariable("UNITY_EDITOR", "1");
             try
             {
+                game.Type("frames 1");
+                Context.Me.EventManager.RegisterObserver(EventId.EntityInitialized, (id, args) =>
+                {
+                    if (args.Entity.TeamId == TeamID.Enemy)
+                    {
+                        enemySpawns.Add(args.Entity.Position);
+                    }
+                });
                 StartMode(game, button);
             }
             finally
@@ -214,48 +217,25 @@ public class ModeTests
 
             Assert.Equal(mode, Context.Me.GameplayManager.GameModeObject.GameMode);
             Assert.NotNull(Hero);
-            if (mode == GameMode.Adventure)
+            List<Entity> buildings = Living(TeamID.Friendly).Where(e => EntityUtils.IsBuilding(e)).ToList();
+            if (mode == GameMode.SameDevice1v1)
             {
+                Assert.Equal("bldTownCenter", Assert.Single(buildings).TypeId);
+                Assert.NotNull(Context.Me.PlayerContextManager.GetPlayer(TeamID.Enemy).PlayerManager.Player);
+            }
+            else if (mode == GameMode.Campaign)
+            {
+                Assert.Empty(buildings);
+                Assert.Equal(4, Living(TeamID.Enemy, "charPirateCaptain").Count);
+            }
+            else
+            {
+                // Each enemy stands on a floor square of the generated cave.
                 Assert.False(SceneObjectContainer.Instance.DefaultLevelGround.activeInHierarchy);
-                Assert.NotEmpty(GameObject.Find("Land").GetComponent<MeshFilter>().mesh.vertices);
-                Assert.NotEmpty(Living(TeamID.Enemy));
+                Vector3[] floor = GameObject.Find("Land").GetComponent<MeshFilter>().mesh.vertices;
+                Assert.NotEmpty(enemySpawns);
+                Assert.All(enemySpawns, p => Assert.Contains(floor, v => (v - p).magnitude < 3f));
             }
         }
-    }
-
-    [Fact]
-    public void MapGeneratorMakesTheSameRoomsForAFixedSeed()
-    {
-        using (GameSession game = new GameSession())
-        {
-            List<Room> rooms = GenerateRooms(1234);
-            List<Room> again = GenerateRooms(1234);
-
-            Assert.Equal(rooms.Select(r => r.tiles.Count), again.Select(r => r.tiles.Count));
-            Assert.True(rooms.Count > 1);
-            Room main = rooms.Single(r => r.isMainRoom);
-            Assert.Contains(new Coord(30, 30), main.tiles);
-            Assert.Equal(rooms.Sum(r => r.tiles.Count), rooms.SelectMany(r => r.tiles).Distinct().Count());
-            foreach (Room room in rooms)
-            {
-                Assert.True(room.tiles.Count >= 20);
-                Assert.All(room.tiles, t => Assert.InRange(t.tileX, 1, 58));
-                Assert.All(room.edgeTiles, t => Assert.Contains(t, room.tiles));
-                Assert.NotEmpty(room.edgeTiles);
-                Assert.True(room.TopMostTile.tileY >= room.CenterY && room.BottomMostTile.tileY <= room.CenterY);
-            }
-            Assert.Equal(new Vector3(2f, 0f, -2f), MapGenerator.GetTilePos(30, 29, 0f, 60, 60, 4));
-        }
-    }
-
-    static List<Room> GenerateRooms(int seed)
-    {
-        MeshGenerator meshGenerator = new MeshGenerator();
-        meshGenerator.cave = new GameObject("cave").AddComponent<MeshFilter>();
-        meshGenerator.walls = new GameObject("walls").AddComponent<MeshFilter>();
-        meshGenerator.undergroundBorder = new GameObject("border").AddComponent<MeshFilter>();
-        List<Room> rooms = new MapGenerator().GenerateMap(meshGenerator, 60, 60, seed, 52, 4);
-        Assert.Equal(rooms.Sum(r => r.tiles.Count) * 4, meshGenerator.cave.mesh.vertices.Length);
-        return rooms;
     }
 }

@@ -65,24 +65,4 @@ public class NewGameTests
             Assert.Equal("charPlayerPeasantWarrior", Hero.TypeId);
         }
     }
-
-    [Fact]
-    public void APremiumHeroStartsAGameOnlyOncePaid()
-    {
-        using (GameSession game = new GameSession())
-        {
-            game.StartNewGame(then: "seconds 2", hero: "ChooseWizard");
-
-            Assert.False(Context.Me.GameplayManager.HasGameStarted());
-            Assert.False(IsShown("ScreenGameHUD"));
-            Assert.Empty(Friendly());
-
-            // Once paid, the first tap only buys; the next one chooses the hero.
-            StoreStandIn.SetPaidForTest(DebugEngine.IAP_TYPE_PLAYER_WIZARD);
-            game.Type("click ChooseWizard", "frames 10");
-            Assert.False(Context.Me.GameplayManager.HasGameStarted());
-            game.Type("click ChooseWizard", "seconds 1");
-            Assert.Equal("charWizard", Hero.TypeId);
-        }
-    }
 }

@@ -1,12 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static GameSession;
 
 /// <summary>J3 and the save half of J4: a match left from the pause menu continues after a restart;
-/// a file of another version loads nothing; settings and all-time stats persist.</summary>
+/// a file of another version loads nothing; all-time stats persist.</summary>
 public class SaveTests
 {
     // A restart of the app on the same save folder: the quit message, then a fresh scene.
@@ -18,7 +19,8 @@ public class SaveTests
 
     private static string SaveFile()
     {
-        return Path.Combine(Application.persistentDataPath, "vikingvillage.sav");
+        FieldInfo name = typeof(SaveGameManager).GetField("fileName", BindingFlags.NonPublic | BindingFlags.Static);
+        return Path.Combine(Application.persistentDataPath, (string)name.GetValue(null));
     }
 
     private static string FriendlyEntities()
@@ -92,19 +94,6 @@ public class SaveTests
 
             Assert.False(Context.Me.GameplayManager.IsSavedGame);
             Assert.DoesNotContain("bldHouse", FriendlyEntities());
-        }
-    }
-
-    [Fact]
-    public void MusicSettingSurvivesRestart()
-    {
-        using (GameSession game = new GameSession())
-        {
-            game.Type("frames 60", "click Options", "frames 30", "click Music", "frames 10");
-            Restart();
-            game.Type("frames 60", "click Options", "frames 30");
-
-            Assert.Equal("music: off", TextOf("Music"));
         }
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-
-        public string gamerSid { get; set; }
     }
 
     /// <summary>
@@ -33,29 +31,6 @@ namespace UnityEngine.Advertisements
             EnginePlayer.Resetting += () => SetReadyForTest(false, ShowResult.Finished);
         }
 
-        public static bool isInitialized
-        {
-            get { return true; }
-        }
-
-        public static bool isSupported
-        {
-            get { return true; }
-        }
-
-        public static bool isShowing
-        {
-            get { return false; }
-        }
-
-        public static void Initialize(string gameId)
-        {
-        }
-
-        public static void Initialize(string gameId, bool testMode)
-        {
-        }
-
         public static void SetReadyForTest(bool isReady, ShowResult showResult)
         {
             ready = isReady;
@@ -63,11 +38,6 @@ namespace UnityEngine.Advertisements
         }
 
         public static bool IsReady()
-        {
-            return ready;
-        }
-
-        public static bool IsReady(string placementId)
         {
             return ready;
         }
@@ -80,11 +50,6 @@ namespace UnityEngine.Advertisements
         public static void Show(ShowOptions showOptions)
         {
             Show(null, showOptions);
-        }
-
-        public static void Show(string placementId)
-        {
-            Show(placementId, null);
         }
 
         public static void Show(string placementId, ShowOptions showOptions)

@@ -7,18 +7,11 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         private Color m_Color = Color.white;
-        private bool m_RaycastTarget = true;
 
         public virtual Color color
         {
             get { return this.m_Color; }
             set { this.m_Color = value; }
-        }
-
-        public bool raycastTarget
-        {
-            get { return this.m_RaycastTarget; }
-            set { this.m_RaycastTarget = value; }
         }
 
         // The fade is on the rendered colour only and leaves color unchanged, as in Unity.
