@@ -51,22 +51,14 @@ public class DayNightTests
         using (GameSession game = new GameSession())
         {
             game.StartNewGame(then: "frames 5", difficulty: "ToggleHard");
-            List<Entity> raiders = new List<Entity>();
-            List<float> spawnDistances = new List<float>();
-            Context.Me.EventManager.RegisterObserver(EventId.EntityInitialized, (id, args) =>
-            {
-                if (args.Entity.TeamId == TeamID.Enemy)
-                {
-                    raiders.Add(args.Entity);
-                    spawnDistances.Add(args.Entity.Position.magnitude);
-                }
-            });
+            List<Vector3> spawnPositions = new List<Vector3>();
+            List<Entity> raiders = EnemySpawns(spawnPositions);
 
             game.Type("seconds 19");
             Assert.Empty(raiders);
             game.Type("seconds 3");
             Entity raider = Assert.Single(raiders);
-            Assert.InRange(spawnDistances[0], 38f, 42f);
+            Assert.InRange(spawnPositions[0].magnitude, 38f, 42f);
             game.Type("seconds 9");
             Assert.InRange(raider.Position.magnitude, 0f, 15f);
             game.Type("seconds 11");
@@ -83,14 +75,7 @@ public class DayNightTests
         {
             // Infinite mode makes the raiders after each wave stronger.
             game.StartNewGame("Infinite", "frames 5", difficulty: "ToggleNormal");
-            List<Entity> raiders = new List<Entity>();
-            Context.Me.EventManager.RegisterObserver(EventId.EntityInitialized, (id, args) =>
-            {
-                if (args.Entity.TeamId == TeamID.Enemy)
-                {
-                    raiders.Add(args.Entity);
-                }
-            });
+            List<Entity> raiders = EnemySpawns();
             game.Type("seconds 22");
             Assert.Equal(0.1f, DebugEngine.Instance.enemyHealthIncrease, 3);
             Assert.Equal(0.1f, DebugEngine.Instance.enemyAttackIncrease, 3);

@@ -56,6 +56,21 @@ public sealed class GameSession : IDisposable
         this.Type("frames 5");
     }
 
+    /// <summary>The enemies initialized from now on, with their positions at that moment if a list is given.</summary>
+    public static List<Entity> EnemySpawns(List<Vector3> positions = null)
+    {
+        List<Entity> spawned = new List<Entity>();
+        Context.Me.EventManager.RegisterObserver(EventId.EntityInitialized, (id, args) =>
+        {
+            if (args.Entity.TeamId == TeamID.Enemy)
+            {
+                spawned.Add(args.Entity);
+                positions?.Add(args.Entity.Position);
+            }
+        });
+        return spawned;
+    }
+
     public static Entity Hero
     {
         get { return Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player; }

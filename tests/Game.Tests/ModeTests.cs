@@ -201,13 +201,7 @@ public class ModeTests
             try
             {
                 game.Type("frames 1");
-                Context.Me.EventManager.RegisterObserver(EventId.EntityInitialized, (id, args) =>
-                {
-                    if (args.Entity.TeamId == TeamID.Enemy)
-                    {
-                        enemySpawns.Add(args.Entity.Position);
-                    }
-                });
+                EnemySpawns(enemySpawns);
                 StartMode(game, button);
             }
             finally
