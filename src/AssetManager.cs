@@ -4,8 +4,8 @@ using UnityEngine;
 public class AssetManager : ManagerBase
 {
     /// <summary>
-    /// The cache is keyed by assetId alone, so two asset types that share an id get the same
-    /// prefab.
+    /// The cache is keyed by the whole path, asset type and id, so two asset types that share an id
+    /// keep their own prefabs.
     /// </summary>
     Dictionary<string, GameObject> prefabHash;
     public AssetManager() : base()
@@ -16,15 +16,15 @@ public class AssetManager : ManagerBase
     public GameObject GetPrefab(string assetType, string assetId)
     {
         GameObject go = null;
-        if (prefabHash.ContainsKey(assetId))
+        if (prefabHash.ContainsKey(assetType + assetId))
         {
-            go = prefabHash[assetId];
+            go = prefabHash[assetType + assetId];
         } else
         {
             go = Resources.Load<GameObject>(assetType + assetId);
             // A failed load is cached as null too, so later calls return null without trying
             // again.
-            prefabHash.Add(assetId, go);
+            prefabHash.Add(assetType + assetId, go);
         }
         return go;
     }

@@ -135,7 +135,7 @@ public class BuildingResourceComponent : EntityComponentBase
 	{
 		base.DoUpdate(dt);
 
-		if (EntityUtils.IsValidAndAlive(Worker) == false && IsResourceSiteBuilding())
+		if (HasWorker() == false && IsResourceSiteBuilding())
 		{
 			workerRespawnTimer -= dt;
 			// The timer starts at 0, so the first request goes out on the first update without a

@@ -221,10 +221,11 @@ public class CameraManager : ManagerBase
 
         cameraGO.transform.position = lastOrthoCamPos != Vector3.zero ? lastOrthoCamPos : CAMERA_POSITION;
         var posOffset = Context.Me.GameplayManager.GameModeObject.GetCameraInitialPosition();
-        // Only the horizontal part of the mode's start position is added, so the camera keeps its
-        // height.
+        // Only the horizontal part of the mode's start position is added to the base position, so
+        // the camera keeps its height. A saved position already holds it.
         posOffset.y = 0.0f;
-        cameraGO.transform.position += posOffset;
+        if (lastOrthoCamPos == Vector3.zero)
+            cameraGO.transform.position += posOffset;
         cameraGO.transform.rotation = Quaternion.Euler(Context.Me.GameplayManager.GameModeObject.GetCameraInitialRotation());
         cameraGO.transform.localScale = Vector3.one;
 
@@ -239,10 +240,10 @@ public class CameraManager : ManagerBase
 
     private void ResetCameraToFirstPersonView()
     {
-        // The top-down size and position are stored so that switching back restores the same
-        // framing.
+        // The top-down size and the camera's place in its container are stored so that switching
+        // back restores the same framing.
         lastOrthoSize = camera.orthographicSize;
-        lastOrthoCamPos = cameraGO.transform.position;
+        lastOrthoCamPos = cameraGO.transform.localPosition;
 
         camera.orthographic = false;
 

@@ -155,7 +155,7 @@ public class CapturableComponent : EntityComponentBase
         CharacterType characterType = CharacterType.Nothing;
         EventId eventId = EventId.Nothing;
 
-        // Unknown zone ids leave eventId as Nothing, yet the entity is still converted.
+        // Unknown zone ids leave the character type as Nothing, so no entity is converted.
         switch (triggerZoneId)
         {
             case "bountyHunter":
@@ -173,7 +173,7 @@ public class CapturableComponent : EntityComponentBase
         }
 
         // Trigger conversion restores full health but does not apply the capture stat multipliers.
-        if(!IsCaptured)
+        if(!IsCaptured && Entity.Get<CharacterComponent>().CharacterType == characterType)
         {
             Entity.Get<HealthComponent>().SetCurHealth(Entity.Get<HealthComponent>().MaxHealth);
             Utils.SwitchToTeam(TeamID.Friendly, Entity);

@@ -258,9 +258,9 @@ public static class EntityUtils
         }
 
         Vector3 targetPosition = target.Position;
-        // The collider test is made on the mover, but the closest point is taken on the target. If
-        // the target has no collider, GetClosestPositionToEntity returns its pivot.
-        if (GetViewGO(target) != null && HasViewCollider(entity))
+        // The closest point is taken on the target's collider. If the target has no collider, its
+        // pivot is used.
+        if (GetViewGO(target) != null && HasViewCollider(target))
         {
             targetPosition = GetClosestPositionToEntity(target, entity.Position);
         }

@@ -249,9 +249,13 @@ public class EventManager : ManagerBase
 	private void SendEventHelper (EventId eventId, GameEvent gameEvent, bool poolCookie = true) {
 		List<EventObserver> list = observers [(int)eventId];
 		// Indexing uses list.Count each step, so an observer added during dispatch is also called
-		// in this same send.
+		// in this same send. An observer that removed itself shifted the next one into its place.
 		for (int i = 0; i < list.Count; ++i) { // don't do iterators for garbage reduction.
-			list [i].Invoke (eventId, gameEvent);
+			EventObserver observer = list [i];
+			observer.Invoke (eventId, gameEvent);
+			if (i < list.Count && list [i] != observer) {
+				--i;
+			}
 		}
 
 		if(poolCookie) {

@@ -8,6 +8,9 @@ public class PopulationManager : ManagerBase
 	public int PopulationMax { get; private set; }
 	private const int MIN_POPULATION = 5;
 	private const int MAX_GAME_POPULATION = 200;
+	// The houses' whole capacity, kept unclamped so that a house lost above the game maximum
+	// takes away only its own share.
+	private int populationCapacity;
 
 	public void Setup(TeamID teamId, PlayerContext playerContext)
 	{
@@ -26,7 +29,7 @@ public class PopulationManager : ManagerBase
 	public override void Destroy()
 	{
 		Population = 0;
-		PopulationMax = MIN_POPULATION;
+		PopulationMax = populationCapacity = MIN_POPULATION;
 		UpdatePopulation(0);
 	}
 
@@ -48,7 +51,7 @@ public class PopulationManager : ManagerBase
 						if (entity.Get<BuildingComponent>().BuildingType == BuildingType.House)
 						{
 							int change = entity.Get<BuildingComponent>().DataVO.PopulationCapacity;
-							PopulationMax -= change;
+							populationCapacity -= change;
 							ClampPopulationMax();
 							UpdatePopulation(0);
 						}
@@ -74,7 +77,7 @@ public class PopulationManager : ManagerBase
 						if (entity.Get<BuildingComponent>().BuildingType == BuildingType.House)
 						{
 							int change = entity.Get<BuildingComponent>().DataVO.PopulationCapacity;
-							PopulationMax += change;
+							populationCapacity += change;
 							ClampPopulationMax();
 							UpdatePopulation(0);
 						}
@@ -93,7 +96,7 @@ public class PopulationManager : ManagerBase
 
 	private void ClampPopulationMax()
 	{
-		PopulationMax = Mathf.Clamp(PopulationMax, MIN_POPULATION, MAX_GAME_POPULATION);
+		PopulationMax = Mathf.Clamp(populationCapacity, MIN_POPULATION, MAX_GAME_POPULATION);
 	}
 
 	private void UpdatePopulation(int delta)

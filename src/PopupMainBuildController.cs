@@ -260,12 +260,12 @@ public class PopupMainBuildController : PopupControllerBase
     }
 
     /// <summary>
-    /// A new building of an unlocking type unlocks its unit; when the last friendly one dies, the
-    /// unit locks again.
+    /// A new friendly building of an unlocking type unlocks its unit; when the last friendly one
+    /// dies, the unit locks again.
     /// </summary>
     private void CheckUnitLockStatus(Entity entity, bool isInitialized)
     {
-        if (entity != null && EntityUtils.IsBuilding(entity))
+        if (entity != null && EntityUtils.IsBuilding(entity) && entity.TeamId == TeamID.Friendly)
         {
             string buttonName = null;
             BuildingType type = entity.Get<BuildingComponent>().BuildingType;

@@ -164,13 +164,14 @@ public class ResearchComponent : EntityComponentBase
 	public override void DoUpdate (float dt)
 	{
 		base.DoUpdate(dt);
-		if (HasResearchStarted && ResearchTimer < ResearchTime)
+		if (HasResearchStarted && PercentComplete < 1f)
 		{
 			ResearchTimer += dt;
-			if (ResearchTimer >= ResearchTime)
+			if (PercentComplete >= 1f)
 			{
-				// The timer is clamped so PercentComplete is exactly 1 when research finishes.
-				ResearchTimer = ResearchTime;
+				// The timer is clamped so PercentComplete is exactly 1 when research finishes; a zero
+				// or negative time keeps the timer that reached it.
+				if (ResearchTime > 0f) ResearchTimer = ResearchTime;
 				CheckIfResearchCompleted();
 			}
 		}

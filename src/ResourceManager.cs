@@ -55,6 +55,13 @@ public class ResourceManager : ManagerBase, ISaveable {
 				break;
 			case EventId.ResearchMaxResourceCapCompleted:
 				RefreshResourceMaxLimits();
+				// The rebuilt caps hold no storage, so each standing storage building adds its own
+				// again.
+				foreach (Entity building in Context.Me.TeamManager.GetTeam(TeamId).EntityList) {
+					if (EntityUtils.IsValidAndAlive(building) && EntityUtils.IsResourceBuilding(building)) {
+						HandleBuildingEvent(EventId.EntityInitialized, building);
+					}
+				}
 				break;
 			case EventId.RemoteSettingsUpdated:
 				// Starting amounts are reset only before the match begins, so a settings refresh

@@ -10,7 +10,7 @@ using System.IO;
 public class SaveGameManager : ManagerBase {
 
 	const string fileName = "vikingvillage.sav";
-	const string version = "prod4.8"; 
+	const string version = "prod4.9"; 
 
 	[SerializeField]
 	private float lastGameSaveTime = 0;

@@ -91,6 +91,9 @@ public class ScreenGameHUDController : ScreenControllerBase
 
 
         RegisterGameObject("MinimapSystem");
+        RegisterImage("ImageCharacter1");
+        RegisterImage("ImageCharacter2");
+        RegisterImage("ImageCharacter3");
         RegisterGameObject("ReviveCharacterSlideInPopup");
         // The revive popups start hidden. RevivableGameEnded opens the game revive popup.
         ShowReviveCharacterSlideInPopup(false);

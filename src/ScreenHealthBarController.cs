@@ -121,8 +121,7 @@ public class ScreenHealthBarController : ScreenControllerBase
 					wrapper.HealthBarGO.SetActive(true);
 				}
 				wrapper.Entity = entity;
-				// CurHealth is not reset for a pooled wrapper, so it may still hold the previous
-				// entity's value until the first update.
+				// A pooled wrapper was reset when its entity died.
 				wrapper.LastShownHealthPct = 1.0f;
 				go.transform.SetParent(ScreenGO.transform, false);
 				// Runs before the add so the bar gets its fill, visibility and position before the
@@ -145,11 +144,11 @@ public class ScreenHealthBarController : ScreenControllerBase
 				// ignored.
 				if (index != -1)
 				{
-					// The wrapper goes back to the pool still pointing at the dead entity;
-					// EntityInitialized overwrites it on reuse.
+					// The wrapper goes back to the pool hidden and cleared, so no show timer is
+					// left for the next entity.
 					healthbarPool.Push(wrapper);
 					healthBarList.RemoveAt(index);
-					wrapper.HealthBarGO.SetActive(false);
+					wrapper.Reset();
 				}
 				break;
 		}
@@ -160,11 +159,11 @@ public class ScreenHealthBarController : ScreenControllerBase
 		Entity entity = wrapper.Entity;
 		GameObject healthBarGo = wrapper.HealthBarGO;
 		float currentHealth = wrapper.CurHealth;
-		// Health is compared within 0.001, so visibility changes only on a real change. CurHealth
-		// is never written back, so this compares against whatever the wrapper holds.
+		// Health is compared within 0.001, so visibility changes only on a real change.
 		if (!Utils.IsEqual(currentHealth, entity.Get<HealthComponent>().CurHealth, 0.001f))
 		{
 			currentHealth = entity.Get<HealthComponent>().CurHealth;
+			wrapper.CurHealth = currentHealth;
 			
 			// Update healthbar fill amount
 			float hpPct = currentHealth / entity.Get<HealthComponent>().MaxHealth;

@@ -50,7 +50,8 @@ public class StatsManager : ManagerBase, ISaveable
         currentStats = new Dictionary<string, Stat>();
         // Only ids in this list get an entry, so IncrementStat ignores any other id and both
         // getters return 0 for it. The list order is also the read and write order in Load and
-        // Save, so reordering or inserting ids breaks games saved earlier.
+        // Save, so reordering or adding ids breaks games saved earlier unless the save version
+        // changes with it.
         statList = new List<string>()
         {
             STAT_GAMES_STARTED,
@@ -73,6 +74,10 @@ public class StatsManager : ManagerBase, ISaveable
             STAT_VILLAGERS_TRAINED,
             STAT_VILLAGERS_DEAD,
             STAT_DEERS_KILLED,
+
+            STAT_TREES_BUILT,
+            STAT_FARMS_BUILT,
+            STAT_STONEMINES_BUILT,
         };
 
         // Both dictionaries get the same keys. The save and load loops index them directly, so a
@@ -188,8 +193,6 @@ public class StatsManager : ManagerBase, ISaveable
                                         statId = STAT_STONEMINES_BUILT;
                                         break;
                                 }
-                                // The ids picked here are still ignored by IncrementStat unless
-                                // they appear in statList.
                                 if (!string.IsNullOrEmpty(statId))
                                 {
                                     IncrementStat(statId, 1);

@@ -8,7 +8,8 @@ using System.Collections.Generic;
 public class TargetComponent : EntityComponentBase
 {
     public Entity Target { get; private set; }
-    public float VisionRangeSquared { get; private set; }
+    // Starts as the square of the default vision range below.
+    public float VisionRangeSquared { get; private set; } = 7f * 7f;
 
     float visionRange = 7f;
     public float VisionRange
@@ -97,8 +98,8 @@ public class TargetComponent : EntityComponentBase
 
     public override void DoUpdate(float dt)
     {
-        // Each later assignment overrides an earlier one within a frame: an attacker replaces a
-        // manual target, and the search can replace either.
+        // An attacker replaces any target but a manual target in range, and the search keeps a
+        // target that is still valid.
         if (ManualTarget != null)
         {
             // The manual target must be in vision range before it is engaged, but it is kept until
@@ -115,7 +116,7 @@ public class TargetComponent : EntityComponentBase
             }
         }
 
-        if (Attacker != null)
+        if (Attacker != null && (ManualTarget == null || Target != ManualTarget))
         {
             if (IsTargetValid(Attacker, false))
             {

@@ -103,6 +103,7 @@ public class TutorialManager : ManagerBase, ISaveable
                         !DebugEngine.Instance.show3rdPersonControlsTutorial)
                     {
                         SwitchState(TutorialState.Ended);
+                        break;
                     }
                     tutorialTime = 2f;
                     break;
@@ -115,6 +116,7 @@ public class TutorialManager : ManagerBase, ISaveable
                         !DebugEngine.Instance.show3rdPersonControlsTutorial)
                     {
                         SwitchState(TutorialState.Ended);
+                        break;
                     }
                     tutorialTime = 4f;
                     break;
@@ -245,7 +247,7 @@ public class TutorialManager : ManagerBase, ISaveable
                 SwitchState(TutorialState.Villager);
             }
             Entity siteEntity = null;
-            if (Context.Me.PlayerContextManager.GetMainPlayer().BuildingManager.TryGetRandomEmptySiteEntity(out siteEntity))
+            if (SelectedSiteGO != null && Context.Me.PlayerContextManager.GetMainPlayer().BuildingManager.TryGetRandomEmptySiteEntity(out siteEntity))
             {
                 // Moves the pulsing highlight onto a random empty site. If there is none, it stays
                 // where it was.

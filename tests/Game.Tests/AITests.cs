@@ -12,6 +12,12 @@ public class AITests
         return int.Parse(TextOf(name).Split('/')[0]);
     }
 
+    static int ShownHealthBars()
+    {
+        Transform screen = Active("ScreenHealthBar").transform;
+        return Enumerable.Range(0, screen.childCount).Count(i => screen.GetChild(i).gameObject.activeSelf);
+    }
+
     [Fact]
     public void VillagersGatherAndDepositAndAVillagerWhoseSiteIsUsedUpGoesIdle()
     {
@@ -55,6 +61,18 @@ public class AITests
             Assert.False(EntityUtils.IsValidAndAlive(enemy));
             Assert.Contains(attackers, a => a != null && a.TypeId == "bldTownCenter");
             Assert.Contains(hero, attackers);
+
+            // A hurt enemy dies while its bar is up; the next one gets its bar hidden at full health.
+            Entity hurt = Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(-40, 0, -40), TeamID.Enemy);
+            game.Type("frames 2");
+            hurt.Get<HealthComponent>().TakeDamage(1f, hero);
+            game.Type("frames 2");
+            hurt.Get<HealthComponent>().Die();
+            game.Type("frames 2");
+            int bars = ShownHealthBars();
+            Context.Me.SpawnManager.SpawnCharacter("charEnemy", new Vector3(-40, 0, -40), TeamID.Enemy);
+            game.Type("frames 2");
+            Assert.Equal(bars, ShownHealthBars());
         }
     }
 

@@ -88,6 +88,10 @@ public class CommandTests
             game.Type("frames 2", Tap(warrior.Position), "frames 2", Tap(enemy.Position), "frames 2");
 
             Assert.Same(enemy, warrior.Get<TargetComponent>().ManualTarget);
+            // A manual target in range keeps its place when another enemy hits the unit.
+            warrior.Get<HealthComponent>().TakeDamage(1f, Spawn("charEnemy", 40f, 40f, TeamID.Hostile));
+            game.Type("frames 2");
+            Assert.Same(enemy, warrior.Get<TargetComponent>().Target);
             float health = enemy.Get<HealthComponent>().CurHealth;
             game.Type("seconds 4");
             Assert.True(enemy.Get<HealthComponent>().CurHealth < health);
@@ -123,6 +127,10 @@ public class CommandTests
             Assert.Equal(TeamID.Hostile2, barbarian.TeamId);
             Assert.Equal(food - 20, Stock.ResourceFood);
             Assert.True(IsShown("HireTargetButton"));
+
+            // A trigger zone takes over only its own kind of character.
+            Context.Me.EventManager.SendEvent(EventId.TriggerZoneActionPerformed, "bountyHunter");
+            Assert.Equal(TeamID.Hostile2, barbarian.TeamId);
         }
     }
 
@@ -159,6 +167,22 @@ public class CommandTests
             Assert.True(Context.Me.GameplayManager.IsTopDownView());
             Assert.True(Camera.main.orthographic);
             Assert.False(IsShown("AttackButton"));
+        }
+    }
+
+    [Fact]
+    public void TheCloseUpViewReturnsTheTopDownCameraWhereItWasInAModeThatStartsItAside()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 30", "click Options", "frames 30", "click ThirdPersonControls", "click PopupOptions/Exit");
+            game.StartNewGame("VillageVsVillage", "seconds 5");
+            game.Type("click SelectHero", "frames 2", "click PlayerViewToggle", "frames 2", "click PlayerViewToggle", "frames 2");
+            Vector3 topDown = Camera.main.transform.localPosition;
+
+            game.Type("click PlayerViewToggle", "frames 2", "click PlayerViewToggle", "frames 2");
+            Assert.True(Camera.main.orthographic);
+            Assert.True((Camera.main.transform.localPosition - topDown).magnitude < 0.01f, topDown + " -> " + Camera.main.transform.localPosition);
         }
     }
 

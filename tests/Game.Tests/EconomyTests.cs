@@ -48,6 +48,7 @@ public class EconomyTests
             Entity worker = farm.Get<BuildingResourceComponent>().Worker;
             Assert.Equal(ResourceType.Food, worker.Get<CharacterResourceComponent>().ResourceType);
             Assert.True(Vector3.Distance(worker.Position, farm.Position) < 3f, worker.Position + " " + farm.Position);
+            Assert.Equal(Living(TeamID.Friendly, "bldFarm").Count, Context.Me.StatsManager.GetCurrentStat(StatsManager.STAT_FARMS_BUILT));
         }
     }
 
@@ -65,6 +66,17 @@ public class EconomyTests
             Assert.Empty(Living(TeamID.Friendly, "bldHouse"));
             Assert.Equal(20, Stock.ResourceWood);
             Assert.Equal(5, Population.PopulationMax);
+
+            // Houses past the game's maximum of 200 still count when one of them falls.
+            for (int i = 0; i < 40; i++)
+            {
+                Context.Me.SpawnManager.SpawnBuilding("bldHouse", new Vector3(-40f + 2f * i, 0f, -40f), TeamID.Friendly);
+            }
+            game.Type("frames 2");
+            Assert.Equal(200, Population.PopulationMax);
+            Living(TeamID.Friendly, "bldHouse")[0].Get<HealthComponent>().Die();
+            game.Type("frames 2");
+            Assert.Equal(200, Population.PopulationMax);
         }
     }
 
@@ -90,6 +102,8 @@ public class EconomyTests
             Assert.Single(Living(TeamID.Friendly, "charWarrior"));
             Assert.Equal(10, Stock.ResourceFood);
             Assert.Equal(20, Stock.ResourceWood);
+            Context.Me.SpawnManager.SpawnBuilding("bldBarracks", new Vector3(-30f, 0f, -30f), TeamID.Enemy);
+            game.Type("frames 2");
             Assert.False(IsShown("ShieldWarrior"));
 
             Stock.RewardResources(30, 30, 0, null);
@@ -153,6 +167,13 @@ public class EconomyTests
             Assert.False(Active("IncreaseAttack").GetComponent<Button>().interactable);
             game.Type("click IncreaseAttack", "frames 2");
             Assert.False(statues[1].Get<ResearchComponent>().HasResearchIdSet);
+
+            // The storage research adds to caps that already hold a mill's storage.
+            Context.Me.SpawnManager.SpawnBuilding("bldMill", new Vector3(-10f, 0f, -10f), TeamID.Friendly);
+            Stock.RewardResources(10, 20, 20, null);
+            Tap(game, statues[1]);
+            game.Type("click ResourceCap", "frames 2", "click ResearchButton", "seconds 31");
+            Assert.Equal(100 + 50 + 25, Stock.ResourceFoodMax);
         }
     }
 }

@@ -30,6 +30,25 @@ public class LaunchTests
     }
 
     [Fact]
+    public void AnObserverLeavingDuringASendSkipsNoOtherAndAssetsOfTwoTypesStayApart()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Type("frames 2");
+            int calls = 0;
+            EventObserver once = null;
+            once = (id, args) => Context.Me.EventManager.UnregisterObserver(EventId.WarriorNeeded, once);
+            Context.Me.EventManager.RegisterObserver(EventId.WarriorNeeded, once);
+            Context.Me.EventManager.RegisterObserver(EventId.WarriorNeeded, (id, args) => calls++);
+            Context.Me.EventManager.SendEvent(EventId.WarriorNeeded);
+            Assert.Equal(1, calls);
+
+            GameObject bar = Context.Me.AssetManager.GetPrefab("Prefabs/UI/", "Healthbar");
+            Assert.NotSame(bar, Context.Me.AssetManager.GetPrefab("Prefabs/Entities/", "Healthbar"));
+        }
+    }
+
+    [Fact]
     public void EscapeInTheMenuQuits()
     {
         using (GameSession game = new GameSession())

@@ -173,6 +173,8 @@ public class ModeTests
             }
             game.Type("frames 2");
             Assert.Contains(Living(TeamID.Enemy), e => e.TypeId.EndsWith("SummonTowerRush"));
+            FlowCanvas.Nodes.GetTowerRushEnemyIdNode summons = new FlowCanvas.Nodes.GetTowerRushEnemyIdNode();
+            Assert.Contains("charEnemyBossSummonTowerRush", Enumerable.Range(0, 300).Select(i => summons.GetNextEnemyId(0.5f)));
 
             for (int i = 0; i < towers.Count - 1; i++)
             {

@@ -86,7 +86,7 @@ public class SaveTests
             game.StartNewGame(then: "frames 60", boot: "frames 60");
             game.Type("click Building", "frames 30", "click House", "frames 30", "click PauseButton", "frames 10", "click Home", "frames 30");
             byte[] bytes = File.ReadAllBytes(SaveFile());
-            int at = System.Text.Encoding.ASCII.GetString(bytes).IndexOf("prod4.8");
+            int at = System.Text.Encoding.ASCII.GetString(bytes).IndexOf("prod4.9");
             bytes[at + 6] = (byte)'7';
             File.WriteAllBytes(SaveFile(), bytes);
             Restart();

@@ -29,7 +29,7 @@ namespace FlowCanvas.Nodes
             // because they are applied last.
             if (v < chanceForBoss)
             {
-                s = v < chanceForBoss ? "charEnemyWizardSummonTowerRush" : "charEnemyBossSummonTowerRush";
+                s = UnityEngine.Random.value < chanceForBoss ? "charEnemyWizardSummonTowerRush" : "charEnemyBossSummonTowerRush";
                 s = v < chanceForBoss / 2f ? "charEnemyPlayerQueenSummonTowerRush" : s;
                 v = UnityEngine.Random.value;
                 s = v < chanceForBoss / 2f ? "charEnemyWitchSummonTowerRush" : s;

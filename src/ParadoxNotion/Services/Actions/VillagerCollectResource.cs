@@ -48,6 +48,7 @@ namespace ParadoxNotion.Services.Actions {
 					var lookRotation = (resourceSiteEntity.Position - entity.Position).normalized;
 					lookRotation.y = 0f;
 					var rotation = Quaternion.LookRotation (lookRotation, Vector3.up);
+					entity.GO.transform.rotation = rotation;
 				}
 			}
 
