@@ -26,8 +26,7 @@ public class DamageReceivedEvent : GameEvent
 
     public bool IsHeal()
     {
-        // Zero damage counts as a heal as well as negative values, so a hit that deals nothing is
-        // reported as healing.
-        return Damage <= 0;
+        // Only negative values are heals; a hit that deals nothing is still a hit.
+        return Damage < 0;
     }
 }

@@ -86,14 +86,14 @@ public class GameEvent
     }
 
     /// <summary>
-    /// Returns fields to defaults for reuse, but FloatValue is not cleared and keeps its previous
-    /// value.
+    /// Returns fields to defaults for reuse.
     /// </summary>
     public void Reset()
     {
         Entity = null;
         Cookie = null;
         IntValue = 0;
+        FloatValue = 0;
         StringValue = null;
         BoolValue = false;
         Vector3Value = Vector3.zero;

@@ -106,8 +106,8 @@ public class GameModeAdventure : GameModeObject
 		}
 
 		/// <summary>
-		/// Draws an L-shaped corridor: along the lower z from the lower x to the higher x, then up
-		/// at the higher x. Both legs include their end cells.
+		/// Draws an L-shaped corridor: along the z of the room with the lower x from the lower x to
+		/// the higher x, then along z at the higher x. Both legs include their end cells.
 		/// </summary>
 		public void ConnectTo(CustomRoom closestRoom, Action<int, int> convertRoomTileToMapTileInteger)
 		{
@@ -115,10 +115,11 @@ public class GameModeAdventure : GameModeObject
 			int zStart = (int)(CenterPos.z < closestRoom.CenterPos.z ? CenterPos.z : closestRoom.CenterPos.z);
 			int xEnd = (int)(CenterPos.x >= closestRoom.CenterPos.x ? CenterPos.x : closestRoom.CenterPos.x);
 			int zEnd = (int)(CenterPos.z >= closestRoom.CenterPos.z ? CenterPos.z : closestRoom.CenterPos.z);
+			int zAtXStart = (int)(CenterPos.x < closestRoom.CenterPos.x ? CenterPos.z : closestRoom.CenterPos.z);
 
 			for (int x = xStart; x <= xEnd; ++x)
 			{
-				convertRoomTileToMapTileInteger(x, zStart);
+				convertRoomTileToMapTileInteger(x, zAtXStart);
 			}
 
 			for (int z = zStart; z <= zEnd; ++z)

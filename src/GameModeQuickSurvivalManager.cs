@@ -291,8 +291,8 @@ public class GameModeQuickSurvivalManager : ManagerBase, ISaveable
 		}
 
 		/// <summary>
-		/// The min and max spawn gaps are not saved here. They are kept at the values already in
-		/// memory.
+		/// The min and max spawn gaps are saved with the wave, so a wave loaded mid-spawn keeps its
+		/// gaps.
 		/// </summary>
 		public void Load (ES2Reader reader) 
 		{
@@ -302,6 +302,8 @@ public class GameModeQuickSurvivalManager : ManagerBase, ISaveable
 			timeBetweenUnitSpawns = reader.Read<float>();
 			NumEnemies = reader.Read<int>();
 			numEnemiesSpawned = reader.Read<int>();
+			minTimeBetweenUnitSpawns = reader.Read<float>();
+			maxTimeBetweenUnitSpawns = reader.Read<float>();
         }
 
 		public void Save (ES2Writer writer) 
@@ -312,6 +314,8 @@ public class GameModeQuickSurvivalManager : ManagerBase, ISaveable
 			writer.Write(timeBetweenUnitSpawns);
 			writer.Write(NumEnemies);
 			writer.Write(numEnemiesSpawned);
+			writer.Write(minTimeBetweenUnitSpawns);
+			writer.Write(maxTimeBetweenUnitSpawns);
 		}
 	}
 

@@ -102,6 +102,7 @@ public class HealthComponent : EntityComponentBase
 			return;
 		}
 
+		float healthBefore = CurHealth;
 		if (amount > 0)
 		{
 			SetCurHealth(CurHealth + amount); // Apply healing
@@ -113,8 +114,8 @@ public class HealthComponent : EntityComponentBase
 		}
 
 		DamageReceivedEvent de = Context.Me.CookieManager.DamageReceivedEvent;
-		// Healing is sent as negative damage, so listeners see -0.5 for a base tick.
-		de.SetParams(Entity, null, -amount);
+		// The health gained is sent as negative damage, so listeners see -0.5 for a base tick.
+		de.SetParams(Entity, null, healthBefore - CurHealth);
 		Context.Me.EventManager.SendEvent(EventId.EntityDamaged, de);
 	}
 

@@ -123,8 +123,8 @@ public class PopupBuildController : PopupControllerBase {
 				Show(true);
 			}
 			else {
-				lastSelectedEmptySite = null;
 				Show(false);
+				lastSelectedEmptySite = null;
 			}
 
 		}
@@ -139,8 +139,8 @@ public class PopupBuildController : PopupControllerBase {
 		// The close event is only sent if the popup was open, so ground taps while hidden send
 		// nothing.
 		if (IsVisible) {
-			lastSelectedEmptySite = null;
 			Show(false);
+			lastSelectedEmptySite = null;
 			Context.Me.EventManager.SendEvent(EventId.UIBuildingCreatePopupCloseClicked);
 		}
 	}

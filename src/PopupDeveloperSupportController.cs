@@ -117,6 +117,7 @@ public class PopupDeveloperSupportController : PopupControllerBase
 	public override void RegisterEvents ()
 	{
         ObserveEvent(EventId.UISupportButtonClicked);
+        ObserveEvent(EventId.GameStarted);
         ObserveEvent(EventId.IAPConsumablePurchased);
         ObserveEvent(EventId.RemoteSettingsUpdated);
     }

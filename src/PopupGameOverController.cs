@@ -74,7 +74,8 @@ public class PopupGameOverController : PopupControllerBase
         if (eventId == EventId.GameOver)
         {
             // Only matches reaching the configured day count show the rating button and the rating
-            // box prompt.
+            // box prompt; a shorter match hides the button again.
+            ShowButton("RateGame", false);
             if (Context.Me.GameplayManager.Days >= DebugEngine.Instance.daysAfterRateGameButtonShown)
             {
                 ShowButton("RateGame", true);

@@ -75,6 +75,7 @@ public class PopupRemoveAdsController : PopupControllerBase
     public override void RegisterEvents()
     {
         ObserveEvent(EventId.UIRemoveAdsButtonClicked);
+        ObserveEvent(EventId.GameStarted);
         ObserveEvent(EventId.AppFreeVersionUnlocked);
         ObserveEvent(EventId.IAPTypeUnlocked);
         ObserveEvent(EventId.IAPPurchaseSuccess);

@@ -437,6 +437,8 @@ public class ResourceManager : ManagerBase, ISaveable {
 	}
 
 	public bool TryConsumingResources(int amount, ResourceType type, Entity entity = null) {
+		// As in TryConsumingCost, unlimited resources are never spent.
+		if (!Context.Me.GameplayManager.GameModeObject.HasLimitedResources()) return true;
 		bool result = true;
 		result = IsCostAffordable(amount, type);
 		if (result) {

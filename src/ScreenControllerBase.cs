@@ -81,18 +81,18 @@ public class ScreenControllerBase : GameComponentBase
     public void AddButtonHandler(string buttonName, UnityAction buttonHandler)
     {
         GameObject buttonGo = Utils.FindGameObject(ScreenGO, buttonName);
-        // The listener routes by name through OnButtonClicked rather than calling the handler
-        // directly, so the click sound plays after every handler.
-        buttonGo.GetComponent<Button>().onClick.AddListener(() =>
-                                                    {
-                                                        OnButtonClicked(buttonName);
-                                                    });
 
-        // A second handler for the same button object is dropped, but its listener is still added,
-        // so one click runs the first handler once per registration.
+        // A second handler for the same button object is dropped with its listener, so one click
+        // runs the first handler once.
         if (!buttonHandlers.ContainsKey(buttonGo))
         {
             buttonHandlers.Add(buttonGo, buttonHandler);
+            // The listener routes by name through OnButtonClicked rather than calling the handler
+            // directly, so the click sound plays after every handler.
+            buttonGo.GetComponent<Button>().onClick.AddListener(() =>
+                                                        {
+                                                            OnButtonClicked(buttonName);
+                                                        });
         }
 
         if (!buttonDictionary.ContainsKey(buttonName))

@@ -35,6 +35,12 @@ public class ScreenFlyTextController : ScreenControllerBase
                 FlyTextGO.SetActive(false);
                 FlyText.text = string.Empty;
                 FlyImage.sprite = null;
+                // A sequence still running past the timer is stopped, so it cannot move the text
+                // once it is reused.
+                if (Sequence != null)
+                {
+                    Sequence.Kill();
+                }
                 Sequence = null;
             }
         }

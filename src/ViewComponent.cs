@@ -9,7 +9,7 @@ public class ViewComponent : EntityComponentBase
     /// <summary>
     /// Stays -1 when the entity uses a single Prefab, which turns off the half-resource swap.
     /// </summary>
-    int PrefabIndex { get; set; }
+    int PrefabIndex { get; set; } = -1;
 
     bool hasDepletedHalfResources = false;
 

@@ -175,8 +175,9 @@ public class iOSManagers {
 
         IsGameCenterReady = false;
         try {
-            // Each call adds another OnAuthFinished handler, so repeated inits can run the handler
-            // several times for one auth result.
+            // The handler is removed before it is added, so repeated inits run it once per auth
+            // result.
+            GameCenterManager.OnAuthFinished -= OnAuthFinished;
             GameCenterManager.OnAuthFinished += OnAuthFinished;
             GameCenterManager.Init();
         }
@@ -389,8 +390,9 @@ public class iOSManagers {
             return;
         }
 
-        // A handler is added on every load of the same save, so loading it twice runs
-        // HandleActionDataLoaded twice.
+        // The handler is removed before it is added, so loading the same save twice runs
+        // HandleActionDataLoaded once per load.
+        save.ActionDataLoaded -= HandleActionDataLoaded;
         save.ActionDataLoaded += HandleActionDataLoaded;
         save.LoadData();
     }
