@@ -16,15 +16,16 @@ public class AssetManager : ManagerBase
     public GameObject GetPrefab(string assetType, string assetId)
     {
         GameObject go = null;
-        if (prefabHash.ContainsKey(assetType + assetId))
+        string path = assetType + assetId;
+        if (prefabHash.ContainsKey(path))
         {
-            go = prefabHash[assetType + assetId];
+            go = prefabHash[path];
         } else
         {
-            go = Resources.Load<GameObject>(assetType + assetId);
+            go = Resources.Load<GameObject>(path);
             // A failed load is cached as null too, so later calls return null without trying
             // again.
-            prefabHash.Add(assetType + assetId, go);
+            prefabHash.Add(path, go);
         }
         return go;
     }

@@ -58,7 +58,7 @@ public class ResourceManager : ManagerBase, ISaveable {
 				// The rebuilt caps hold no storage, so each standing storage building adds its own
 				// again.
 				foreach (Entity building in Context.Me.TeamManager.GetTeam(TeamId).EntityList) {
-					if (EntityUtils.IsValidAndAlive(building) && EntityUtils.IsResourceBuilding(building)) {
+					if (EntityUtils.IsValidAndAlive(building)) {
 						HandleBuildingEvent(EventId.EntityInitialized, building);
 					}
 				}
