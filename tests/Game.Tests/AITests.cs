@@ -25,10 +25,15 @@ public class AITests
         {
             List<ResourceType> deposited = new List<ResourceType>();
             Context.Me.EventManager.RegisterObserver(EventId.ResourceDeposited, (id, args) => deposited.Add(args.Entity.Get<CharacterResourceComponent>().ResourceType));
+            // A villager has turned to its site by the time it starts collecting.
+            List<bool> facing = new List<bool>();
+            Context.Me.EventManager.RegisterObserver(EventId.ResourceCollectionStarted, (id, args) => facing.Add(args.Entity.IsPositionInFront(args.Entity.Get<CharacterResourceComponent>().ResourceSiteEntity.Position, 0.98f)));
             int wood = Value("WoodValue");
 
             game.Type("seconds 60");
 
+            Assert.NotEmpty(facing);
+            Assert.DoesNotContain(false, facing);
             Assert.Contains(ResourceType.Food, deposited);
             Assert.Contains(ResourceType.Wood, deposited);
             Assert.True(Value("WoodValue") > wood);
