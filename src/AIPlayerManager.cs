@@ -41,8 +41,8 @@ public class AIPlayerManager : ManagerBase
         Blackboard blackboard = components.AddComponent<Blackboard>();
         // Behaviour trees read the team's context from this blackboard key, so the name must match
         // what the tree nodes use.
-        blackboard.AddVariable("PlayerContext", typeof(PlayerContext));
-        blackboard.SetValue("PlayerContext", PlayerContext);
+        blackboard.AddVariable(Constants.VAR_PLAYER_CONTEXT, typeof(PlayerContext));
+        blackboard.SetValue(Constants.VAR_PLAYER_CONTEXT, PlayerContext);
 
         // Link together
         BehaviourTreeOwner.blackboard = blackboard;

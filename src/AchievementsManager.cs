@@ -13,9 +13,9 @@ public class AchievementsManager : ManagerBase
     {
         // These ids are registered once at startup so that later day counts can be reported
         // against them.
-        Engine.Instance.ManageriOS.RegisterAchievement("vikingvillage.achievement.survived.days.1");
-        Engine.Instance.ManageriOS.RegisterAchievement("vikingvillage.achievement.survived.days.5");
-        Engine.Instance.ManageriOS.RegisterAchievement("vikingvillage.achievement.survived.days.10");
+        Engine.Instance.ManageriOS.RegisterAchievement(Constants.ACHIEVEMENT_SURVIVED_DAY_1);
+        Engine.Instance.ManageriOS.RegisterAchievement(Constants.ACHIEVEMENT_SURVIVED_DAY_5);
+        Engine.Instance.ManageriOS.RegisterAchievement(Constants.ACHIEVEMENT_SURVIVED_DAY_10);
     }
 
     #endregion INFRASTRUCTURE

@@ -47,7 +47,7 @@ public class Entity : GameComponentBase, IComparable
         result.TypeId = typeId;
         result.SetGO(go);
         result.GO.name = typeId;
-        result.GO.layer = LayerMask.NameToLayer("Clickable");
+        result.GO.layer = LayerMask.NameToLayer(Constants.LAYER_USER_INPUT);
         result.UpdateDebugInfo();
 
         // Reuses an AudioSource already on the prefab so its settings are kept; only a freshly

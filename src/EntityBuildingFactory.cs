@@ -71,8 +71,8 @@ public class EntityBuildingFactory : EntityFactory
             entity.Add<TurretComponent>();
             entity.Add<TurretArcherComponent>();
 
-            WeaponType weaponType1 = (WeaponType)Enum.Parse(typeof(WeaponType), row.WeaponType, true);
-            entity.Get<WeaponComponent>().WeaponType = weaponType1;
+            WeaponType turretWeaponType = (WeaponType)Enum.Parse(typeof(WeaponType), row.WeaponType, true);
+            entity.Get<WeaponComponent>().WeaponType = turretWeaponType;
             break;
         }
 

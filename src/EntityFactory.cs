@@ -107,8 +107,8 @@ public class EntityFactory
         if (addBlackboard)
         {
             blackboard = entity.GO.AddComponent<Blackboard>();
-            blackboard.AddVariable("Entity", typeof(Entity));
-            blackboard.SetValue("Entity", entity);
+            blackboard.AddVariable(Constants.VAR_ENTITY, typeof(Entity));
+            blackboard.SetValue(Constants.VAR_ENTITY, entity);
         }
         
         if (hasBehaviourTree)

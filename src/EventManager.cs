@@ -79,8 +79,7 @@ public class EventManager : ManagerBase
 	/// </summary>
 	private GameEvent GetGameEvent() {
 		if(gameEventPool.Count > 0) {
-			GameEvent gameEvent = gameEventPool.Pop();
-			return gameEvent;
+			return gameEventPool.Pop();
 		}
 
 		return new GameEvent();
@@ -122,10 +121,10 @@ public class EventManager : ManagerBase
 		SendEventHelper(eventId, gameEvent);
 	}
 
-	public void SendEvent(EventId eventId, Entity entity, bool cookie) {
+	public void SendEvent(EventId eventId, Entity entity, bool boolValue) {
 		GameEvent gameEvent = GetGameEvent();
 		gameEvent.SetEntity (entity);
-		gameEvent.SetBoolValue (cookie);
+		gameEvent.SetBoolValue (boolValue);
 		SendEventHelper(eventId, gameEvent);
 	}
 
@@ -222,10 +221,10 @@ public class EventManager : ManagerBase
 		SendEventHelper(eventId, gameEvent);
 	}
 
-	public void SendEvent(EventId eventId, Entity entity, int cookie) {
+	public void SendEvent(EventId eventId, Entity entity, int value) {
 		GameEvent gameEvent = GetGameEvent();
 		gameEvent.SetEntity(entity);
-		gameEvent.SetIntValue(cookie);
+		gameEvent.SetIntValue(value);
 		SendEventHelper(eventId, gameEvent);
 	}
 

@@ -152,7 +152,7 @@ public class GameModeAdventure : GameModeObject
 		levelGO.transform.position = Vector3.zero;
 		levelGO.transform.rotation = Quaternion.identity;
 
-		levelTilePrefab = Context.Me.AssetManager.GetPrefab("Prefabs/Levels/", "LevelTile");
+		levelTilePrefab = Context.Me.AssetManager.GetPrefab(Constants.RESOURCES_LEVELS, "LevelTile");
 
 		CreateLandAndWallGOs();
 
@@ -186,8 +186,8 @@ public class GameModeAdventure : GameModeObject
 		land.transform.rotation = Quaternion.identity;
 		// The Ground layer here has to match the layer mask in BuildNavMesh, or the land is left
 		// out of the nav mesh.
-		land.layer = LayerMask.NameToLayer("Ground");
-		land.tag = "Ground";
+		land.layer = LayerMask.NameToLayer(Constants.LAYER_GROUND);
+		land.tag = Constants.TAG_GROUND;
 
 		var collider = land.AddComponent<BoxCollider>();
 		collider.size = new Vector3(width * mapSquareSize, 0, height * mapSquareSize);
@@ -225,7 +225,7 @@ public class GameModeAdventure : GameModeObject
 			navMesh = levelGO.AddComponent<NavMeshSurface>();
 		}
 
-		navMesh.layerMask = (int)LayerMask.GetMask("Ground");
+		navMesh.layerMask = LayerMask.GetMask(Constants.LAYER_GROUND);
 		navMesh.collectObjects = CollectObjects.Children;
 		navMesh.useGeometry = NavMeshCollectGeometry.RenderMeshes;
 
@@ -359,9 +359,7 @@ public class GameModeAdventure : GameModeObject
 
 	public override int GetResourceInitial(ResourceType resourceType)
 	{
-		int initial = 20;
-
-		return initial;
+		return 20;
 	}
 
 	private void GenerateMap()

@@ -80,8 +80,6 @@ public class GameModeCampaign : GameModeObject
     /// </summary>
     public override int GetResourceInitial(ResourceType resourceType)
     {
-        int initial = 20;
-
-        return initial;
+        return 20;
     }
 }

@@ -21,7 +21,7 @@ public class GameModeInfiniteDays : GameModeObject
 		try
 		{
 			string leaderboardId = Context.Me.GameplayManager.IsDifficultyHard() ?
-				"vikingvillage.leaderboard.infinite.days.hard" : "vikingvillage.leaderboard.infinite.days";
+				Constants.LEADERBOARD_INFINITE_DAYS_HARD_ID : Constants.LEADERBOARD_INFINITE_DAYS_ID;
 
 			if (DebugEngine.Instance.IsFreeVersion)
 			{

@@ -14,11 +14,11 @@ public class GameModeObject : GameComponentBase, ISaveable
 
     public GameMode GameMode { get; private set; }
 
-    public virtual void HandleEntityInitialization(Entity argsEntity)
+    public virtual void HandleEntityInitialization(Entity entity)
     {
         // A friendly mage house appearing clears enemies within 8 units of the friendly village
         // base, which defaults to the origin.
-        if (argsEntity != null && EntityUtils.IsBuildingType(argsEntity, BuildingType.MageHouse, TeamID.Friendly))
+        if (entity != null && EntityUtils.IsBuildingType(entity, BuildingType.MageHouse, TeamID.Friendly))
         {
             KillEnemiesInRadius(GetVillageBasePos(TeamID.Friendly), 8f);
         }
@@ -83,10 +83,7 @@ public class GameModeObject : GameComponentBase, ISaveable
     {
         // By default, revival depends only on the debug flag. Modes that must never revive
         // override this to return false.
-        if (DebugEngine.Instance.canReviveFailedGames)
-            return true;
-
-        return false;
+        return DebugEngine.Instance.canReviveFailedGames;
     }
 
     /// <summary>
@@ -161,10 +158,10 @@ public class GameModeObject : GameComponentBase, ISaveable
         // The two starting villagers are placed at independent random points within 3 units of the
         // origin on X and Z, with Y fixed at 0.
         Vector3 randomPos = new Vector3(UnityEngine.Random.Range(-3.0f, 3.0f), 0f, UnityEngine.Random.Range(-3.0f, 3.0f));
-        Entity entityVillager = Context.Me.SpawnManager.SpawnCharacter("charVillager", randomPos, teamId);
+        Context.Me.SpawnManager.SpawnCharacter("charVillager", randomPos, teamId);
 
         randomPos = new Vector3(Random.Range(-3.0f, 3.0f), 0f, Random.Range(-3.0f, 3.0f));
-        entityVillager = Context.Me.SpawnManager.SpawnCharacter("charVillager", randomPos, teamId);
+        Context.Me.SpawnManager.SpawnCharacter("charVillager", randomPos, teamId);
     }
 
     /// <summary>

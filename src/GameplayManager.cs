@@ -404,7 +404,7 @@ public class GameplayManager : ManagerBase, ISaveable
 
         // An ad is shown from the second game on, unless the debug flag forces one before the
         // first game.
-        if (DebugEngine.Instance.showAdsBeforeFirstGame || Context.Me.StatsManager.GetAllTimeStat("stat_gamesStarted") >= 1)
+        if (DebugEngine.Instance.showAdsBeforeFirstGame || Context.Me.StatsManager.GetAllTimeStat(StatsManager.STAT_GAMES_STARTED) >= 1)
         {
             // Show ad only if started a game before
             DebugEngine.Instance.ShowAd(true);
@@ -433,10 +433,10 @@ public class GameplayManager : ManagerBase, ISaveable
         {
             Analytics.CustomEvent("gameStarted", new Dictionary<string, object>
             {
-                { "numAllTimeGamesStarted", Context.Me.StatsManager.GetAllTimeStat("stat_gamesStarted") },
-                { "numAllTimeGamesEnded", Context.Me.StatsManager.GetAllTimeStat("stat_gamesEnded") },
-                { "numCurrentSessionGamesStarted", Context.Me.StatsManager.GetCurrentStat("stat_gamesStarted") },
-                { "numCurrentSessionGamesEnded", Context.Me.StatsManager.GetCurrentStat("stat_gamesEnded") },
+                { "numAllTimeGamesStarted", Context.Me.StatsManager.GetAllTimeStat(StatsManager.STAT_GAMES_STARTED) },
+                { "numAllTimeGamesEnded", Context.Me.StatsManager.GetAllTimeStat(StatsManager.STAT_GAMES_ENDED) },
+                { "numCurrentSessionGamesStarted", Context.Me.StatsManager.GetCurrentStat(StatsManager.STAT_GAMES_STARTED) },
+                { "numCurrentSessionGamesEnded", Context.Me.StatsManager.GetCurrentStat(StatsManager.STAT_GAMES_ENDED) },
             });
         }
 
@@ -446,7 +446,7 @@ public class GameplayManager : ManagerBase, ISaveable
         ToggleGameView(true);
 
         // Open info popup for the first few games
-        if (Context.Me.StatsManager.GetAllTimeStat("stat_gamesStarted") < 3 && GameModeObject.IsGameModeClassicGameplay())
+        if (Context.Me.StatsManager.GetAllTimeStat(StatsManager.STAT_GAMES_STARTED) < 3 && GameModeObject.IsGameModeClassicGameplay())
         {
             Context.Me.EventManager.SendEvent(EventId.UIInfoClicked);
         }

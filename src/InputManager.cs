@@ -48,8 +48,8 @@ public class InputManager : ManagerBase
     {
         base.Initialize();
 
-        layerMask = LayerMask.GetMask("Clickable");
-        groundLayerMask = LayerMask.GetMask("Ground");
+        layerMask = LayerMask.GetMask(Constants.LAYER_USER_INPUT);
+        groundLayerMask = LayerMask.GetMask(Constants.LAYER_GROUND);
         // Taps hit both clickable objects and the ground.
         layerMask |= groundLayerMask;
     }
@@ -95,7 +95,7 @@ public class InputManager : ManagerBase
                 // The ground counts only when it is the last hit in the loop, so an earlier entity
                 // hit that breaks the loop wins. A move also clears the manual target before
                 // setting the destination.
-                if (raycastHit.collider.CompareTag("Ground") && i == rayCastHitCount - 1)
+                if (raycastHit.collider.CompareTag(Constants.TAG_GROUND) && i == rayCastHitCount - 1)
                 {
                     if (Context.Me.GameplayManager.IsTopDownView())
                     {

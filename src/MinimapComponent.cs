@@ -21,7 +21,7 @@ public class MinimapComponent : EntityComponentBase
 			GameObject.Destroy(MinimapGO);
 		}
 
-		GameObject minimapPrefab = Context.Me.AssetManager.GetPrefab("Prefabs/Entities/", prefabId);
+		GameObject minimapPrefab = Context.Me.AssetManager.GetPrefab(Constants.RESOURCES_ENTITIES, prefabId);
 		this.MinimapGO = GameObject.Instantiate(minimapPrefab);
 		this.MinimapGO.name = prefabId;
 		// Parented at the entity origin so the marker follows it.

@@ -95,10 +95,10 @@ public class PlayerContextManager : ManagerBase, ISaveable
 
     private void AddPlayerContext(TeamID teamId, Vector3 basePos)
     {
-        GameObject gameObject = new GameObject(string.Format("Player-{0}", teamId));
-        gameObject.transform.SetParent(this.gameObject.transform);
-        PlayerContext playerContext = gameObject.AddComponent<PlayerContext>();
-        playerContext.Create(teamId, gameObject, this);
+        GameObject playerGO = new GameObject(string.Format("Player-{0}", teamId));
+        playerGO.transform.SetParent(this.gameObject.transform);
+        PlayerContext playerContext = playerGO.AddComponent<PlayerContext>();
+        playerContext.Create(teamId, playerGO, this);
         // Dictionary.Add throws if the same team is added twice.
         playerContextDict.Add((int)teamId, playerContext);
         playerContextList.Add(playerContext);

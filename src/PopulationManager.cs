@@ -59,7 +59,6 @@ public class PopulationManager : ManagerBase
 					else if (entity.Has<CharacterComponent>())
 					{
 						// if entity of the same team dies, reduce population by its pop space
-						entity = args.Entity;
 						EntityVO entityRow = entity.Get<CharacterComponent>().CharacterRow;
 						changeValue = entityRow.PopulationSpace;
 						UpdatePopulation(-changeValue);

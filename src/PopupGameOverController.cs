@@ -86,7 +86,7 @@ public class PopupGameOverController : PopupControllerBase
 
             // The GameOver event carries whether the friendly team won in its bool value.
             bool friendlyTeamWon = args.BoolValue;
-            textBoxDictionary["TitleText"].text = string.Format("{0}", GetTitleText(friendlyTeamWon));
+            textBoxDictionary["TitleText"].text = GetTitleText(friendlyTeamWon);
 
             FillStats(friendlyTeamWon);
             // Hides the villager stat row in modes where villagers cannot be trained.
@@ -99,25 +99,25 @@ public class PopupGameOverController : PopupControllerBase
     /// </summary>
     void FillStats(bool friendlyTeamWon)
     {
-        int daysSurvived = Context.Me.StatsManager.GetCurrentStat("stat_daysSurvived");
+        int daysSurvived = Context.Me.StatsManager.GetCurrentStat(StatsManager.STAT_DAYS_SURVIVED);
         SetText("DaysSurvivedText", daysSurvived.ToString());
 
-        int villagersTrained = Context.Me.StatsManager.GetCurrentStat("stat_villagersTrained");
+        int villagersTrained = Context.Me.StatsManager.GetCurrentStat(StatsManager.STAT_VILLAGERS_TRAINED);
         SetText("VillagersTrainedText", villagersTrained.ToString());
 
-        int warriorsTrained = Context.Me.StatsManager.GetCurrentStat("stat_warriorsTrained");
+        int warriorsTrained = Context.Me.StatsManager.GetCurrentStat(StatsManager.STAT_WARRIORS_TRAINED);
         SetText("WarriorsTrainedText", warriorsTrained.ToString());
 
-        int enemiesDefeateds = Context.Me.StatsManager.GetCurrentStat("stat_enemiesDefeated");
-        SetText("EnemiesDefeatedText", enemiesDefeateds.ToString());
+        int enemiesDefeated = Context.Me.StatsManager.GetCurrentStat(StatsManager.STAT_ENEMIES_DEFEATED);
+        SetText("EnemiesDefeatedText", enemiesDefeated.ToString());
 
-        int foodCollected = Context.Me.StatsManager.GetCurrentStat("stat_resFoodCollected");
+        int foodCollected = Context.Me.StatsManager.GetCurrentStat(StatsManager.STAT_RES_FOOD_COLLECTED);
         SetText("GameOverFoodText", foodCollected.ToString());
 
-        int woodHarvested = Context.Me.StatsManager.GetCurrentStat("stat_resWoodCollected");
+        int woodHarvested = Context.Me.StatsManager.GetCurrentStat(StatsManager.STAT_RES_WOOD_COLLECTED);
         SetText("GameOverWoodText", woodHarvested.ToString());
 
-        int stoneMined = Context.Me.StatsManager.GetCurrentStat("stat_resStoneCollected");
+        int stoneMined = Context.Me.StatsManager.GetCurrentStat(StatsManager.STAT_RES_STONE_COLLECTED);
         SetText("GameOverStoneText", stoneMined.ToString());
 
         // Analytics
@@ -128,7 +128,7 @@ public class PopupGameOverController : PopupControllerBase
             { "victory", friendlyTeamWon },
             { "numVillagersTrained", villagersTrained },
             { "numWarriorsTrained", warriorsTrained },
-            { "numEnemiesDefeated", enemiesDefeateds },
+            { "numEnemiesDefeated", enemiesDefeated },
             { "resFoodCollected", foodCollected },
             { "resWoodCollected", woodHarvested },
             { "resStoneCollected", stoneMined }

@@ -32,7 +32,7 @@ using UnityEngine;
 
 		public override void Initialize()
 		{
-			this.layerMask = LayerMask.GetMask("Clickable");
+			this.layerMask = LayerMask.GetMask(Constants.LAYER_USER_INPUT);
 		}
 
 		public override void Destroy()

@@ -118,13 +118,13 @@ public class ResearchManager : ManagerBase, ISaveable
 			else if (buildingComponent.BuildingType == BuildingType.SiegeShop)
 			{
 				float buffValue = isInitialized ? 2f : -2f;
-				HandleResearchCompleted(ResearchType.IncreaseUnitHealth, buffValue, "Siege");
+				HandleResearchCompleted(ResearchType.IncreaseUnitHealth, buffValue, Constants.ENTITY_TAG_SIEGE);
 				Context.Me.EventManager.SendEvent(EventId.BuildingBuffGranted, string.Format("siege shop {0}: {2}{1} catapult health", !isInitialized ? "destroyed" : "created", Mathf.Abs(buffValue), buffValue > 0f ? "+" : "-"));
 			}
 			else if (buildingComponent.BuildingType == BuildingType.MageHouse)
 			{
 				float buffValue = isInitialized ? 2f : -2f;
-				HandleResearchCompleted(ResearchType.IncreaseUnitHealth, buffValue, "Mage");
+				HandleResearchCompleted(ResearchType.IncreaseUnitHealth, buffValue, Constants.ENTITY_TAG_MAGE);
 				Context.Me.EventManager.SendEvent(EventId.BuildingBuffGranted, string.Format("mage house {0}: {2}{1} mage health. {3}", !isInitialized ? "destroyed" : "created", Mathf.Abs(buffValue), buffValue > 0f ? "+" : "-", !isInitialized ? string.Empty : "kills enemies near village fire."));
 			}
 		}
@@ -301,9 +301,9 @@ public class ResearchManager : ManagerBase, ISaveable
 			writer.Write<int>(tagResearchObject.ResearchList.Count);
 			for (int j = 0; j < tagResearchObject.ResearchList.Count; j++)
 			{
-				int researchList = tagResearchObject.ResearchList[j];
-				writer.Write<int>(researchList);
-				writer.Write<float>(tagResearchObject.ResearchDict[researchList]);
+				int researchType = tagResearchObject.ResearchList[j];
+				writer.Write<int>(researchType);
+				writer.Write<float>(tagResearchObject.ResearchDict[researchType]);
 			}
 		}
 	}

@@ -141,13 +141,13 @@ public class ResourceManager : ManagerBase, ISaveable {
 		RefreshResourceMaxLimits();
 
 		if (!itemsLoaded) {
-			foodIcon = Resources.Load<Sprite>(string.Format("{0}{1}", "Sprites/", "FoodIcon"));
-			woodIcon = Resources.Load<Sprite>(string.Format("{0}{1}", "Sprites/", "WoodIcon"));
-			stoneIcon = Resources.Load<Sprite>(string.Format("{0}{1}", "Sprites/", "StoneIcon"));
+			foodIcon = Resources.Load<Sprite>(string.Format("{0}{1}", Constants.RESOURCES_SPRITES, "FoodIcon"));
+			woodIcon = Resources.Load<Sprite>(string.Format("{0}{1}", Constants.RESOURCES_SPRITES, "WoodIcon"));
+			stoneIcon = Resources.Load<Sprite>(string.Format("{0}{1}", Constants.RESOURCES_SPRITES, "StoneIcon"));
 
-			foodItemPrefab = Context.Me.AssetManager.GetPrefab("Prefabs/Items/", "Item_Food");
-			woodItemPrefab = Context.Me.AssetManager.GetPrefab("Prefabs/Items/", "Item_Wood");
-			stoneItemPrefab = Context.Me.AssetManager.GetPrefab("Prefabs/Items/", "Item_Stone");
+			foodItemPrefab = Context.Me.AssetManager.GetPrefab(Constants.RESOURCES_ITEMS, "Item_Food");
+			woodItemPrefab = Context.Me.AssetManager.GetPrefab(Constants.RESOURCES_ITEMS, "Item_Wood");
+			stoneItemPrefab = Context.Me.AssetManager.GetPrefab(Constants.RESOURCES_ITEMS, "Item_Stone");
 
 			itemsLoaded = true;
 		}
@@ -214,23 +214,23 @@ public class ResourceManager : ManagerBase, ISaveable {
 		if (stack.Count > 0) {
 			itemObject = stack.Pop();
 		} else {
-			GameObject gameObject = null;
+			GameObject itemPrefab = null;
 			//instantiate a new item
 			switch (resourceType) {
 				case ResourceType.Food:
-					gameObject = foodItemPrefab;
+					itemPrefab = foodItemPrefab;
 					break;
 				case ResourceType.Wood:
-					gameObject = woodItemPrefab;
+					itemPrefab = woodItemPrefab;
 					break;
 				case ResourceType.Stone:
-					gameObject = stoneItemPrefab;
+					itemPrefab = stoneItemPrefab;
 					break;
 			}
 
-			if (gameObject != null) {
+			if (itemPrefab != null) {
 				itemObject = new ItemObject();
-				itemObject.ItemGO = GameObject.Instantiate(gameObject);
+				itemObject.ItemGO = GameObject.Instantiate(itemPrefab);
 				itemObject.ResourceType = resourceType;
 			}
 		}
@@ -386,15 +386,13 @@ public class ResourceManager : ManagerBase, ISaveable {
 	}
 
 	public bool IsCostAffordable(int amount, ResourceType type) {
-		bool result = HasEnoughResource(amount, type, true);
-		return result;
+		return HasEnoughResource(amount, type, true);
 	}
 
 	public bool IsCostAffordable(CostVO costRow) {
 		// Uses && so checking stops at the first short type, and only that type raises
 		// NeedMoreResources.
-		bool result = HasEnoughResource(costRow.Food, ResourceType.Food, true) && HasEnoughResource(costRow.Wood, ResourceType.Wood, true) && HasEnoughResource(costRow.Gold, ResourceType.Stone, true);
-		return result;
+		return HasEnoughResource(costRow.Food, ResourceType.Food, true) && HasEnoughResource(costRow.Wood, ResourceType.Wood, true) && HasEnoughResource(costRow.Gold, ResourceType.Stone, true);
 	}
 
 	public bool TryConsumingCost(string costId, Entity entity = null) {
@@ -405,10 +403,9 @@ public class ResourceManager : ManagerBase, ISaveable {
 		// When resources are unlimited the cost is treated as paid and no balance changes.
 		if (!Context.Me.GameplayManager.GameModeObject.HasLimitedResources()) return true;
 
-		bool result = true;
-		CostVO cost = (CostVO)BaseVO.GetVO<CostVO>(costId);
+		CostVO cost = BaseVO.GetVO<CostVO>(costId);
 
-		result = IsCostAffordable(cost);
+		bool result = IsCostAffordable(cost);
 		// Affordability is checked for all three types before any is spent, so a failed purchase
 		// leaves all balances as they were.
 		if (result) {
@@ -424,7 +421,7 @@ public class ResourceManager : ManagerBase, ISaveable {
 			return;
 		}
 
-		CostVO cost = (CostVO)BaseVO.GetVO<CostVO>(rewardCostId);
+		CostVO cost = BaseVO.GetVO<CostVO>(rewardCostId);
 		if (cost != null) {
 			RewardResources(cost.Food, cost.Wood, cost.Gold, entity);
 		}
@@ -439,8 +436,7 @@ public class ResourceManager : ManagerBase, ISaveable {
 	public bool TryConsumingResources(int amount, ResourceType type, Entity entity = null) {
 		// As in TryConsumingCost, unlimited resources are never spent.
 		if (!Context.Me.GameplayManager.GameModeObject.HasLimitedResources()) return true;
-		bool result = true;
-		result = IsCostAffordable(amount, type);
+		bool result = IsCostAffordable(amount, type);
 		if (result) {
 			ConsumeResource(amount, type, entity);
 		}

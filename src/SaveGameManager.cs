@@ -32,14 +32,12 @@ public class SaveGameManager : ManagerBase {
 	}
 
 	string GetFileNameWithFullPath() {
-		string filePath =  Application.persistentDataPath + Path.DirectorySeparatorChar + fileName;
-		return filePath;
+		return Application.persistentDataPath + Path.DirectorySeparatorChar + fileName;
 	}
 
 	public bool DoesSaveFileExist() {
 		string fileNameWithFullPath = GetFileNameWithFullPath();
-		bool exists = File.Exists(fileNameWithFullPath);
-		return exists;
+		return File.Exists(fileNameWithFullPath);
 	}
 
 	public void DeleteSaveFile() {
@@ -88,11 +86,11 @@ public class SaveGameManager : ManagerBase {
 		using (ES2Reader reader = ES2Reader.Create(fileName)) {
 
 			//version check
-			string version = reader.Read<string>();
+			string savedVersion = reader.Read<string>();
 			// A file written under a different version string is rejected before any manager reads
 			// from it.
-			if (version != SaveGameManager.version) {
-				Debug.LogErrorFormat("Save game version mismatch - saved version: {0}, actual version: {1}", version, SaveGameManager.version);
+			if (savedVersion != SaveGameManager.version) {
+				Debug.LogErrorFormat("Save game version mismatch - saved version: {0}, actual version: {1}", savedVersion, SaveGameManager.version);
 				return false;
 			}
 		

@@ -63,8 +63,8 @@ public class ScreenFlyTextController : ScreenControllerBase
         flyTextList = new List<FlyTextWrapper>();
         flyTextPool = new Stack<FlyTextWrapper>();
             
-        healthIcon          = Resources.Load<Sprite>(string.Format("{0}{1}", "Sprites/", "HeartIcon"));
-        healthDecreasedIcon = Resources.Load<Sprite>(string.Format("{0}{1}", "Sprites/", "HeartBrokenIcon"));
+        healthIcon          = Resources.Load<Sprite>(string.Format("{0}{1}", Constants.RESOURCES_SPRITES, "HeartIcon"));
+        healthDecreasedIcon = Resources.Load<Sprite>(string.Format("{0}{1}", Constants.RESOURCES_SPRITES, "HeartBrokenIcon"));
 
         lastEntityCache         = null;
         lastOffsetCache         = 0;
@@ -178,7 +178,7 @@ public class ScreenFlyTextController : ScreenControllerBase
 
         if (flyTextPool.Count == 0)
         {
-            GameObject flyTextPrefab = Context.Me.AssetManager.GetPrefab("Prefabs/UI/", "FlyText");
+            GameObject flyTextPrefab = Context.Me.AssetManager.GetPrefab(Constants.RESOURCES_UI, "FlyText");
             flyTextGO       = Object.Instantiate(flyTextPrefab);
 
             Text flyText    = Utils.FindGameObject(flyTextGO, "Text").GetComponent<Text>();

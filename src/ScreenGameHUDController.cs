@@ -369,10 +369,10 @@ public class ScreenGameHUDController : ScreenControllerBase
         // if unit selected, show applicable buttons
         bool isMobilePlatform = Utils.IsMobilePlatform();
         // The view toggle is always allowed on mobile. Elsewhere it depends on the debug flag.
-        bool showLoginButton = isMobilePlatform || (!isMobilePlatform && DebugEngine.Instance.showToggleViewButtonOnNonMobilePlatform);
+        bool showViewToggleButton = isMobilePlatform || (!isMobilePlatform && DebugEngine.Instance.showToggleViewButtonOnNonMobilePlatform);
         Entity selectedEntity = Context.Me.SelectionManager.SelectedEntity;
         bool isValidEntity = EntityUtils.IsValid(selectedEntity);
-        ShowButton("PlayerViewToggle", isValidEntity && showLoginButton && DebugEngine.Instance.show3rdPersonControls);
+        ShowButton("PlayerViewToggle", isValidEntity && showViewToggleButton && DebugEngine.Instance.show3rdPersonControls);
         ShowButton("SpecialAttackButton", DebugEngine.Instance.showHealButton && isValidEntity);
 
         // stance options are shown only for selected units that are neither the player nor villagers
@@ -415,8 +415,8 @@ public class ScreenGameHUDController : ScreenControllerBase
                     // The special attack button moves left in third-person view, apparently to
                     // leave room for the attack button shown there. The offsets are -58 in other
                     // views and -201 in third person.
-                    float diff = !isThirdPerson ? -58 : -201;
-                    this.buttonDictionary["SpecialAttackButton"].GetComponent<RectTransform>().anchoredPosition = new Vector3(diff, 47.6f, 0);
+                    float specialAttackButtonX = !isThirdPerson ? -58 : -201;
+                    this.buttonDictionary["SpecialAttackButton"].GetComponent<RectTransform>().anchoredPosition = new Vector3(specialAttackButtonX, 47.6f, 0);
 
                     bool showThumbstick = false;
                     if (Utils.IsEditorOrNonMobilePlatform())
@@ -504,10 +504,10 @@ public class ScreenGameHUDController : ScreenControllerBase
                 break;
             case EventId.NeedMoreResources:
                 {
-                    int woodAmount = args.IntValue;
+                    int neededAmount = args.IntValue;
                     // The amount and resource type both come from the event, so the message works
                     // for any resource, not only wood.
-                    ShowNotificationText(string.Format("Need {0} {1}!", woodAmount, args.ResourceType), Color.red);
+                    ShowNotificationText(string.Format("Need {0} {1}!", neededAmount, args.ResourceType), Color.red);
                 }
                 break;
             case EventId.PlayerCharacterDied:
@@ -630,10 +630,10 @@ public class ScreenGameHUDController : ScreenControllerBase
                 {
                     if (args.Entity != null && args.Entity.Has<ResearchComponent>())
                     {
-                        ResearchComponent component = args.Entity.Get<ResearchComponent>();
+                        ResearchComponent researchComponent = args.Entity.Get<ResearchComponent>();
                         // The research description is used as a format string, with the total buff
                         // value placed into its {0} slot.
-                        string description = string.Format(component.Description, component.TotalBuffValue);
+                        string description = string.Format(researchComponent.Description, researchComponent.TotalBuffValue);
                         ShowNotificationText(string.Format("research completed: {0}", description));
                     }
                 }
@@ -908,21 +908,21 @@ public class ScreenGameHUDController : ScreenControllerBase
         }
     }
 
-    private void DisableCharacter(int num)
+    private void DisableCharacter(int characterIndex)
     {
         // The character index must be 0–2, matching the array size of 3. Images are named from 1,
         // so index 0 maps to ImageCharacter1.
-        disabledCharacterButtons[num] = true;
+        disabledCharacterButtons[characterIndex] = true;
       
-        imageDictionary["ImageCharacter" + (num + 1)].CrossFadeAlpha(0.1f, ALPHA_DURATION, true);
+        imageDictionary["ImageCharacter" + (characterIndex + 1)].CrossFadeAlpha(0.1f, ALPHA_DURATION, true);
     }
 
-    private void ReviveCharacter(int num)
+    private void ReviveCharacter(int characterIndex)
     {
-        disabledCharacterButtons[num] = false;
+        disabledCharacterButtons[characterIndex] = false;
         
-        // A revive fades back to 0.5, the same value as UNSELECTED_ALPHA, not to full opacity.
-        imageDictionary["ImageCharacter" + (num + 1)].CrossFadeAlpha(0.5f, ALPHA_DURATION, true);
+        // A revive fades back to UNSELECTED_ALPHA, not to full opacity.
+        imageDictionary["ImageCharacter" + (characterIndex + 1)].CrossFadeAlpha(UNSELECTED_ALPHA, ALPHA_DURATION, true);
     }
 
     private void OnResetClicked()

@@ -103,7 +103,7 @@ public class ScreenHealthBarController : ScreenControllerBase
 		switch (eventId)
         {
             case EventId.EntityInitialized:
-				GameObject prefab = Context.Me.AssetManager.GetPrefab("Prefabs/UI/", "Healthbar");
+				GameObject prefab = Context.Me.AssetManager.GetPrefab(Constants.RESOURCES_UI, "Healthbar");
 				// Only a new instance needs the "Bar" image lookup; a pooled wrapper keeps the one
 				// it had.
 				if (healthbarPool.Count <= 0)

@@ -32,7 +32,7 @@ public class ScreenResourceHUDController : ScreenControllerBase
         switch (eventid)
         {
             case EventId.ResourceAmountChanged:
-                string text = GetResourceTextbox(args.ResourceType);
+                string textBoxName = GetResourceTextbox(args.ResourceType);
 				string textDescription = string.Empty;
 				// if this game mode doesn't need limited resources, show string instead of numbers
 				if (Context.Me.GameplayManager.GameModeObject != null && !Context.Me.GameplayManager.GameModeObject.HasLimitedResources())
@@ -45,7 +45,7 @@ public class ScreenResourceHUDController : ScreenControllerBase
 					// player's resource manager.
 					textDescription = string.Format("{0}/{1}", args.IntValue, Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager.GetResourceMax(args.ResourceType));
 				}
-                textBoxDictionary[text].text = textDescription;
+                textBoxDictionary[textBoxName].text = textDescription;
                 break;
         }
     }
@@ -56,19 +56,19 @@ public class ScreenResourceHUDController : ScreenControllerBase
     /// </summary>
     private string GetResourceTextbox(ResourceType resourceType)
     {
-        string text = string.Empty;
+        string textBoxName = string.Empty;
         switch (resourceType)
         {
             case ResourceType.Stone:
-                text = "GoldValue";
+                textBoxName = "GoldValue";
                 break;
             case ResourceType.Food:
-                text = "FoodValue";
+                textBoxName = "FoodValue";
                 break;
             case ResourceType.Wood:
-                text = "WoodValue";
+                textBoxName = "WoodValue";
                 break;
         }
-        return text;
+        return textBoxName;
     }
 }

@@ -224,7 +224,7 @@ public class StatsManager : ManagerBase, ISaveable
                             {
                                 IncrementStat(STAT_VILLAGERS_DEAD, 1);
                             }
-                            else if (entity.HasTag("Deer"))
+                            else if (entity.HasTag(Constants.ENTITY_TAG_DEER))
                             {
                                 IncrementStat(STAT_DEERS_KILLED, 1);
                             }

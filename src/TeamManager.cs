@@ -63,12 +63,12 @@ public class TeamManager : ManagerBase
     /// Enemy ids come in as ints and are cast back to TeamID. Adding the same id twice puts the
     /// team in the list twice.
     /// </summary>
-    private void AddEnemyTeams(TeamID teamId, params int[] teams)
+    private void AddEnemyTeams(TeamID teamId, params int[] enemyTeamIds)
     {
         var enemyTeamList = enemyTeams[(int)teamId];
-        for (int i = 0; i < teams.Length; i++)
+        for (int i = 0; i < enemyTeamIds.Length; i++)
         {
-            enemyTeamList.Add(GetTeam((TeamID)teams[i]));
+            enemyTeamList.Add(GetTeam((TeamID)enemyTeamIds[i]));
         }
     }
 

@@ -39,16 +39,16 @@ public class TimerManager : ManagerBase
 
     private TimerObject GetTimerObject()
     {
-        TimerObject obj = null;
+        TimerObject timerObject = null;
         if (timerObjectPool != null && timerObjectPool.Count > 0)
         {
-            obj = timerObjectPool.Pop();
+            timerObject = timerObjectPool.Pop();
         }
-        if (obj == null)
+        if (timerObject == null)
         {
-            obj = new TimerObject();
+            timerObject = new TimerObject();
         }
-        return obj;
+        return timerObject;
     }
 
     private void ReturnTimerObject(TimerObject timerObject)

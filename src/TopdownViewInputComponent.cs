@@ -226,8 +226,7 @@ public class TopDownViewInputComponent : InputComponentBase {
     }
 
     private bool IsMouseClickPresent () {
-        bool result = IsEditorOrNonMobilePlatform() && Input.GetMouseButton(0);
-        return result;
+        return IsEditorOrNonMobilePlatform() && Input.GetMouseButton(0);
     }
 
     private Vector2 GetFirstTouchPosition () {

@@ -483,8 +483,7 @@ public class TutorialManager : ManagerBase, ISaveable
     /// </summary>
     public void Load(ES2Reader reader)
     {
-        int state = reader.Read<int>();
-        this.state = (TutorialState)state;
+        state = (TutorialState)reader.Read<int>();
     }
 
     public void Save(ES2Writer writer)

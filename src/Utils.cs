@@ -137,8 +137,7 @@ public static class Utils
     /// <returns></returns>
     public static string GetPrefTag(string tag)
     {
-        string val = string.Format("{0}?tag={1}", "prefs.sav", tag);
-        return val;
+        return string.Format("{0}?tag={1}", Constants.SAVE_PREFS_FILE_NAME, tag);
     }
 
     public static string GetUnlockFreeVersionTag(string tag)

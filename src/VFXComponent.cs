@@ -38,8 +38,8 @@ public class VFXComponent : EntityComponentBase
         // applied again.
         if (ViewGO == null)
         {
-            GameObject oo = Context.Me.AssetManager.GetPrefab("Prefabs/VFX/", vo.Prefab);
-            ViewGO = GameObject.Instantiate(oo);
+            GameObject prefab = Context.Me.AssetManager.GetPrefab(Constants.RESOURCES_VFX, vo.Prefab);
+            ViewGO = GameObject.Instantiate(prefab);
             ViewGO.name = vo.Id;
         }
         LifeDuration = vo.Duration;

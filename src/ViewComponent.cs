@@ -89,7 +89,7 @@ public class ViewComponent : EntityComponentBase
             // Only a pending half-resource state forces the existing view to be replaced;
             // otherwise the first view is kept.
             bool overrideExisting = hasDepletedHalfResources == true ? true : false;
-            SetView("Prefabs/Entities/", prefabid, overrideExisting);
+            SetView(Constants.RESOURCES_ENTITIES, prefabid, overrideExisting);
             if (overrideExisting)
             {
                 hasDepletedHalfResources = false;
@@ -122,7 +122,7 @@ public class ViewComponent : EntityComponentBase
                 string prefabid = row.HalfHealthPrefabArray[PrefabIndex];
                 if (prefabid != null && !string.IsNullOrEmpty(prefabid))
                 {
-                    SetView("Prefabs/Entities/", prefabid, true);
+                    SetView(Constants.RESOURCES_ENTITIES, prefabid, true);
                 }
             }
         }

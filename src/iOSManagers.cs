@@ -105,7 +105,7 @@ public class iOSManagers {
             // The handler removes itself on the first reply, so each call gets one response;
             // calling again before that reply adds the handler a second time.
             iCloudManager.OnCloudDataReceivedAction += OnCloudDataReceivedAction;
-            iCloudManager.Instance.requestDataForKey("hop_HighScore");
+            iCloudManager.Instance.requestDataForKey(Constants.ICLOUD_HIGHSCORE);
         }
         catch (System.Exception e) {
             Debug.LogWarningFormat("Error saving score to iCloud: {0}", e.Message);
@@ -120,7 +120,7 @@ public class iOSManagers {
 
             if (!data.IsEmpty) {
 
-                if (data.key == "hop_HighScore") {
+                if (data.key == Constants.ICLOUD_HIGHSCORE) {
 
                     // The cloud stores the score as a float and it is truncated here, so 1234.9
                     // becomes 1234.
@@ -158,7 +158,7 @@ public class iOSManagers {
         }
 
         try {
-            iCloudManager.Instance.setFloat("hop_HighScore", score);
+            iCloudManager.Instance.setFloat(Constants.ICLOUD_HIGHSCORE, score);
         }
         catch (System.Exception e) {
             Debug.LogWarningFormat("Error saving score to iCloud: {0}", e.Message);

@@ -40,16 +40,14 @@ namespace FlowCanvas.Nodes
             Entity entity = graphBlackboard.GetEntity();
             HealthComponent hc = EntityUtils.GetHealthComponent(entity);
 
-            float curMax = hc.MaxHealth;
-            return curMax;
+            return hc.MaxHealth;
         }
         float GetCurHealth()
         {
             Entity entity = graphBlackboard.GetEntity();
             HealthComponent hc = EntityUtils.GetHealthComponent(entity);
 
-            float curHealth = hc.CurHealth;
-            return curHealth;
+            return hc.CurHealth;
         }
         void Process(Flow f)
         {

@@ -17,8 +17,7 @@ namespace FlowCanvas.Nodes
 
         Entity GetEntity()
         {
-            Entity entity = graphBlackboard.GetEntity();
-            return entity;
+            return graphBlackboard.GetEntity();
         }
     }
 }

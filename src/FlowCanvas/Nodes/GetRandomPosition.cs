@@ -29,12 +29,10 @@ namespace FlowCanvas.Nodes
 		{
 			Entity entity = graphBlackboard.GetEntity();
 
-			float _minDist = minDistance.value;
-			float _maxDist = maxDistance.value;
+			float minDist = minDistance.value;
+			float maxDist = maxDistance.value;
 
-			Vector3 randomPos = Utils.GetRandomPosition(_minDist, _maxDist, entity.Position);
-
-			return randomPos;
+			return Utils.GetRandomPosition(minDist, maxDist, entity.Position);
 		}
 	}
 }

@@ -23,8 +23,8 @@ namespace FlowCanvas.Nodes
 			Entity entity = graphBlackboard.GetEntity();
 			if (EntityUtils.IsValid(entity) && entity.Has<TargetComponent>())
 			{
-				TargetComponent component = entity.Get<TargetComponent>();
-				isValid = component.IsTargetValid() && EntityUtils.IsValid(component.Target) && EntityUtils.IsCharacter(component.Target);
+				TargetComponent targetComponent = entity.Get<TargetComponent>();
+				isValid = targetComponent.IsTargetValid() && EntityUtils.IsValid(targetComponent.Target) && EntityUtils.IsCharacter(targetComponent.Target);
 			}
 			return isValid;
 		}

@@ -29,16 +29,16 @@ namespace FlowCanvas.Nodes
             if (rewardCost != null && !string.IsNullOrEmpty(rewardCost.value))
             {
 
-                Entity player = null;
+                Entity lastAttacker = null;
                 Entity entity = graphBlackboard.GetEntity();
                 if (entity.Has<HealthComponent>())
                 {
-                    player = entity.Get<HealthComponent>().LastAttacker;
-                    if (EntityUtils.IsValid(player))
+                    lastAttacker = entity.Get<HealthComponent>().LastAttacker;
+                    if (EntityUtils.IsValid(lastAttacker))
                     {
-                        // The reward always goes to the main player, not to the attacker, and the
+                        // The reward always goes to the main lastAttacker, not to the attacker, and the
                         // entity is passed along as the source.
-                        if (player.TeamId == TeamID.Friendly || player.TeamId == TeamID.FriendlyNeutral)
+                        if (lastAttacker.TeamId == TeamID.Friendly || lastAttacker.TeamId == TeamID.FriendlyNeutral)
                         {
                             Context.Me.PlayerContextManager.GetMainPlayer().ResourceManager.RewardResources(rewardCost.value, entity);
                         }

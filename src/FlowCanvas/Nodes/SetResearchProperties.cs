@@ -44,13 +44,13 @@ namespace FlowCanvas.Nodes
 					// Enum.Parse is case-sensitive here and throws on a name that is not a
 					// ResearchType member, which stops the flow before "Out".
 					ResearchType researchType = (ResearchType)Enum.Parse(typeof(ResearchType), researchTypeStr.value);
-					ResearchComponent component = entity.Get<ResearchComponent>();
-					component.ResearchType = researchType;
-					component.ResearchTime = duration.value;
-					component.Title = researchTitle.value;
-					component.Description = researchDescription.value;
-					component.ResearchCostId = researchCostId.value;
-					component.BuffValue = buffValue.value;
+					ResearchComponent researchComponent = entity.Get<ResearchComponent>();
+					researchComponent.ResearchType = researchType;
+					researchComponent.ResearchTime = duration.value;
+					researchComponent.Title = researchTitle.value;
+					researchComponent.Description = researchDescription.value;
+					researchComponent.ResearchCostId = researchCostId.value;
+					researchComponent.BuffValue = buffValue.value;
 				}
 			}
 			fOut.Call(f);

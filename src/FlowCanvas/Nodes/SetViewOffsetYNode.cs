@@ -34,7 +34,7 @@ namespace FlowCanvas.Nodes
 		{
 			if (null != entity && null != entity.value)
 			{
-				GameObject assetGO = Utils.FindGameObject(entity.value.GO, "Asset");
+				GameObject assetGO = Utils.FindGameObject(entity.value.GO, Constants.ASSET);
 				if (null != assetGO)
 				{
 					// DOLocalMoveY moves to an absolute local Y, not by a delta. A duration of 0

@@ -16,7 +16,7 @@ namespace ParadoxNotion.Services.Actions
 		{
 			if (false == string.IsNullOrEmpty(buildingId.value))
 			{
-				PlayerContext playerContext = blackboard.GetVariable<PlayerContext>("PlayerContext").value;
+				PlayerContext playerContext = blackboard.GetVariable<PlayerContext>(Constants.VAR_PLAYER_CONTEXT).value;
 
 				BuildingManager buildingManager = playerContext.BuildingManager;
 				EntityVO entityVO = BaseVO.GetVO<EntityVO>(buildingId.value);

@@ -14,7 +14,7 @@ namespace ParadoxNotion.Services.Actions
 			// ignored.
 			if (amount.value > 0)
 			{
-				PlayerContext playerContext = blackboard.GetVariable<PlayerContext>("PlayerContext").value;
+				PlayerContext playerContext = blackboard.GetVariable<PlayerContext>(Constants.VAR_PLAYER_CONTEXT).value;
 
 				ResourceManager resourceManager = playerContext.ResourceManager;
 				int amt = amount.value;

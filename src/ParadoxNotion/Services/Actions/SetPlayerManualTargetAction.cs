@@ -13,7 +13,7 @@ namespace ParadoxNotion.Services.Actions
 		/// </summary>
 		protected override void OnExecute()
 		{
-			PlayerContext playerContext = blackboard.GetVariable<PlayerContext>("PlayerContext").value;
+			PlayerContext playerContext = blackboard.GetVariable<PlayerContext>(Constants.VAR_PLAYER_CONTEXT).value;
 
 			PlayerManager playerManager = playerContext.PlayerManager;
 			if (EntityUtils.IsValid(playerManager.Player))

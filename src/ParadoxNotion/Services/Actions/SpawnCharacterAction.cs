@@ -17,7 +17,7 @@ namespace ParadoxNotion.Services.Actions
 		{
 			if (false == string.IsNullOrEmpty(characterId.value))
 			{
-				PlayerContext playerContext = blackboard.GetVariable<PlayerContext>("PlayerContext").value;
+				PlayerContext playerContext = blackboard.GetVariable<PlayerContext>(Constants.VAR_PLAYER_CONTEXT).value;
 
 				EntityVO entityVO = BaseVO.GetVO<EntityVO>(characterId.value);
 				if (null != entityVO && false == string.IsNullOrEmpty(entityVO.CostId))
