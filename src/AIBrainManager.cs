@@ -65,8 +65,8 @@ public class AIBrainManager : ManagerBase
         AIActionBase bestAction = null;
 
         float strongestScore = 0f;
-        float temp = 0f;
-        float temp2 = 0f;
+        float weight = 0f;
+        float score = 0f;
 
         List<GameComponentBase> actions = brainComponent.GetComponents();
 
@@ -81,11 +81,11 @@ public class AIBrainManager : ManagerBase
 
             // An action wins only when its first output beats the best score so far and its second
             // output is above zero; a score of 0 can never win.
-            actionBase.Evaluate(out temp2, out temp);
+            actionBase.Evaluate(out score, out weight);
 
-            if (temp2 > strongestScore && temp > 0)
+            if (score > strongestScore && weight > 0)
             {
-                strongestScore = temp2;
+                strongestScore = score;
                 bestAction = actionBase;
             }
         }

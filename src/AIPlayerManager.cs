@@ -82,14 +82,14 @@ public class AIPlayerManager : ManagerBase
                 // the owner stays idle.
                 if (Context.Me.GameplayManager.GameModeObject.ShouldUseAIManager())
                 {
-                    string consoleName = Context.Me.GameplayManager.GameModeObject.GetAIBehaviourName();
+                    string behaviourName = Context.Me.GameplayManager.GameModeObject.GetAIBehaviourName();
 
-                    // Fail if we don't have a valid behaviour for the console
-                    if (!string.IsNullOrEmpty(consoleName))
+                    // Fail if we don't have a valid behaviour name
+                    if (!string.IsNullOrEmpty(behaviourName))
                     {
                         // Loads the tree asset by name from Resources and runs a copy of it, so
                         // the loaded asset itself is left unchanged.
-                        BehaviourTreeOwner.behaviour = GameObject.Instantiate(UnityEngine.Resources.Load<BehaviourTree>(consoleName));
+                        BehaviourTreeOwner.behaviour = GameObject.Instantiate(UnityEngine.Resources.Load<BehaviourTree>(behaviourName));
                         BehaviourTreeOwner.repeat = true;
                         BehaviourTreeOwner.StartBehaviour();
                     }                    

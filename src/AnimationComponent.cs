@@ -190,8 +190,8 @@ public class AnimationComponent : EntityComponentBase
 			float lerpedSpeedPercent = moveComponent.IsMoving == false && HasThumbstickMoved == false ? 0f : 1;
 			// The velocity is reset to 0 every call, so SmoothDamp keeps no momentum between
 			// frames.
-			float speedPercet = 0f;
-			lerpedSpeedPercent = Mathf.SmoothDamp(Animator.GetFloat("SpeedPercent"), lerpedSpeedPercent, ref speedPercet, dt);
+			float speedPercentVelocity = 0f;
+			lerpedSpeedPercent = Mathf.SmoothDamp(Animator.GetFloat("SpeedPercent"), lerpedSpeedPercent, ref speedPercentVelocity, dt);
 			// Clamp keeps the blend parameter in 0..1 if SmoothDamp overshoots.
 			lerpedSpeedPercent = Mathf.Clamp01(lerpedSpeedPercent);
 			Animator.SetFloat("SpeedPercent", lerpedSpeedPercent);

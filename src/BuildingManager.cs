@@ -80,14 +80,14 @@ public class BuildingManager : ManagerBase, ISaveable
 		}
 	}
 
-	public void SelectRandomVisibleEmptySite()
+	public void SelectClosestVisibleEmptySite()
 	{
 		ShowBuildingSites = true;
 
 		RefreshSites();
 
 		Entity entity = null;
-		if (this.TryGetRandomEmptySiteEntity(out entity))
+		if (this.TryGetClosestEmptySiteEntity(out entity))
 		{
 			Context.Me.EventManager.SendEvent(EventId.BuildingEntitySelected, entity);
 		}
@@ -120,7 +120,7 @@ public class BuildingManager : ManagerBase, ISaveable
 		}
 
 		Entity entity = null;
-		if (this.TryGetRandomEmptySiteEntity(out entity))
+		if (this.TryGetClosestEmptySiteEntity(out entity))
 		{
 			if (entity != null)
 			{
@@ -164,7 +164,7 @@ public class BuildingManager : ManagerBase, ISaveable
 		return closestSite;
 	}
 
-	public bool TryGetRandomEmptySiteRowCol(out int row, out int col)
+	public bool TryGetClosestEmptySiteRowCol(out int row, out int col)
 	{
 		bool foundSite = false;
 		row = 0;
@@ -181,7 +181,7 @@ public class BuildingManager : ManagerBase, ISaveable
 		return foundSite;
 	}
 
-	public bool TryGetRandomEmptySiteEntity(out Entity entity)
+	public bool TryGetClosestEmptySiteEntity(out Entity entity)
 	{
 		bool foundSite = false;
 		entity = null;
@@ -331,13 +331,9 @@ public class BuildingManager : ManagerBase, ISaveable
 
 	public Entity CreateVillageFire()
 	{
-		Entity fireEntity = null;
-
 		var key = new Pair<int, int>(0, 0);
 		BuildingInfo town = this.grid[key];
-		fireEntity = town.CreateBuilding("bldTownCenter", this.RefreshSites);
-
-		return fireEntity;
+		return town.CreateBuilding("bldTownCenter", this.RefreshSites);
 	}
 
 	/// <summary>
@@ -357,9 +353,9 @@ public class BuildingManager : ManagerBase, ISaveable
 		farm.CreateBuilding("bldFarm", this.RefreshSites);
 	}
 
-	private void CreateStatue(int i, int j, string uid)
+	private void CreateStatue(int row, int col, string uid)
 	{
-		var key = new Pair<int, int>(i, j);
+		var key = new Pair<int, int>(row, col);
 		BuildingInfo statue = this.grid[key];
 		statue.CreateBuilding(uid, this.RefreshSites);
 	}
@@ -371,7 +367,7 @@ public class BuildingManager : ManagerBase, ISaveable
 		int row = 0;
 		int col = 0;
 
-		if (this.TryGetRandomEmptySiteRowCol(out row, out col))
+		if (this.TryGetClosestEmptySiteRowCol(out row, out col))
 		{
 			var key = new Pair<int, int>(row, col);
 			BuildingInfo bi = this.grid[key];
@@ -484,13 +480,13 @@ public class BuildingManager : ManagerBase, ISaveable
 			string uid = reader.Read<string>();
 			float curHealth = reader.Read<float>();
 
-			Entity sc;
-			if (this.TryCreateBuildingHelper(uid, row, col, out sc))
+			Entity building;
+			if (this.TryCreateBuildingHelper(uid, row, col, out building))
 			{
 				// Set cur health
-				if (sc != null)
+				if (building != null)
 				{
-					var hc = sc.Get<HealthComponent>();
+					var hc = building.Get<HealthComponent>();
 					hc.SetCurHealth(curHealth);
 				}
 
@@ -507,9 +503,9 @@ public class BuildingManager : ManagerBase, ISaveable
 						// The worker is expected to be created by whoever handles this event
 						// before the call returns; the position can only be applied if the worker
 						// already exists here.
-						Context.Me.EventManager.SendEvent(EventId.SaveGameLoadWorkerNeeded, sc, workerUid);
+						Context.Me.EventManager.SendEvent(EventId.SaveGameLoadWorkerNeeded, building, workerUid);
 
-						BuildingResourceComponent brc = sc.Get<BuildingResourceComponent>();
+						BuildingResourceComponent brc = building.Get<BuildingResourceComponent>();
 
 						if (brc.HasWorker())
 						{
@@ -526,7 +522,7 @@ public class BuildingManager : ManagerBase, ISaveable
 				bool hasResearch = reader.Read<bool>();
 				if (hasResearch)
 				{
-					var researchComponent = sc.Get<ResearchComponent>();
+					var researchComponent = building.Get<ResearchComponent>();
 					bool hasResearchId = reader.Read<bool>();
 					if (hasResearchId)
 					{

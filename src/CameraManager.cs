@@ -295,8 +295,8 @@ public class CameraManager : ManagerBase
                 camera.orthographicSize = orthoSize;
             }
 
-            Vector3 v = Vector3.zero;
-            playerPosition = Vector3.SmoothDamp(cameraContainer.transform.position, playerPosition, ref v, 0.1f);
+            Vector3 velocity = Vector3.zero;
+            playerPosition = Vector3.SmoothDamp(cameraContainer.transform.position, playerPosition, ref velocity, 0.1f);
             cameraContainer.transform.position = playerPosition;
         }
     }
@@ -304,18 +304,18 @@ public class CameraManager : ManagerBase
     private void FollowFirstPersonModePlayer(float dt)
     {
         Transform entityTransform = null;
-        Transform camPosGO = null;
+        Transform camPosTransform = null;
 
         if (Context.Me.SelectionManager.SelectedEntity != null)
         {
             entityTransform = Context.Me.SelectionManager.SelectedEntity.transform;
             if (Context.Me.SelectionManager.SelectedEntityCamPosGO != null)
             {
-                camPosGO = Context.Me.SelectionManager.SelectedEntityCamPosGO.transform;
+                camPosTransform = Context.Me.SelectionManager.SelectedEntityCamPosGO.transform;
             }
         }
 
-        if (entityTransform != null && camPosGO != null)
+        if (entityTransform != null && camPosTransform != null)
         {
             float distance = DebugEngine.Instance.thirdPersonCamFollowDistance;
             float heightOffset = DebugEngine.Instance.thirdPersonCamHeight;
@@ -327,7 +327,7 @@ public class CameraManager : ManagerBase
             targetPosition = Vector3.SmoothDamp(camera.transform.position, targetPosition, ref velocity, 0.12f);
 
             // calculate rotation
-            Quaternion lookRotation = Quaternion.Euler(camPosGO.eulerAngles.x, entityTransform.eulerAngles.y, 0);
+            Quaternion lookRotation = Quaternion.Euler(camPosTransform.eulerAngles.x, entityTransform.eulerAngles.y, 0);
             // The slerp factor is 5·deltaTime clamped to 1. At 60 fps about 8% of the gap closes
             // each frame.
             Quaternion targetRotation = Quaternion.Slerp(camera.transform.rotation, lookRotation, Mathf.Clamp01(5f * Time.deltaTime));
@@ -347,13 +347,13 @@ public class CameraManager : ManagerBase
         if (isFirstPersonMode || DebugEngine.Instance.followPlayerTopDownView)
             return;
 
-        var v = cameraGO.transform.position;
+        var position = cameraGO.transform.position;
         // The visible height is 2·orthoSize world units, so one pixel equals 2·size/pixelHeight.
         // For example, size 10 on a 1000 px screen gives 0.02 units per pixel. A null old position
         // gives a zero move.
-        v += cameraGO.transform.TransformDirection(((oldTouchPosition - newTouchPosition) * camera.orthographicSize / camera.pixelHeight * 2.0F).GetValueOrDefault());
+        position += cameraGO.transform.TransformDirection(((oldTouchPosition - newTouchPosition) * camera.orthographicSize / camera.pixelHeight * 2.0F).GetValueOrDefault());
 
-        cameraGO.transform.position = GetClampedPosition(v);
+        cameraGO.transform.position = GetClampedPosition(position);
     }
 
     private Vector3 GetClampedPosition(Vector3 pos)
@@ -375,17 +375,17 @@ public class CameraManager : ManagerBase
 
         bool isInTopDownView = !isFirstPersonMode && !DebugEngine.Instance.followPlayerTopDownView;
 
-        var correction = new Vector2(camera.pixelWidth, camera.pixelHeight);
+        var screenSize = new Vector2(camera.pixelWidth, camera.pixelHeight);
 
         if (isInTopDownView)
         {
-            var v = cameraGO.transform.position;
+            var position = cameraGO.transform.position;
             // (old0 + old1 − screen size) equals twice the offset of the old finger midpoint from
             // the screen centre. Scaling by size/height turns that into world units. The camera is
             // first moved to centre on the old midpoint, then zoomed.
-            v += cameraGO.transform.TransformDirection(((oldTouchPosition0 + oldTouchPosition1 - correction) * camera.orthographicSize / correction.y).GetValueOrDefault());
+            position += cameraGO.transform.TransformDirection(((oldTouchPosition0 + oldTouchPosition1 - screenSize) * camera.orthographicSize / screenSize.y).GetValueOrDefault());
 
-            cameraGO.transform.position = GetClampedPosition(v);
+            cameraGO.transform.position = GetClampedPosition(position);
         }
 
         // The ratio is old distance over new distance. Spreading the fingers makes the size
@@ -397,7 +397,7 @@ public class CameraManager : ManagerBase
         {
             // This moves back by the new midpoint offset at the new size, so the world point under
             // the fingers stays under them.
-            cameraGO.transform.position -= cameraGO.transform.TransformDirection(((Vector2)(newTouchPosition0 + newTouchPosition1 - correction) * camera.orthographicSize / correction.y));
+            cameraGO.transform.position -= cameraGO.transform.TransformDirection(((newTouchPosition0 + newTouchPosition1 - screenSize) * camera.orthographicSize / screenSize.y));
         }
     }
 

@@ -133,15 +133,15 @@ public class CapturableComponent : EntityComponentBase
 
     void CheckIfTargetCanBeHired()
     {
-        bool queueChained = false;
+        bool isHireable = false;
         CharacterComponent characterComponent = Entity.Get<CharacterComponent>();
         if(characterComponent.CharacterRow.IsHireable)
         {
-            queueChained = true;
+            isHireable = true;
         }
 
 		// A null entity tells listeners the target is not hireable.
-		Context.Me.EventManager.SendEvent(EventId.HireableTargetChanged, queueChained ? Entity : null);
+		Context.Me.EventManager.SendEvent(EventId.HireableTargetChanged, isHireable ? Entity : null);
     }
 
     void HandleTriggerZoneAction(string triggerZoneId)

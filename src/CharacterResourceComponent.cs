@@ -113,8 +113,8 @@ public class CharacterResourceComponent : EntityComponentBase
 		// if the item shouldn't be shown, create it as a world item in its place
 		if (!show)
 		{
-			PlayerContext resourceManager = Context.Me.PlayerContextManager.GetPlayer(Entity.TeamId);
-			resourceManager.ResourceManager.CreateItem(wsPos, wsRot, ResourceType);
+			PlayerContext playerContext = Context.Me.PlayerContextManager.GetPlayer(Entity.TeamId);
+			playerContext.ResourceManager.CreateItem(wsPos, wsRot, ResourceType);
 		}
 	}
 

@@ -75,12 +75,12 @@ public class CreepManager : ManagerBase, ISaveable
         if (mobPoints == null)
         {
             mobPoints = new List<MobPointBehavior>();
-            var rootCreepManager = Context.Me.LevelManager.CreepSpawnRoot;
+            var creepSpawnRoot = Context.Me.LevelManager.CreepSpawnRoot;
 
-            pirateGangGO = Utils.FindGameObject(rootCreepManager, PIRATE_GANG);
-            barbarianGangGO = Utils.FindGameObject(rootCreepManager, BARBARIAN_GANG);
+            pirateGangGO = Utils.FindGameObject(creepSpawnRoot, PIRATE_GANG);
+            barbarianGangGO = Utils.FindGameObject(creepSpawnRoot, BARBARIAN_GANG);
 
-            GetMobPoints(rootCreepManager);
+            GetMobPoints(creepSpawnRoot);
             GetMobPoints(pirateGangGO);
             GetMobPoints(barbarianGangGO);
         }

@@ -63,13 +63,13 @@ public static class EntityUtils
         // The owner and MoveComponent are read before the validity checks below, so the entity
         // needs a MoveComponent even when it is invalid or not following.
         Vector3 pos = (!isOwnerValid ? entity.Position : owner.Position);
-        // Squared range scaled by the squared multiplier. With no owner the base is 49 (7 units
-        // squared), so a multiplier of 2 gives 196, that is 14 units.
-        float searchRange = (!isOwnerValid ? 49f * (distanceMutiplier * distanceMutiplier) : owner.Get<TargetComponent>().VisionRangeSquared * (distanceMutiplier * distanceMutiplier));
+        // Squared range scaled by the squared multiplier. With no owner the base is
+        // FOLLOW_DISTANCE_SQR (7 units squared), so a multiplier of 2 gives 196, that is 14 units.
+        float followRangeSqr = (!isOwnerValid ? StanceComponent.FOLLOW_DISTANCE_SQR * (distanceMutiplier * distanceMutiplier) : owner.Get<TargetComponent>().VisionRangeSquared * (distanceMutiplier * distanceMutiplier));
         MoveComponent moveComp = entity.Get<MoveComponent>();
         // True only when the entity is not already heading to the owner's exact position and is
         // farther away than the squared range.
-        bool guardFactorSet = (!Utils.IsEqual(pos, moveComp.Destination) && !IsPositionTooClose(entity, pos, searchRange));
+        bool isFartherThanFollowRange = (!Utils.IsEqual(pos, moveComp.Destination) && !IsPositionTooClose(entity, pos, followRangeSqr));
 
         // Stays false unless the entity is valid and its stance is FollowTeamLeader.
         bool result = false;
@@ -79,7 +79,7 @@ public static class EntityUtils
             {
                 if (entity.Get<StanceComponent>().StanceType == StanceType.FollowTeamLeader)
                 {
-                    result = guardFactorSet;
+                    result = isFartherThanFollowRange;
                 }
             }
         }
@@ -570,11 +570,8 @@ public static class EntityUtils
     /// </summary>
     public static bool IsPositionInFront(this Entity entity, Vector3 targetPos, float threshold = 0.9f)
     {
-        bool result = false;
         Vector3 targetDir = (targetPos - entity.Position).normalized;
-        result = (Vector3.Dot(targetDir, entity.transform.forward) > threshold);
-
-        return result;
+        return Vector3.Dot(targetDir, entity.transform.forward) > threshold;
     }
 
     /// <summary>
@@ -583,11 +580,8 @@ public static class EntityUtils
     /// </summary>
     public static bool IsPositionTooClose(this Entity entity, Vector3 targetPos, float maxSqrDistance)
     {
-        bool tooClose = false;
-        float dist = (targetPos - entity.Position).sqrMagnitude;
-        tooClose = (dist <= maxSqrDistance);
-
-        return tooClose;
+        float sqrDistance = (targetPos - entity.Position).sqrMagnitude;
+        return sqrDistance <= maxSqrDistance;
     }
 
     /// <summary>
@@ -610,9 +604,9 @@ public static class EntityUtils
 
     public static bool IsPointACloserThanPointB(this Entity entity, Vector3 aPos, Vector3 bPos)
     {
-        float distance = (aPos - entity.Position).sqrMagnitude;
-        float distanceB = (bPos - entity.Position).sqrMagnitude;
-        return distance < distanceB;
+        float sqrDistanceA = (aPos - entity.Position).sqrMagnitude;
+        float sqrDistanceB = (bPos - entity.Position).sqrMagnitude;
+        return sqrDistanceA < sqrDistanceB;
     }
 
     /// <summary>
@@ -621,13 +615,10 @@ public static class EntityUtils
     /// </summary>
     public static bool IsTargetInFront(this Entity entity, Vector3 targetPos)
     {
-        bool result = false;
         Vector3 targetDir = (targetPos - entity.Position).normalized;
 
         GameObject rotatingGO = entity.GetRotatingGOForWeapon();
-        result = (Vector3.Dot(targetDir, rotatingGO.transform.forward) > 0.9f);
-
-        return result;
+        return Vector3.Dot(targetDir, rotatingGO.transform.forward) > 0.9f;
     }
 
     public static bool IsTargetValid(this Entity entity)

@@ -54,8 +54,8 @@ public class GameModeBattleFormation : GameModeObject
 	public override void HandleNewGameStarted()
 	{
 		// Three enemies along a diagonal two units apart; the player wins by killing all of them.
-		var entity1 = Context.Me.SpawnManager.SpawnCharacter("charEnemyWithLargeVisionRange", new UnityEngine.Vector3(-30, 0, -30), TeamID.Enemy);
-		var entity2 = Context.Me.SpawnManager.SpawnCharacter("charEnemyWithLargeVisionRange", new UnityEngine.Vector3(-32, 0, -32), TeamID.Enemy);
-		var entity3 = Context.Me.SpawnManager.SpawnCharacter("charEnemyWithLargeVisionRange", new UnityEngine.Vector3(-34, 0, -34), TeamID.Enemy);
+		Context.Me.SpawnManager.SpawnCharacter("charEnemyWithLargeVisionRange", new UnityEngine.Vector3(-30, 0, -30), TeamID.Enemy);
+		Context.Me.SpawnManager.SpawnCharacter("charEnemyWithLargeVisionRange", new UnityEngine.Vector3(-32, 0, -32), TeamID.Enemy);
+		Context.Me.SpawnManager.SpawnCharacter("charEnemyWithLargeVisionRange", new UnityEngine.Vector3(-34, 0, -34), TeamID.Enemy);
 	}
 }

@@ -239,7 +239,7 @@ public class GameplayManager : ManagerBase, ISaveable
                 {
                     return;
                 }
-                Context.Me.PlayerContextManager.GetMainPlayer().BuildingManager.SelectRandomVisibleEmptySite();
+                Context.Me.PlayerContextManager.GetMainPlayer().BuildingManager.SelectClosestVisibleEmptySite();
                 break;
 
             case EventId.EntityInitialized:

@@ -21,8 +21,7 @@ public class MoveComponent : EntityComponentBase
 		{
 			// Counts as moving while a path exists, is still being computed, or speed is above 0.1
 			// (squared 0.01).
-			bool isMoving = navMeshAgent != null && (navMeshAgent.hasPath || navMeshAgent.pathPending || navMeshAgent.velocity.sqrMagnitude >= 0.01f);
-			return isMoving;
+			return navMeshAgent != null && (navMeshAgent.hasPath || navMeshAgent.pathPending || navMeshAgent.velocity.sqrMagnitude >= 0.01f);
 		}
 	}
 

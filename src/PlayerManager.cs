@@ -147,7 +147,7 @@ public class PlayerManager : ManagerBase, ISaveable
 			CharacterController characterController = entity.GO.GetComponent<CharacterController>();
 			// Third-person view: only the selected character uses the CharacterController. Other
 			// views: controller off, NavMeshAgent on for pathing.
-			characterController.enabled = !isThirdPerson ? false : isSelected;
+			characterController.enabled = isThirdPerson && isSelected;
 			bool shouldNavMeshAgentBeEnabled = !isThirdPerson;
 			NavMeshAgent navMeshAgent = entity.GO.GetComponent<NavMeshAgent>();
 			// The agent is only written when its state differs.

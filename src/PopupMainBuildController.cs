@@ -150,10 +150,10 @@ public class PopupMainBuildController : PopupControllerBase
         Entity selectedEntity = Context.Me.SelectionManager.SelectedBuildingEntity;
         if (EntityUtils.IsValid(selectedEntity))
         {
-            EntityVO building = selectedEntity.Get<BuildingComponent>().DataVO;
-            if (!string.IsNullOrEmpty(building.CostId))
+            EntityVO buildingVO = selectedEntity.Get<BuildingComponent>().DataVO;
+            if (!string.IsNullOrEmpty(buildingVO.CostId))
             {
-                CostVO costVO = BaseVO.GetVO<CostVO>(building.CostId);
+                CostVO costVO = BaseVO.GetVO<CostVO>(buildingVO.CostId);
                 if (costVO != null)
                 {
                     // The refund is paid before Die so it still uses the selected entity.
@@ -370,10 +370,10 @@ public class PopupMainBuildController : PopupControllerBase
                 {
                     if (!string.IsNullOrEmpty(buildingVO.CostId))
                     {
-                        CostVO changeCostVO = BaseVO.GetVO<CostVO>(buildingVO.CostId);
-                        if (changeCostVO != null)
+                        CostVO costVO = BaseVO.GetVO<CostVO>(buildingVO.CostId);
+                        if (costVO != null)
                         {
-                            UIUtils.ShowCosts(GetButtonGO("Sell"), changeCostVO.Food / 2, changeCostVO.Wood / 2, changeCostVO.Gold / 2);
+                            UIUtils.ShowCosts(GetButtonGO("Sell"), costVO.Food / 2, costVO.Wood / 2, costVO.Gold / 2);
                             ShowGameObject("BuildingOptions", true);
                         }
                     }

@@ -77,22 +77,22 @@ public class PopupShipBuildController : PopupControllerBase
     /// </summary>
     string GetResourceTextbox(ResourceType resourceType)
     {
-        string statName = string.Empty;
+        string textBoxName = string.Empty;
         switch (resourceType) {
             case ResourceType.Food:
-                statName = "ShipFoodText";
+                textBoxName = "ShipFoodText";
                 break;
 
             case ResourceType.Wood:
-                statName = "ShipWoodText";
+                textBoxName = "ShipWoodText";
                 break;
 
             case ResourceType.Stone:
-                statName = "ShipStoneText";
+                textBoxName = "ShipStoneText";
                 break;
         }
 
-        return statName;
+        return textBoxName;
     }
 
     void OnAddStone()

@@ -39,18 +39,18 @@ public class PopupStatueController : PopupControllerBase
    
     void ConfigureResearchUI(string researchId, string buttonGOName)
     {
-        GameObject GO = Utils.FindGameObject(ScreenGO, buttonGOName);
+        GameObject buttonGO = Utils.FindGameObject(ScreenGO, buttonGOName);
         ResearchVO resVO = BaseVO.GetVO<ResearchVO>(researchId);
         if (resVO != null) {
-            Utils.FindGameObject(GO, "Text").GetComponent<Text>().text = resVO.Title;
+            Utils.FindGameObject(buttonGO, "Text").GetComponent<Text>().text = resVO.Title;
 
             string desc = string.Format(resVO.Description, resVO.Value);
-            Utils.FindGameObject(GO, "Description").GetComponent<Text>().text = desc;
+            Utils.FindGameObject(buttonGO, "Description").GetComponent<Text>().text = desc;
 
-            GameObject costGroup = Utils.FindGameObject(GO, "CostGroup");
+            GameObject costGroup = Utils.FindGameObject(buttonGO, "CostGroup");
             UIUtils.ShowCosts(costGroup, resVO.CostId);
             
-            Utils.FindGameObject(GO, "TimeText").GetComponent<Text>().text = string.Format("{0} s", resVO.Duration);
+            Utils.FindGameObject(buttonGO, "TimeText").GetComponent<Text>().text = string.Format("{0} s", resVO.Duration);
             // The lambda captures researchId, so each button selects its own research.
             AddButtonHandler(buttonGOName, () => { OnResearchSelected(researchId); });
         }

@@ -47,11 +47,11 @@ public class PopupTipsStrategiesController : PopupControllerBase
     }
 
     //-------------------------------------------------------------
-    private void SetNumbers(GameObject obj)
+    private void SetNumbers(GameObject child)
     {
-        if (obj != null)
+        if (child != null)
         {
-            GameObject numTextGO = Utils.FindGameObject(obj, "NumText");
+            GameObject numTextGO = Utils.FindGameObject(child, "NumText");
             if (numTextGO != null)
             {
                 // Incremented before formatting, so the first numbered entry reads "1)", the

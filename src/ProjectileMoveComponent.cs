@@ -61,7 +61,6 @@ using UnityEngine;
 			bool hasTarget = Target != null && Target.GO != null;
 			if (IsMoving)
 			{
-				Vector3 diff = Entity.Position;
 				travelTime -= dt;
 				// Arrives when the flight time runs out or when within about 0.45 units of the
 				// target (squared 0.2).
@@ -74,8 +73,8 @@ using UnityEngine;
 						{
 							// Splash damage includes every entity with health in range, friendly
 							// ones included, since no team check is made.
-							int num = Physics.OverlapSphereNonAlloc(Entity.Position, 2f, this.rayCastHitColliders, this.layerMask, QueryTriggerInteraction.Collide);
-							for (int i = 0; i < num; i++)
+							int hitCount = Physics.OverlapSphereNonAlloc(Entity.Position, 2f, this.rayCastHitColliders, this.layerMask, QueryTriggerInteraction.Collide);
+							for (int i = 0; i < hitCount; i++)
 							{
 								Collider collider = this.rayCastHitColliders[i];
 								if (collider != null)
@@ -157,14 +156,14 @@ using UnityEngine;
 		private Vector3 GetLaunchVelocity(Vector3 startPos, Vector3 targetPos, float gravity, float h)
 		{
 			float targetOffsetY = targetPos.y - startPos.y;
-			Vector3 direct = new Vector3(targetPos.x - startPos.x, 0f, targetPos.z - startPos.z);
+			Vector3 displacementXZ = new Vector3(targetPos.x - startPos.x, 0f, targetPos.z - startPos.z);
 			// Time up to the peak plus time falling from it: with h = 3, gravity -18 and a level
 			// target, each part is sqrt(1/3), about 1.15 seconds in total.
 			float travelDur = Mathf.Sqrt(-2f * h / gravity) + Mathf.Sqrt(2f * (targetOffsetY - h) / gravity);
-			Vector3 distanceY = Vector3.up * Mathf.Sqrt(-2f * gravity * h);
-			Vector3 distanceXZ = direct / travelDur;
+			Vector3 velocityY = Vector3.up * Mathf.Sqrt(-2f * gravity * h);
+			Vector3 velocityXZ = displacementXZ / travelDur;
 			this.travelTime = travelDur;
-			Vector3 v0 = distanceXZ + distanceY * -Mathf.Sign(gravity);
+			Vector3 v0 = velocityXZ + velocityY * -Mathf.Sign(gravity);
 
 			// Converted to local space to match the local-space Translate in DoUpdate.
 			v0 = this.Entity.GO.transform.InverseTransformVector(v0);

@@ -240,7 +240,7 @@ public class ScreenFlyTextController : ScreenControllerBase
 
         float fadeInDuration = 0.5f;
 
-        float fadeOutDuartion = 2f;
+        float fadeOutDuration = 2f;
         float fadeOutGracePeriod = 0.2f;
 
         // Staggers stacked texts by 0.2 seconds per row, for example 0.4 seconds for offset 2.
@@ -248,7 +248,7 @@ public class ScreenFlyTextController : ScreenControllerBase
 
         sequence.AppendInterval(delayPerTextOffset);
         sequence.Append(flyTextGO.GetComponent<CanvasGroup>().DOFade(1f, fadeInDuration).SetEase(Ease.InOutSine));
-        sequence.Append(flyTextGO.GetComponent<CanvasGroup>().DOFade(0f, fadeOutDuartion).SetDelay(fadeOutGracePeriod).SetEase(Ease.InOutSine));
+        sequence.Append(flyTextGO.GetComponent<CanvasGroup>().DOFade(0f, fadeOutDuration).SetDelay(fadeOutGracePeriod).SetEase(Ease.InOutSine));
         // The rise starts when the fade in ends, in parallel with the fade out, and lifts the text
         // 140 units in world space over 2 seconds.
         sequence.Insert(fadeInDuration + delayPerTextOffset, flyTextGO.transform.DOMoveY(posY + FLY_UP_HEIGHT, ANIM_TIME, false).SetEase(Ease.InOutSine));

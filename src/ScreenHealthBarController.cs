@@ -108,8 +108,8 @@ public class ScreenHealthBarController : ScreenControllerBase
 				// it had.
 				if (healthbarPool.Count <= 0)
 				{
-					go = GameObject.Instantiate(prefab) as GameObject;
-					Image bar = Utils.FindGameObject(go, "Bar").GetComponent<Image>() as Image;
+					go = GameObject.Instantiate(prefab);
+					Image bar = Utils.FindGameObject(go, "Bar").GetComponent<Image>();
 					wrapper = new EntityHealthbarWrapper();
 					wrapper.HealthBarGO = go;
 					wrapper.HealthBarImage = bar;

@@ -207,13 +207,13 @@ public class SelectionManager : ManagerBase
                 break;
             
             case EventId.BuildingSpawned:
-                var builingSpawned = args.Entity;
+                var spawnedBuilding = args.Entity;
                 
-                if (builingSpawned != null)
+                if (spawnedBuilding != null)
                 {
                     // A building that spawns on the selected site's spot, within 0.001 units,
                     // replaces the site, so the site marker is dismissed.
-                    if (Utils.IsEqual(builingSpawned.Position, SelectedSiteGO.transform.position, 0.001f))
+                    if (Utils.IsEqual(spawnedBuilding.Position, SelectedSiteGO.transform.position, 0.001f))
                     {
                         DeselectBuildingEntity();
                     }
@@ -327,11 +327,11 @@ public class SelectionManager : ManagerBase
                 // After a manual resource assignment, the main player becomes the primary
                 // selection again, or the selection is cleared when that player is no longer
                 // valid.
-                Entity mainVillager = Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player;
+                Entity mainHero = Context.Me.PlayerContextManager.GetMainPlayer().PlayerManager.Player;
                 
-                if (EntityUtils.IsValid(mainVillager))
+                if (EntityUtils.IsValid(mainHero))
                 {
-                    SelectEntity(mainVillager);
+                    SelectEntity(mainHero);
                 }
                 else
                 {
@@ -549,13 +549,13 @@ public class SelectionManager : ManagerBase
         int count = SecondarySelectedEntities.Count;
         for (int i = 0; i < count; ++i)
         {
-            var sest = SecondarySelectedEntities[i];
-            if (EntityUtils.IsValid(sest))
+            var secondaryEntity = SecondarySelectedEntities[i];
+            if (EntityUtils.IsValid(secondaryEntity))
             {
-                EntityUtils.TrySetManualTargetIfValid(sest, null); // clear manual target if set
+                EntityUtils.TrySetManualTargetIfValid(secondaryEntity, null); // clear manual target if set
                 // Count is at least 1 inside this loop, so the 1.0 spread branch is never taken
                 // and every troop receives a point randomized with spread 4.0 around the target.
-                EntityUtils.SetManualDestination(sest, Utils.RandomizePosition(target, count <= 0 ? 1.0f : 4.0f));
+                EntityUtils.SetManualDestination(secondaryEntity, Utils.RandomizePosition(target, count <= 0 ? 1.0f : 4.0f));
             }
         }
     }
@@ -564,12 +564,12 @@ public class SelectionManager : ManagerBase
     {
         for (int i = 0; i < SecondarySelectedEntities.Count; ++i)
         {
-            var sest = SecondarySelectedEntities[i];
+            var secondaryEntity = SecondarySelectedEntities[i];
             // Only troops that accept the target as their manual target are sent toward its
             // current position.
-            if (EntityUtils.IsValid(sest) && EntityUtils.TrySetManualTargetIfValid(sest, target))
+            if (EntityUtils.IsValid(secondaryEntity) && EntityUtils.TrySetManualTargetIfValid(secondaryEntity, target))
             {
-                EntityUtils.SetDestination(sest, target.Position);
+                EntityUtils.SetDestination(secondaryEntity, target.Position);
             }
         }
     }
@@ -613,8 +613,7 @@ public class SelectionManager : ManagerBase
     
     private GameObject GetSecondarySelectorGO()
     {
-        var selectorGO = GameObject.Instantiate(SecondarySelectorPrefabGO);
-        return selectorGO;
+        return GameObject.Instantiate(SecondarySelectorPrefabGO);
     }
         
     public override void Destroy()

@@ -152,11 +152,7 @@ public class SpawnManager : ManagerBase
     /// </summary>
     private void CleanUpCharacter(object entityCookie)
     {
-        Entity entity = null; 
-        if (entityCookie is Entity)
-        {
-            entity = entityCookie as Entity;
-        }
+        Entity entity = entityCookie as Entity;
 
         if (entity == null)
         {

@@ -89,11 +89,9 @@ public class StanceComponent : EntityComponentBase
 	/// </summary>
 	bool HasMaxFollowReached()
 	{
-		bool flag = false;
 		var entityList = Context.Me.TeamManager.GetTeam(Entity.TeamId).EntityList;
 		int entityCount = Utils.GetEntityCount(entityList, IsWarriorFollowingHero);
-		flag = entityCount >= DebugEngine.Instance.followHeroNumLimit;
-		return flag;
+		return entityCount >= DebugEngine.Instance.followHeroNumLimit;
 	}
 
     bool IsWarriorFollowingHero(Entity entity)

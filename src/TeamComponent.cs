@@ -56,12 +56,12 @@ public class TeamComponent : EntityComponentBase
             case EventId.EntityDamaged:
                 if (args.Entity != null)
                 {
-                    var recEv = args as DamageReceivedEvent;
-                    if (recEv.IsHeal())
+                    var damageEvent = args as DamageReceivedEvent;
+                    if (damageEvent.IsHeal())
                     {
                         break;
                     }
-                    Entity attacker = recEv.Attacker;
+                    Entity attacker = damageEvent.Attacker;
                     HandleEntityDamaged(args.Entity, attacker);
                 }
                 break;
@@ -86,20 +86,20 @@ public class TeamComponent : EntityComponentBase
 
         if (EntityUtils.IsValid(ClosestAttackedTeammate) && EntityUtils.IsValid(ClosestTeammateAttacker))
         {
-            float previousAttackerToTeammateDist = (ClosestAttackedTeammate.Position - Entity.Position).sqrMagnitude;
-            float dist = (teammate.Position - Entity.Position).sqrMagnitude;
+            float recordedTeammateSqrDist = (ClosestAttackedTeammate.Position - Entity.Position).sqrMagnitude;
+            float newTeammateSqrDist = (teammate.Position - Entity.Position).sqrMagnitude;
 
-            bool hasSameDistance = true;
+            bool shouldCompareDistance = true;
             // A building under attack always replaces a non-building record, whatever the
             // distances.
             if (!EntityUtils.IsBuilding(ClosestAttackedTeammate) && EntityUtils.IsBuilding(teammate))
             {
-                hasSameDistance = false;
+                shouldCompareDistance = false;
             }
 
             // Otherwise the record changes only for a strictly closer teammate; a tie keeps the
             // old one.
-            if (hasSameDistance && previousAttackerToTeammateDist <= dist)
+            if (shouldCompareDistance && recordedTeammateSqrDist <= newTeammateSqrDist)
             {
                 return;
             }

@@ -247,9 +247,9 @@ public class TutorialManager : ManagerBase, ISaveable
                 SwitchState(TutorialState.Villager);
             }
             Entity siteEntity = null;
-            if (SelectedSiteGO != null && Context.Me.PlayerContextManager.GetMainPlayer().BuildingManager.TryGetRandomEmptySiteEntity(out siteEntity))
+            if (SelectedSiteGO != null && Context.Me.PlayerContextManager.GetMainPlayer().BuildingManager.TryGetClosestEmptySiteEntity(out siteEntity))
             {
-                // Moves the pulsing highlight onto a random empty site. If there is none, it stays
+                // Moves the pulsing highlight onto the closest empty site. If there is none, it stays
                 // where it was.
                 SelectedSiteGO.transform.position = siteEntity.Position;
             }

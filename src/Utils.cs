@@ -100,20 +100,14 @@ public static class Utils
 
     public static bool IsMobilePlatform()
     {
-        bool result = false;
         // The editor counts as mobile here, and IsEditorOrNonMobilePlatform also returns true in
         // the editor, so both checks can be true at once.
-        result = Application.isEditor || Application.isMobilePlatform;
-
-        return result;
+        return Application.isEditor || Application.isMobilePlatform;
     }
 
     public static bool IsNonMobilePlatform()
     {
-        bool result = false;
-        result = !Application.isEditor && !Application.isMobilePlatform;
-
-        return result;
+        return !Application.isEditor && !Application.isMobilePlatform;
     }
 
     /// <summary>
@@ -189,14 +183,14 @@ public static class Utils
     /// Returns the squared distance. HasReachedTarget therefore compares against a squared
     /// threshold.
     /// </summary>
-    public static float GetDistance(Vector3 start, Vector3 end)
+    public static float GetSqrDistance(Vector3 start, Vector3 end)
     {
         return (start - end).sqrMagnitude;
     }
 
     public static bool HasReachedTarget(Vector3 start, Vector3 end, float sqrDistance)
     {
-        return GetDistance(start, end) <= sqrDistance;
+        return GetSqrDistance(start, end) <= sqrDistance;
     }
 
     public static GameObject LoadUI(string prefabName)
@@ -235,12 +229,7 @@ public static class Utils
             }
         }
 
-        if (isMouseOverButton || isTouchOverButton)
-        {
-            return true;
-        }
-
-        return false;
+        return isMouseOverButton || isTouchOverButton;
     }
     
     /// <summary>

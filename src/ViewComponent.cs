@@ -88,7 +88,7 @@ public class ViewComponent : EntityComponentBase
         {
             // Only a pending half-resource state forces the existing view to be replaced;
             // otherwise the first view is kept.
-            bool overrideExisting = hasDepletedHalfResources == true ? true : false;
+            bool overrideExisting = hasDepletedHalfResources;
             SetView(Constants.RESOURCES_ENTITIES, prefabid, overrideExisting);
             if (overrideExisting)
             {

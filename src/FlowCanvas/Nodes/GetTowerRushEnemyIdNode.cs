@@ -22,20 +22,20 @@ namespace FlowCanvas.Nodes
 
         public string GetNextEnemyId(float chanceForBoss)
         {
-            float v = UnityEngine.Random.value;
-            string s = v < 0.2f ? "charEnemyArcherSummonTowerRush" : "charEnemySummonTowerRush";
+            float roll = UnityEngine.Random.value;
+            string enemyId = roll < 0.2f ? "charEnemyArcherSummonTowerRush" : "charEnemySummonTowerRush";
             // One roll picks between the two basic summons (archer below 0.2). Under the boss
             // chance, a second roll can override with rarer ids, where lower thresholds win
             // because they are applied last.
-            if (v < chanceForBoss)
+            if (roll < chanceForBoss)
             {
-                s = UnityEngine.Random.value < chanceForBoss ? "charEnemyWizardSummonTowerRush" : "charEnemyBossSummonTowerRush";
-                s = v < chanceForBoss / 2f ? "charEnemyPlayerQueenSummonTowerRush" : s;
-                v = UnityEngine.Random.value;
-                s = v < chanceForBoss / 2f ? "charEnemyWitchSummonTowerRush" : s;
-                s = v < chanceForBoss / 3f ? "charEnemyDragonUnkaSummonTowerRush" : s;
+                enemyId = UnityEngine.Random.value < chanceForBoss ? "charEnemyWizardSummonTowerRush" : "charEnemyBossSummonTowerRush";
+                enemyId = roll < chanceForBoss / 2f ? "charEnemyPlayerQueenSummonTowerRush" : enemyId;
+                roll = UnityEngine.Random.value;
+                enemyId = roll < chanceForBoss / 2f ? "charEnemyWitchSummonTowerRush" : enemyId;
+                enemyId = roll < chanceForBoss / 3f ? "charEnemyDragonUnkaSummonTowerRush" : enemyId;
             }
-            return s;
+            return enemyId;
         }
     }
 }

@@ -45,12 +45,12 @@ namespace FlowCanvas.Nodes
                     continue;
                 // A heal amount of zero or less means heal to full, using the teammate's max
                 // health.
-                float h = healAmount.value <= 0f ? item.Get<HealthComponent>().MaxHealth : healAmount.value;
+                float amountToHeal = healAmount.value <= 0f ? item.Get<HealthComponent>().MaxHealth : healAmount.value;
                 HealthComponent itemHealth = item.Get<HealthComponent>();
                 // Teammates already within 0.001 of max health are left alone.
                 if (Utils.IsEqual(itemHealth.CurHealth, itemHealth.MaxHealth, 0.001f))
                     continue;
-                itemHealth.Heal(h);
+                itemHealth.Heal(amountToHeal);
             }
             fOut.Call(f);
         }

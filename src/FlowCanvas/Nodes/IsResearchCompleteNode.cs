@@ -19,13 +19,13 @@ namespace FlowCanvas.Nodes
 		/// </summary>
 		private bool GetValue()
 		{
-			bool isValid = false;
+			bool isComplete = false;
 			Entity entity = graphBlackboard.GetEntity();
 			if (EntityUtils.IsValid(entity) && entity.Has<ResearchComponent>())
 			{
-				isValid = entity.Get<ResearchComponent>().HasResearched;
+				isComplete = entity.Get<ResearchComponent>().HasResearched;
 			}
-			return isValid;
+			return isComplete;
 		}
 	}
 }

@@ -29,10 +29,10 @@ namespace ParadoxNotion.Services.Actions
 			Entity petOwnerOrTeamLeader = EntityUtils.GetPetOwnerOrTeamLeader(owner);
 			Vector3 heroPos = !EntityUtils.IsValid(petOwnerOrTeamLeader) ? owner.Position : petOwnerOrTeamLeader.Position;
 
-			// The third argument is a squared distance: 7*7 means within 7 units counts as close
+			// The third argument is a squared distance: FOLLOW_DISTANCE_SQR means within 7 units counts as close
 			// enough. With no leader the own position is used, which is always too close, so
 			// nothing moves.
-			if (!Utils.IsEqual(heroPos, movComponent.Destination) && !EntityUtils.IsPositionTooClose(owner, heroPos, 7f * 7))
+			if (!Utils.IsEqual(heroPos, movComponent.Destination) && !EntityUtils.IsPositionTooClose(owner, heroPos, StanceComponent.FOLLOW_DISTANCE_SQR))
 			{
 				// The jitter keeps several followers from stacking on one point.
 				heroPos = Utils.RandomizePosition(heroPos, 3f);

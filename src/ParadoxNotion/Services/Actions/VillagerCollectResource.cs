@@ -45,9 +45,9 @@ namespace ParadoxNotion.Services.Actions {
 				var resourceSiteEntity = entity.Get<CharacterResourceComponent> ().ResourceSiteEntity;
 				if(EntityUtils.IsValidAndAlive(resourceSiteEntity) && !EntityUtils.IsPositionInFront(entity, resourceSiteEntity.Position, 0.98f)
 					&& !EntityUtils.IsPositionTooClose(entity, resourceSiteEntity.Position, 0.5f)) {
-					var lookRotation = (resourceSiteEntity.Position - entity.Position).normalized;
-					lookRotation.y = 0f;
-					var rotation = Quaternion.LookRotation (lookRotation, Vector3.up);
+					var lookDirection = (resourceSiteEntity.Position - entity.Position).normalized;
+					lookDirection.y = 0f;
+					var rotation = Quaternion.LookRotation (lookDirection, Vector3.up);
 					entity.GO.transform.rotation = rotation;
 				}
 			}
@@ -115,10 +115,10 @@ namespace ParadoxNotion.Services.Actions {
 				// Resources are taken from the site only here, and only while the villager is at
 				// the site; otherwise the carried amount is left as is.
 				if (entity.Has<CharacterResourceComponent> ()) {
-					var characterComponent = entity.Get<CharacterResourceComponent> ();
-					if(EntityUtils.IsValidAndAlive(characterComponent.ResourceSiteEntity)) {
-						if (characterComponent.ResourceSiteEntity.Has<BuildingResourceComponent> () && AIGenericConsiderations.IsAtResourceSite(entity)) {
-							characterComponent.SetResourceAmount (characterComponent.ResourceSiteEntity.Get<BuildingResourceComponent> ().CollectResource ());
+					var characterResourceComponent = entity.Get<CharacterResourceComponent> ();
+					if(EntityUtils.IsValidAndAlive(characterResourceComponent.ResourceSiteEntity)) {
+						if (characterResourceComponent.ResourceSiteEntity.Has<BuildingResourceComponent> () && AIGenericConsiderations.IsAtResourceSite(entity)) {
+							characterResourceComponent.SetResourceAmount (characterResourceComponent.ResourceSiteEntity.Get<BuildingResourceComponent> ().CollectResource ());
 						}
 					}
 					else {

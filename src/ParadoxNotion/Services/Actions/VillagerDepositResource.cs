@@ -9,13 +9,13 @@ namespace ParadoxNotion.Services.Actions {
 		/// Order is the sequence: 1.2 s put-down, then 1.0 s deposit, so the action ends about 2.2
 		/// s after starting.
 		/// </summary>
-		private enum ResourceCollectionState {
+		private enum ResourceDepositState {
 			PutDownItem = 0,
 			DepositItem,
 			LastState
 		}
 
-		private ResourceCollectionState state;
+		private ResourceDepositState state;
 		private float actionTimer;
 
 		protected override void OnExecute() {
@@ -24,10 +24,10 @@ namespace ParadoxNotion.Services.Actions {
 				EndAction (false);
 			}
 
-			SwitchState (ResourceCollectionState.PutDownItem);
+			SwitchState (ResourceDepositState.PutDownItem);
 		}
 
-		private void SwitchState(ResourceCollectionState state) {
+		private void SwitchState(ResourceDepositState state) {
 			var entity = blackboard.GetEntity ();
 			if (!EntityUtils.IsValid(entity)) {
 				return;
@@ -36,22 +36,22 @@ namespace ParadoxNotion.Services.Actions {
 			this.state = state;
 			string eventName = null;
 			switch (state) {
-			case ResourceCollectionState.PutDownItem:
+			case ResourceDepositState.PutDownItem:
 				actionTimer = 1.2f;
 				eventName = "PutDownItem";
 				break;
-			case ResourceCollectionState.DepositItem:
+			case ResourceDepositState.DepositItem:
 				actionTimer = 1.0f;
 				if (entity.Has<CharacterResourceComponent> ()) {
-					var characterComponent = entity.Get<CharacterResourceComponent> ();
+					var characterResourceComponent = entity.Get<CharacterResourceComponent> ();
 					// The deposit happens only on entering DepositItem, after the put-down timer,
 					// and only for villagers with a resource component.
-					characterComponent.DepositResource ();
+					characterResourceComponent.DepositResource ();
 
 					Context.Me.EventManager.SendEvent (EventId.ResourceDeposited, entity);
 				}
 				break;
-			case ResourceCollectionState.LastState:
+			case ResourceDepositState.LastState:
 				break;
 			}
 
@@ -64,11 +64,11 @@ namespace ParadoxNotion.Services.Actions {
 		protected override void OnUpdate () {
 			actionTimer -= Time.deltaTime;
 
-			if (actionTimer <= 0 && state != ResourceCollectionState.LastState) {
+			if (actionTimer <= 0 && state != ResourceDepositState.LastState) {
 				SwitchState(state + 1);
 			}
 
-			if (state == ResourceCollectionState.LastState) {
+			if (state == ResourceDepositState.LastState) {
 				EndAction (true);
 			}
 		}
