@@ -36,7 +36,7 @@ namespace FlowCanvas.Nodes
                     lastAttacker = entity.Get<HealthComponent>().LastAttacker;
                     if (EntityUtils.IsValid(lastAttacker))
                     {
-                        // The reward always goes to the main lastAttacker, not to the attacker, and the
+                        // The reward always goes to the main player, not to the attacker, and the
                         // entity is passed along as the source.
                         if (lastAttacker.TeamId == TeamID.Friendly || lastAttacker.TeamId == TeamID.FriendlyNeutral)
                         {

@@ -29,8 +29,8 @@ namespace ParadoxNotion.Services.Actions
 			Entity petOwnerOrTeamLeader = EntityUtils.GetPetOwnerOrTeamLeader(owner);
 			Vector3 heroPos = !EntityUtils.IsValid(petOwnerOrTeamLeader) ? owner.Position : petOwnerOrTeamLeader.Position;
 
-			// The third argument is a squared distance: FOLLOW_DISTANCE_SQR means within 7 units counts as close
-			// enough. With no leader the own position is used, which is always too close, so
+			// The third argument is a squared distance: FOLLOW_DISTANCE_SQR means within 7 units
+			// counts as close enough. With no leader the own position is used, which is always too close, so
 			// nothing moves.
 			if (!Utils.IsEqual(heroPos, movComponent.Destination) && !EntityUtils.IsPositionTooClose(owner, heroPos, StanceComponent.FOLLOW_DISTANCE_SQR))
 			{
