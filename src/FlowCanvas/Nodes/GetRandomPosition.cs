@@ -29,10 +29,7 @@ namespace FlowCanvas.Nodes
 		{
 			Entity entity = graphBlackboard.GetEntity();
 
-			float minDist = minDistance.value;
-			float maxDist = maxDistance.value;
-
-			return Utils.GetRandomPosition(minDist, maxDist, entity.Position);
+			return Utils.GetRandomPosition(minDistance.value, maxDistance.value, entity.Position);
 		}
 	}
 }

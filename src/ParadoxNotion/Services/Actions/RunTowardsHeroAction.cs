@@ -30,8 +30,8 @@ namespace ParadoxNotion.Services.Actions
 			Vector3 heroPos = !EntityUtils.IsValid(petOwnerOrTeamLeader) ? owner.Position : petOwnerOrTeamLeader.Position;
 
 			// The third argument is a squared distance: FOLLOW_DISTANCE_SQR means within 7 units
-			// counts as close enough. With no leader the own position is used, which is always too close, so
-			// nothing moves.
+			// counts as close enough. With no leader the own position is used, which is always too
+			// close, so nothing moves.
 			if (!Utils.IsEqual(heroPos, movComponent.Destination) && !EntityUtils.IsPositionTooClose(owner, heroPos, StanceComponent.FOLLOW_DISTANCE_SQR))
 			{
 				// The jitter keeps several followers from stacking on one point.
